@@ -1,0 +1,25 @@
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Dbasic
+{
+  public class CReturnPath
+  {
+    #region BASIC
+
+    public CReturnPath() {
+    }
+    #endregion
+
+    #region METHODS
+    public static string AppPath()
+    {
+      // CodeBase is the path of the running assembly, and removing the file name leaves the
+      // application's folder.
+      string sPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+      return sPath;
+    }
+    #endregion
+  }
+}

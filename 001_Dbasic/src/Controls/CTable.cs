@@ -1,0 +1,881 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using Dbasic.EnhancedControls;
+using System.Windows.Forms;
+using System.IO;
+using System.Xml;
+using System.Data;
+using System.Drawing;
+using Dbasic.Other;
+
+namespace Dbasic.Controls
+{
+    /// <summary>
+    /// Script-facing wrapper for a table control: dispatches table method calls by name and wires
+    /// the selection-changed routine. Cell values are stored only as System.Double or System.String
+    /// columns.
+    /// </summary>
+    public class CTable : CControls
+    {
+        public CTable(CRunner CRunner)
+            : base(CRunner)
+        {
+        }
+
+        /// <summary>
+        /// Parses one method call on the named table, advancing place past its arguments. Methods
+        /// not handled here fall through to the shared property handler when their name is
+        /// registered there.
+        /// </summary>
+        protected override MethodReturn Property(string name, Place place, bool assign, ref Locals locals)
+        {
+            CEnhancedTable table = (CEnhancedTable)((WrapControl)CRunner.htControls[name]).control;
+            DataTable dt = table.dataTable;
+
+            //get method name
+            place.WordI++;
+            RunReturn rt;
+            string method = CRunner.nextWord(true, ref place).Value;
+            // An assignment form has one extra word to skip before the arguments begin.
+            if (assign) place.WordI++;
+            switch (method)
+            {
+                case "addcol":
+                    //find type
+                    rt = CRunner.RunCode(place, false, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    string type = null;
+                    // Type code 2 gives a numeric column and 1 a text column. Any other code
+                    // leaves type null, and Type.GetType(null) then throws before the column is
+                    // added to the table.
+                    switch ((int)rt.vDouble)
+                    {
+                        case 2: type = "System.Double"; break;
+                        case 1: type = "System.String"; break;
+                    }
+
+                    //get name
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    string colName = rt.vString;
+
+                    //create column
+                    DataGridTextBoxColumn col = NewColumnStyle(colName);
+                    rt = CRunner.RunCode(place, false, true, ref locals);
+                    place = rt.place;
+                    bool unique = false;
+                    // Widths given by scripts are scaled by fixX, so a width of 100 with fixX 1.5
+                    // becomes 150 pixels. colwidth divides by the same factor when reading it
+                    // back.
+                    col.Width = (int)(rt.vDouble * CRunner.fixX);
+                    // The uniqueness argument is optional. Only "false" or "0" turn it off, and
+                    // any other text turns it on.
+                    if (CRunner.nextWord(true, ref place).Value == ",")
+                    {
+                        rt = CRunner.RunCode(place, true, true, ref locals);
+                        place = rt.place;
+                        if (rt.vString == "false" || rt.vString == "0") unique = false; else unique = true;
+                        place.WordI++;
+                    }
+                    // The grid style is added before the data column, so the two collections stay
+                    // in the same order. removecol relies on this by using the column ordinal as
+                    // the style index.
+                    table.TableStyles[0].GridColumnStyles.Add(col);
+                    dt.Columns.Add(colName, Type.GetType(type));
+                    int n;
+                    // Existing rows get a default value before AllowDBNull is set to false,
+                    // otherwise they would hold DBNull and the constraint could not be applied.
+                    for (n = 0; n < dt.Rows.Count; n++)
+                    {
+                        if (type == "System.Double") dt.Rows[n][colName] = 0; else dt.Rows[n][colName] = "";
+                    }
+                    dt.Columns[colName].AllowDBNull = false;
+                    // Setting Unique on a column that already has duplicate values throws, for
+                    // example when rows already exist and all got the same default.
+                    dt.Columns[colName].Unique = unique;
+                    return new MethodReturn(place);
+                case "filter":
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    // The filter is written straight into the view's expression syntax, and an
+                    // invalid expression throws here.
+                    dt.DefaultView.RowFilter = rt.vString;
+                    return new MethodReturn(place);
+                case "tablesort":
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    dt.DefaultView.Sort = rt.vString;
+                    return new MethodReturn(place);
+                case "addrow":
+                    //get values
+                    object[] val = new object[dt.Columns.Count];
+                    int i = 0;
+                    // An empty argument list skips the closing bracket directly. Otherwise the
+                    // cursor steps back one word so the loop's nextWord lands on the first
+                    // argument.
+                    if (CRunner.GetWord(place.LineI, place.WordI + 1).Value == ")")
+                    {
+                        place.WordI += 1;
+                    }
+                    else
+                    {
+                        place.WordI--;
+                        // Arguments beyond the column count are not consumed by this loop.
+                        while (CRunner.nextWord(true, ref place).Value != ")" && i < dt.Columns.Count)
+                        {
+                            if (dt.Columns[i].DataType == Type.GetType("System.Double"))
+                            {
+                                rt = CRunner.RunCode(place, false, true, ref locals);
+                                place = rt.place;
+                                val[i] = rt.vDouble;
+                            }
+                            else
+                            {
+                                rt = CRunner.RunCode(place, true, true, ref locals);
+                                place = rt.place;
+                                val[i] = rt.vString;
+                            }
+                            i++;
+                        }
+                    }
+                    // Columns not supplied get 0.0 or an empty string, so a row never holds DBNull
+                    // in a column where AllowDBNull is false.
+                    if (i < dt.Columns.Count)
+                    {
+                        do
+                        {
+                            if (dt.Columns[i].DataType == Type.GetType("System.Double"))
+                            {
+                                val[i] = 0.0;
+                            }
+                            else
+                            {
+                                val[i] = "";
+                            }
+                            i++;
+                        }
+                        while (i < dt.Columns.Count);
+                    }
+                    dt.Rows.Add(val);
+                    return new MethodReturn(place);
+                case "removerow":
+                    rt = CRunner.RunCode(place, false, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    // The row index counts within the filtered and sorted view, not in dt.Rows.
+                    // AcceptChanges then removes the row from the table for good.
+                    dt.DefaultView[(int)rt.vDouble].Delete();
+                    dt.AcceptChanges();
+                    return new MethodReturn(place);
+                case "removecol":
+                    // Clearing the filter first keeps the filter expression from referring to the
+                    // column that is about to be removed.
+                    dt.DefaultView.RowFilter = "";
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    // The ordinal is read before removal because it is no longer available
+                    // afterwards. It is the matching grid style index.
+                    int colIndex = dt.Columns[rt.vString].Ordinal;
+                    dt.Columns.Remove(rt.vString);
+                    table.TableStyles[0].GridColumnStyles.RemoveAt(colIndex);
+                    dt.AcceptChanges();
+                    return new MethodReturn(place);
+                case "clear":
+                    dt.Clear();
+                    dt.AcceptChanges();
+                    return new MethodReturn(place);
+                // Row numbers in cell always index the current view, so they shift when the filter
+                // or sort changes.
+                case "cell":
+                    if (assign)
+                    {
+                        rt = CRunner.RunCode(place, true, true, ref locals);
+                        place = rt.place;
+                        string colName1 = rt.vString;
+                        place.WordI++;
+                        rt = CRunner.RunCode(place, false, true, ref locals);
+                        place = rt.place;
+                        place.WordI++;
+                        // The second increment skips the word between the closing bracket and the
+                        // assigned value.
+                        place.WordI++;
+                        int rowNum = (int)rt.vDouble;
+                        if (dt.Columns[colName1].DataType == Type.GetType("System.Double"))
+                        {
+                            rt = CRunner.RunCode(place, false, true, ref locals);
+                            // When the column is sorted on, writing through the view can move the
+                            // row to a new view position.
+                            dt.DefaultView[rowNum][colName1] = rt.vDouble;
+                        }
+                        else
+                        {
+                            rt = CRunner.RunCode(place, true, true, ref locals);
+                            dt.DefaultView[rowNum][colName1] = rt.vString;
+                        }
+                        place = rt.place;
+                        dt.AcceptChanges();
+                        return new MethodReturn(place);
+                    }
+                    else
+                    {
+                        place.WordI++;
+                        rt = CRunner.RunCode(place, true, true, ref locals);
+                        place = rt.place;
+                        string colName1 = rt.vString;
+                        place.WordI++;
+                        rt = CRunner.RunCode(place, false, true, ref locals);
+                        place = rt.place;
+                        place.WordI++;
+                        if (dt.Columns[colName1].DataType == Type.GetType("System.Double"))
+                        {
+                            // Numbers are formatted with the interpreter culture so scripts see
+                            // the same decimal separator they parse with.
+                            return new MethodReturn(place, ((double)dt.DefaultView[(int)rt.vDouble][colName1]).ToString(CRunner.cul));
+                        }
+                        else
+                        {
+                            return new MethodReturn(place, dt.DefaultView[(int)rt.vDouble][colName1].ToString());
+                        }
+                    }
+                case "selectedrow":
+                    // RowNumber is the grid's position, which follows the view bound as
+                    // DataSource.
+                    return new MethodReturn(place, table.CurrentCell.RowNumber.ToString(CRunner.cul));
+                case "selectedcol":
+                    return new MethodReturn(place, table.TableStyles[0].GridColumnStyles[table.CurrentCell.ColumnNumber].MappingName);
+                case "colname":
+                    place.WordI++;
+                    rt = CRunner.RunCode(place, false, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    // The index comes from the grid styles, which share column ordinals only while
+                    // they stay in step with the data columns.
+                    return new MethodReturn(place, table.TableStyles[0].GridColumnStyles[(int)rt.vDouble].MappingName);
+                case "colnumber":
+                    place.WordI++;
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    return new MethodReturn(place, dt.Columns[rt.vString].Ordinal.ToString(CRunner.cul));
+                case "colwidth":
+                    if (assign)
+                    {
+                        rt = CRunner.RunCode(place, true, true, ref locals);
+                        place = rt.place;
+                        place.WordI++;
+                        place.WordI++;
+                        string colName1 = rt.vString;
+                        rt = CRunner.RunCode(place, false, true, ref locals);
+                        place = rt.place;
+                        table.TableStyles[0].GridColumnStyles[colName1].Width = (int)(rt.vDouble * CRunner.fixX);
+                        return new MethodReturn(place);
+                    }
+                    else
+                    {
+                        place.WordI++;
+                        rt = CRunner.RunCode(place, true, true, ref locals);
+                        place = rt.place;
+                        place.WordI++;
+                        // Integer width divided by the scale factor gives a fractional result, for
+                        // example 150 / 1.5 = 100.
+                        return new MethodReturn(place, (table.TableStyles[0].GridColumnStyles[rt.vString].Width / CRunner.fixX).ToString(CRunner.cul));
+                    }
+                case "savexml":
+                    // Sort and filter are saved and written back after the table is placed in and
+                    // taken out of the temporary DataSet.
+                    string sort = dt.DefaultView.Sort;
+                    string filter = dt.DefaultView.RowFilter;
+                    DataSet xmlDs = new DataSet("temp");
+                    // A DataTable can belong to only one DataSet. Clearing the set afterwards
+                    // releases dt so this can run again.
+                    xmlDs.Tables.Add(dt);
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    XmlTextWriter xw = new XmlTextWriter(Path.Combine(CRunner.b4pDir, rt.vString), Encoding.UTF8);
+                    // Writing the schema keeps column types, so loadxml can restore numeric
+                    // columns as doubles.
+                    xmlDs.WriteXml(xw, System.Data.XmlWriteMode.WriteSchema);
+                    xmlDs.Tables.Clear();
+                    dt.DefaultView.Sort = sort;
+                    dt.DefaultView.RowFilter = filter;
+                    xw.Close();
+                    // The grid is bound to the view again after the table has moved in and out of
+                    // the DataSet.
+                    table.DataSource = dt.DefaultView;
+                    dt.AcceptChanges();
+                    return new MethodReturn(place);
+                case "loadxml":
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    XmlTextReader xr = new XmlTextReader(Path.Combine(CRunner.b4pDir, rt.vString));
+                    // DTDs are refused, so the document cannot pull in entity definitions.
+                    xr.DtdProcessing = DtdProcessing.Prohibit;
+                    // Grid styles are rebuilt from the loaded schema. The old ones are cleared
+                    // before reading, so a read failure leaves the grid without styles.
+                    table.TableStyles[0].GridColumnStyles.Clear();
+                    DataSet xmlDs1 = new DataSet("temp");
+                    xmlDs1.ReadXml(xr, System.Data.XmlReadMode.ReadSchema);
+                    foreach (DataColumn dc in xmlDs1.Tables[0].Columns)
+                    {
+                        table.TableStyles[0].GridColumnStyles.Add(NewColumnStyle(dc.ColumnName));
+                    }
+                    // The loaded table replaces the control's table, so later calls work on it
+                    // through table.dataTable.
+                    table.DataSource = xmlDs1.Tables[0].DefaultView;
+                    dt = xmlDs1.Tables[0];
+                    table.dataTable = dt;
+                    // The locale is set so filters, sorts and comparisons follow the interpreter
+                    // culture.
+                    dt.Locale = CRunner.cul;
+                    // The table is detached from the temporary set so it is not owned by it
+                    // afterwards.
+                    xmlDs1.Tables.Clear();
+                    xmlDs1 = null;
+                    xr.Close();
+                    return new MethodReturn(place);
+                case "savecsv":
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    string path = rt.vString;
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    // Only the first character of the separator argument is used. An empty string
+                    // throws.
+                    char sep = rt.vString[0];
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    bool headers;
+                    if (rt.vString == "false" || rt.vString == "0") headers = false; else headers = true;
+                    SaveCSV(path, sep, headers, dt);
+                    return new MethodReturn(place);
+                case "loadcsv":
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    string path1 = rt.vString;
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    char sep1 = rt.vString[0];
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    bool headers1;
+                    if (rt.vString == "false" || rt.vString == "0") headers1 = false; else headers1 = true;
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    bool createColumns;
+                    if (rt.vString == "false" || rt.vString == "0") createColumns = false; else createColumns = true;
+                    LoadCSV(path1, sep1, headers1, createColumns, dt, table, place);
+                    return new MethodReturn(place);
+                case "colcount":
+                    // This counts every column, including columns the grid may not display.
+                    return new MethodReturn(place, dt.Columns.Count.ToString());
+                case "rowcount":
+                    // The count is for the filtered view, matching the row indexes used by cell
+                    // and removerow.
+                    return new MethodReturn(place, dt.DefaultView.Count.ToString());
+                case "selectcell":
+                    rt = CRunner.RunCode(place, true, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    string colName2 = rt.vString;
+                    rt = CRunner.RunCode(place, false, true, ref locals);
+                    place = rt.place;
+                    place.WordI++;
+                    // The grid column index is taken from the data column ordinal, which works
+                    // only while styles and columns have the same order.
+                    table.CurrentCell = new DataGridCell((int)rt.vDouble, dt.Columns[colName2].Ordinal);
+                    return new MethodReturn(place);
+                case "casesensitive":
+                    if (assign)
+                    {
+                        rt = CRunner.RunCode(place, true, true, ref locals);
+                        place = rt.place;
+                        if (rt.vString == "false" || rt.vString == "0")
+                        {
+                            dt.CaseSensitive = false;
+                            return new MethodReturn(place);
+                        }
+                        if (rt.vString == "true" || rt.vString == "1")
+                        {
+                            dt.CaseSensitive = true;
+                            return new MethodReturn(place);
+                        }
+                        // Values other than true, false, 1 and 0 raise a syntax error.
+                        CRunner.ThrowError("Syntax error", place.LineI);
+                    }
+                    else return new MethodReturn(place, dt.CaseSensitive.ToString(CRunner.cul).ToLower(CRunner.cul));
+                    break;
+                case "color":
+                    if (!assign) 
+                    {
+                        // Colours are returned as signed ARGB integers in the interpreter culture.
+                        return new MethodReturn(place, table.propColor.ToArgb().ToString(CRunner.cul));
+                    }
+                    table.propColor = CRunner.GetColor(ref place, ref locals);
+                    return new MethodReturn(place);
+                case "fontcolor":
+                    if (!assign) 
+                    {
+                        return new MethodReturn(place, table.ForeColor.ToArgb().ToString(CRunner.cul));
+                    }
+                    table.ForeColor = CRunner.GetColor(ref place, ref locals);
+                    return new MethodReturn(place);
+                case "headercolor":
+                    if (!assign)
+                    {
+                        return new MethodReturn(place, table.HeaderBackColor.ToArgb().ToString(CRunner.cul));
+                    }
+                    table.HeaderBackColor = CRunner.GetColor(ref place, ref locals);
+                    return new MethodReturn(place);
+                case "linescolor":
+                    if (!assign) 
+                    {
+                        return new MethodReturn(place, table.GridLineColor.ToArgb().ToString(CRunner.cul));
+                    }
+                    table.GridLineColor = CRunner.GetColor(ref place, ref locals);
+                    return new MethodReturn(place);
+                case "headerfontcolor":
+                    if (!assign) 
+                    {
+                        return new MethodReturn(place, table.HeaderForeColor.ToArgb().ToString(CRunner.cul));
+                    }
+                    table.HeaderForeColor = CRunner.GetColor(ref place, ref locals);
+                    return new MethodReturn(place);
+                case "headervisible":
+                    if (assign)
+                    {
+                        rt = CRunner.RunCode(place, true, true, ref locals);
+                        place = rt.place;
+                        if (rt.vString == "false" || rt.vString == "0")
+                        {
+                            table.ColumnHeadersVisible = false;
+                            return new MethodReturn(place);
+                        }
+                        if (rt.vString == "true" || rt.vString == "1")
+                        {
+                            table.ColumnHeadersVisible = true;
+                            return new MethodReturn(place);
+                        }
+                        CRunner.ThrowError("Syntax error", place.LineI);
+                    }
+                    else return new MethodReturn(place, table.ColumnHeadersVisible.ToString(CRunner.cul).ToLower(CRunner.cul));
+                    break;
+            }
+            if (CRunner.htSharedProperties.Contains(method)) return CRunner.SharedProperties(table, method, ref place, assign, ref locals);
+            return new MethodReturn(place);
+        }
+
+        /// <summary>
+        /// Writes every row of dt, not only the filtered view, to a UTF-8 file under the program
+        /// folder, with fields quoted as needed and lines ending in CRLF.
+        /// </summary>
+        void SaveCSV(string fileName, char sep, bool includeHeader, DataTable dt)
+        {
+            int cols = dt.Columns.Count;
+            bool[] isDouble = new bool[cols];
+            StringBuilder d = new StringBuilder();
+            // A field is quoted when it contains a quote, CR, LF or the separator.
+            char[] problemChars = ("\"\r\n" + sep).ToCharArray();
+            using (StreamWriter sw = new StreamWriter(Path.Combine(CRunner.b4pDir, fileName), false, Encoding.UTF8))
+            {
+                int i;
+                for (i = 0; i < cols; i++)
+                {
+                    if (includeHeader) d.Append(Word(dt.Columns[i].ColumnName, problemChars, sep));
+                    if (dt.Columns[i].DataType == Type.GetType("System.Double")) isDouble[i] = true; else isDouble[i] = false;
+                }
+                if (includeHeader)
+                {
+                    // Each field adds a trailing separator, so the last one is overwritten with CR
+                    // before LF is added. With zero columns d is empty and this index throws.
+                    d[d.Length - 1] = '\r';
+                    d.Append('\n');
+                }
+                foreach (DataRow row in dt.Rows)
+                {
+                    for (i = 0; i < cols; i++)
+                    {
+                        if (isDouble[i])
+                        {
+                            // Doubles use the interpreter culture. With a comma decimal separator
+                            // and a comma sep, every number gets quoted.
+                            d.Append(Word(((double)row[i]).ToString(CRunner.cul), problemChars, sep));
+                        }
+                        else
+                        {
+                            d.Append(Word((string)row[i], problemChars, sep));
+                        }
+                    }
+                    d[d.Length - 1] = '\r';
+                    d.Append('\n');
+                }
+                sw.Write(d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the field followed by sep, quoting it and doubling inner quotes when it holds a
+        /// problem character. For example a"b becomes "a""b".
+        /// </summary>
+        private string Word(string word, char[] problemChars, char sep)
+        {
+            if (word.IndexOfAny(problemChars) > -1)
+            {
+                word = "\"" + word + "\"";
+                // The search starts past the opening quote and stops before the closing one. After
+                // an insert, the next search starts at i + 2 to skip the doubled pair.
+                for (int i = word.IndexOf('\"', 1); i > -1 && i < word.Length - 1; i = word.IndexOf("\"", i + 2))
+                {
+                    word = word.Insert(i, "\"");
+                }
+            }
+            return word + sep;
+        }
+
+        /// <summary>
+        /// Loads a CSV file into dt. The first line gives column names, or the first data row when
+        /// headerExist is false. The grid is unbound while loading and always bound again in
+        /// finally.
+        /// </summary>
+        private void LoadCSV(string fileName, char sep, bool headerExist, bool createColumns, DataTable dt, CEnhancedTable cmb, Place place)
+        {
+            try
+            {
+                using (StreamReader sr = new StreamReader(Path.Combine(CRunner.b4pDir, fileName), Encoding.UTF8))
+                {
+                    // The grid is detached so adding many rows does not refresh it each time.
+                    cmb.DataSource = null;
+                    StringBuilder sb = new StringBuilder();
+                    char[] buffer = new char[4096];
+                    int read = 0;
+                    while ((read = sr.Read(buffer, 0, 4096)) > 0)
+                    {
+                        sb.Append(buffer, 0, read);
+                    }
+                    string data;
+                    // A final CRLF is ensured so every record, including the last, ends with the
+                    // '\r' the parsers look for. An empty file throws here.
+                    if (sb[sb.Length - 1] != '\n') data = sb.ToString() + "\r\n";
+                    else data = sb.ToString();
+                    int i = 0, quotePos;
+                    int pos;
+                    int j;
+                    ArrayList types = new ArrayList();
+                    // Parses only the first line into types. A doubled quote inside a quoted field
+                    // is skipped but kept doubled in the stored text.
+                    while (i < data.Length)
+                    {
+                        if (data[i] == '"')
+                        {
+                            quotePos = data.IndexOf("\"", i + 1);
+                            while (quotePos < data.Length && quotePos > -1)
+                            {
+                                if (quotePos == data.Length - 1 || data[quotePos + 1] != '"') break;
+                                quotePos = data.IndexOf("\"", quotePos + 2);
+                            }
+                            types.Add(data.Substring(i + 1, quotePos - i - 1));
+                            // This skips the closing quote and the following separator or CR.
+                            i = quotePos + 2;
+                            if (data[quotePos + 1] == '\r')
+                            {
+                                // After CR, one more step skips LF, leaving i at the start of the
+                                // second line.
+                                i++;
+                                break;
+                            }
+                            continue;
+                        }
+                        else
+                        {
+                            quotePos = data.IndexOf(sep, i);
+                            pos = data.IndexOf('\r', i);
+                            if (pos < quotePos || quotePos == -1)
+                            {
+                                // Records are assumed to end in CRLF. A line ending in bare LF has
+                                // no '\r' at this point.
+                                types.Add(data.Substring(i, pos - i));
+                                i = pos + 2;
+                                break;
+                            }
+                            else
+                            {
+                                types.Add(data.Substring(i, quotePos - i));
+                                i = quotePos + 1;
+                            }
+                        }
+                    }
+                    bool[] isDouble = new bool[types.Count];
+                    int cols = types.Count;
+                    object[] val = new object[cols];
+                    // creates the columns depending on the property createColumns
+                    if (createColumns)
+                    {
+                        // The view filter and sort are cleared before the columns go away, so they
+                        // cannot refer to removed columns.
+                        dt.DefaultView.RowFilter = "";
+                        dt.DefaultView.Sort = "";
+                        dt.Columns.Clear();
+                        dt.Rows.Clear();
+                        cmb.TableStyles[0].GridColumnStyles.Clear();
+                        for (j = 0; j < cols; j++)
+                        {
+                            if (!headerExist)
+                            {
+                                // Without headers, columns are named Column1, Column2 and so on.
+                                // All created columns are text columns.
+                                DataGridTextBoxColumn col = NewColumnStyle("Column" + (j + 1).ToString());
+                                // A default width of 75 is scaled by scaleX, not by the fixX used
+                                // for script-given widths.
+                                col.Width = (int)(75 * CRunner.scaleX);
+                                cmb.TableStyles[0].GridColumnStyles.Add(col);
+                                dt.Columns.Add("Column" + (j + 1).ToString(), Type.GetType("System.String"));
+                            }
+                            else
+                            {
+                                DataGridTextBoxColumn col = NewColumnStyle(types[j].ToString());
+                                col.Width = (int)(75 * CRunner.scaleX);
+                                cmb.TableStyles[0].GridColumnStyles.Add(col);
+                                dt.Columns.Add(types[j].ToString(), Type.GetType("System.String"));
+                            }
+                        }
+                        if (!headerExist)
+                        {
+                            for (j = 0; j < cols; j++)
+                            {
+                                // When there is no header, the parsed first line is the first data
+                                // row.
+                                val[j] = types[j].ToString();
+                            }
+                            dt.Rows.Add(val);
+                        }
+                    }
+                    else
+                    {
+                        // check columns number and type
+                        if (dt.Columns.Count != types.Count)
+                        {
+                            CRunner.ThrowError("Columns number and type do not match data file.", place.LineI);
+                        }
+                        for (j = 0; j < cols; j++)
+                        {
+                            if (dt.Columns[j].DataType == Type.GetType("System.Double"))
+                            {
+                                isDouble[j] = true;
+                                if (!headerExist)
+                                    val[j] = Double.Parse(types[j].ToString(), CRunner.cul);
+                            }
+                            else
+                            {
+                                isDouble[j] = false;
+                                if (!headerExist)
+                                    val[j] = types[j].ToString();
+                            }
+                        }
+                        if (!headerExist) dt.Rows.Add(val);
+                    }
+                    // create lines
+                    while (i < data.Length - 1)
+                    {
+                        for (j = 0; j < cols - 1; j++)
+                        {
+                            if (isDouble[j])
+                                val[j] = Double.Parse(ReadWord(ref data, ref i, sep), CRunner.cul);
+                            else
+                                val[j] = ReadWord(ref data, ref i, sep);
+                        }
+                        // The last field of each record ends at CR, not at the separator. The i++
+                        // that follows skips the LF.
+                        if (isDouble[j]) val[j] = Double.Parse(ReadWord(ref data, ref i, '\r'), CRunner.cul);
+                        else val[j] = ReadWord(ref data, ref i, '\r');
+                        i++;
+                        dt.Rows.Add(val);
+                    }
+                }
+            }
+            finally
+            {
+                cmb.DataSource = dt.DefaultView;
+            }
+        }
+
+        /// <summary>
+        /// Reads one field starting at i and moves i past its terminator. In a quoted field,
+        /// doubled quotes are collapsed by removing characters from data itself, which is why data
+        /// is passed by ref.
+        /// </summary>
+        private string ReadWord(ref string data, ref int i, char sep)
+        {
+            int pos;
+            string word;
+            if (data[i] == '\"')
+            {
+                pos = data.IndexOf("\"", i + 1);
+                while (pos < data.Length && pos > -1)
+                {
+                    if (pos == data.Length - 1 || data[pos + 1] != '"') break;
+                    data = data.Remove(pos + 1, 1);
+                    pos = data.IndexOf("\"", pos + 1);
+                }
+                word = data.Substring(i + 1, pos - i - 1);
+                // This skips the closing quote and its terminator. The caller's CR handling
+                // expects this.
+                i = pos + 2;
+            }
+            else
+            {
+                pos = data.IndexOf(sep, i);
+                // A missing terminator gives pos -1 and Substring throws.
+                word = data.Substring(i, pos - i);
+                i = pos + 1;
+            }
+            return word;
+        }
+
+        /// <summary>
+        /// The mapping name binds the style to the data column of the same name, and the header
+        /// shows that name.
+        /// </summary>
+        private DataGridTextBoxColumn NewColumnStyle(string name)
+        {
+            DataGridTextBoxColumn col = new DataGridTextBoxColumn();
+            col.MappingName = name;
+            col.HeaderText = name;
+            return col;
+        }
+
+        /// <summary>
+        /// The handler is attached only when the script defines a routine named
+        /// &lt;table&gt;_selectionchanged.
+        /// </summary>
+        private void AddEvents(CEnhancedTable cmb)
+        {
+            if (CRunner.htSubs.ContainsKey(cmb.name + "_selectionchanged")) cmb.CurrentCellChanged += new EventHandler(SelectionChanged);
+        }
+
+        private void SelectionChanged(object sender, EventArgs e)
+        {
+            CEnhancedTable cmb = (CEnhancedTable)sender;
+            Sub sub = CRunner.htSubs[cmb.name + "_selectionchanged"];
+            // The routine receives the column name, the view row number as text, and the table
+            // name.
+            CRunner.StartSub(sub.place, sub.createVarsForEvent(cmb.TableStyles[0].GridColumnStyles[cmb.CurrentCell.ColumnNumber].MappingName, cmb.CurrentCell.RowNumber.ToString(CRunner.cul), cmb.name), sub);
+        }
+
+        public override void AddRunTimeEvent(object sender, string name)
+        {
+            CEnhancedTable cmb = (CEnhancedTable)sender;
+            switch (name)
+            {
+                case "selectionchanged": cmb.CurrentCellChanged += new EventHandler(SelectionChanged); break;
+                default: break;
+            }
+        }
+
+        /// <summary>
+        /// Builds a table from a designer description string. The name is lower-cased because
+        /// control lookups use lower-case keys.
+        /// </summary>
+        public override void ShortAdd(string s)
+        {
+            Single fontSize;
+            int left, top, width, height;
+            string text, name, parentName;
+            Color color, foreColor;
+            Boolean enabled, visible;
+            CBuildDesigner.TableGetProperties(s, out parentName, out name, out left, out top, out width, out height, out text, out color, out foreColor, out enabled, out visible, out fontSize);
+            name = name.ToLower(CRunner.cul);
+            CEnhancedTable cmb = new CEnhancedTable(name);
+            cmb.name = name;
+            cmb.Left = left;
+            cmb.Top = top;
+            cmb.Width = width;
+            cmb.Height = height;
+            cmb.Text = text;
+            cmb.propColor = color;
+            cmb.ForeColor = foreColor;
+            cmb.Enabled = enabled;
+            cmb.Visible = visible;
+            cmb.Font = new Font(cmb.Font.Name, fontSize, cmb.Font.Style);
+            CRunner.htControls.Add(cmb.name, new WrapControl(cmb, this));
+            // The parent must already be registered, otherwise the cast on the lookup result
+            // throws.
+            Control parent = (Control)((WrapControl)CRunner.htControls[parentName]).control;
+            parent.Controls.Add(cmb);
+            AddEvents(cmb);
+        }
+
+        /// <summary>
+        /// Creates a table at run time from script arguments: parent, name, left, top, width and
+        /// height.
+        /// </summary>
+        public MethodReturn addTable(Place place, ref Locals locals)
+        {
+            place.WordI++;
+            string name, parentName;
+            Word parent = CRunner.nextWord(false, ref place);
+            // A bare word naming an existing control is taken as the parent directly. Otherwise
+            // the argument is evaluated as a string expression.
+            if ((parent.KeyWord & CConstants.Immediate) == CConstants.Immediate && CRunner.htControls.Contains(parent.Value.ToLower(CRunner.cul)))
+            {
+                parentName = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
+            }
+            else
+            {
+                RunReturn rt = CRunner.RunCode(place, true, true, ref locals);
+                place = rt.place;
+                parentName = rt.vString.ToLower(CRunner.cul);
+            }
+            place.WordI++;
+            RunReturn r = CRunner.RunCode(place, true, true, ref locals);
+            place = r.place;
+            name = r.vString.ToLower(CRunner.cul);
+            place.WordI++;
+
+            r = CRunner.RunCode(place, false, true, ref locals);
+            place = r.place;
+            int left = (int)r.vDouble; place.WordI++;
+
+            r = CRunner.RunCode(place, false, true, ref locals);
+            place = r.place;
+            int top = (int)r.vDouble; place.WordI++;
+
+            r = CRunner.RunCode(place, false, true, ref locals);
+            place = r.place;
+            int width = (int)r.vDouble; place.WordI++;
+
+            r = CRunner.RunCode(place, false, true, ref locals);
+            place = r.place;
+            int height = (int)r.vDouble; place.WordI++;
+            CEnhancedTable cmb = new CEnhancedTable(name);
+            cmb.name = name;
+            cmb.Left = left;
+            cmb.Top = top;
+            cmb.Height = height;
+            cmb.Width = width;
+            cmb.Visible = true;
+            Control par = (Control)((WrapControl)CRunner.htControls[parentName]).control;
+            par.Controls.Add(cmb);
+            // The name is added to htControls, which throws if a control with that name already
+            // exists.
+            CRunner.htControls.Add(name, new WrapControl(cmb, this));
+            AddEvents(cmb);
+            return new MethodReturn(place);
+        }
+
+    }
+}

@@ -1,0 +1,307 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+namespace Dbasic.DesignControls 
+{
+	public class CDesignListBox : Panel, IDesignControl
+	{
+		private Font fontVal;
+		private static string[] events = {"GotFocus","LostFocus","SelectionChanged (Index, Value)"};
+		bool mouseDown,mouseMove;
+		int px,py;
+		string nameVal; 
+		frmDesign frmDesign;
+		frmDesign.MouseMode mouseMode;
+
+		bool enabledVal = true;
+		bool visibleVal = true;
+
+		public ArrayList alData = new ArrayList();
+		string dataText = "";
+
+		SolidBrush brush = new SolidBrush(Color.White);
+		SolidBrush textBrush = new SolidBrush(Color.Black);
+		Pen pen = new Pen(Color.Black);
+
+		public CDesignListBox(frmDesign frmDesign)
+		{
+			
+			font = frmDesign.font;
+			Size = new Size(80,50);
+
+			this.BackColor = Color.White;
+			this.frmDesign = frmDesign;
+		
+			SharedNew();
+		}
+		public CDesignListBox(frmDesign frmDesign, string name)
+		{
+			this.name = name;
+			this.frmDesign = frmDesign;
+	
+			SharedNew();
+		}
+		/// <summary>
+		/// Common to both constructors; hooks the mouse and resize events and clears Text.
+		/// </summary>
+		private void SharedNew()
+		{
+			MouseDown+=new MouseEventHandler(CDesignButton_MouseDown);
+			MouseMove+=new MouseEventHandler(CDesignButton_MouseMove);
+			MouseUp+=new MouseEventHandler(CDesignButton_MouseUp);
+			Resize+=new EventHandler(CDesignButton_Resize);
+
+			Text = "";
+		}
+
+		private void CDesignButton_MouseDown(object sender, MouseEventArgs e)
+		{
+			Focus();
+			frmDesign.ActiveControl = this;
+
+			frmDesign.mMouseDown(this,ref px,ref py,e.X,e.Y,ref mouseMode, ref mouseDown);
+		}
+		private void CDesignButton_MouseMove(object sender, MouseEventArgs e)
+		{
+			frmDesign.mMouseMove(this,ref px,ref py,e.X,e.Y,ref mouseMode, ref mouseDown, ref mouseMove);
+		}
+		private void CDesignButton_MouseUp(object sender, MouseEventArgs e)
+		{
+			mouseDown = false;
+			mouseMove = false;
+		}
+		public override string ToString()
+		{
+			// Splitting on both CR and LF makes every CRLF give an empty piece between lines, so
+			// only even indices are read. Empty lines are dropped and ls counts the items that
+			// remain. Example: "a\r\nb" gives {"a","","b"}, so ls is 2.
+			string[] tt = dataText.Split("\r\n".ToCharArray());
+			string stt= "";
+			int ls = 0;
+			for(int i=0;i<tt.Length;i+=2)
+				if (tt[i] != "") 
+				{
+					ls++;
+					stt += frmDesign.Psik(tt[i],true,true);
+				}
+
+			string s;
+			// The item count comes before the items so the reader knows how many values to take;
+			// the font size closes the list.
+			s =	"addlistbox("+
+				frmDesign.Psik(((IDesignControl)Parent).name.ToLower(CRunner.cul),true,false)+
+				frmDesign.Psik(name,true,false)+
+				frmDesign.Psik(Left,true)+
+				frmDesign.Psik(Top,true)+
+				frmDesign.Psik(Width,true)+
+				frmDesign.Psik(Height,true)+
+				frmDesign.Psik(Text,true,true)+
+				frmDesign.Psik(BackColor.R,true)+
+				frmDesign.Psik(BackColor.G,true)+
+				frmDesign.Psik(BackColor.B,true)+
+				frmDesign.Psik(ForeColor.R,true)+
+				frmDesign.Psik(ForeColor.G,true)+
+				frmDesign.Psik(ForeColor.B,true)+
+				frmDesign.Psik(myEnabled.ToString(CRunner.cul),true,false)+	
+				frmDesign.Psik(myVisible.ToString(CRunner.cul),true,false)+	
+				frmDesign.Psik(ls,true)+
+				stt+
+				frmDesign.Psik(font.Size.ToString(CRunner.cul),false,false)+
+				")@";
+			return s;
+		}
+		public static void FromString(frmDesign _frmDesign, string s)
+		{
+			int l,t,w,h;
+			string p, n, text;
+			Color bgColor, textColor;
+			bool enabled,visible;
+			string[] alData;
+			float fontSize;
+			CBuildDesigner.ListBoxGetProperties(s,out p,out n,out l,out t,out w,out h,out text,out bgColor,out textColor, out enabled, out visible, out alData, out fontSize);
+
+			CDesignListBox l1 = new CDesignListBox(_frmDesign,n); 
+			l1.Left = l;
+			l1.Top = t;
+			l1.Text = text;
+			l1.myEnabled = enabled;	
+			l1.myVisible = visible;
+			// Rejoins the items with CRLF; the leading CRLF is then removed, but only if at least
+			// one item was added.
+			foreach(string ss in alData)
+				l1.dataText = l1.dataText + "\r\n"+ss;
+			if (alData.Length >0)
+				l1.dataText = l1.dataText.Remove(0,2);
+			l1.BackColor = bgColor;
+			l1.ForeColor = textColor;
+			l1.font =  new Font(_frmDesign.font.Name,fontSize,_frmDesign.font.Style);
+
+			IDesignControl v = null;
+			foreach (IDesignControl id in _frmDesign.alControls)
+			{
+				if (id.name.ToLower(CRunner.cul) == p)
+				{
+					v = id;
+					break;
+				}
+			}
+			((Control)v).Controls.Add(l1);
+
+			_frmDesign.alControls.Add(l1);
+			l1.Width = w;
+			l1.Height = h;
+			l1.ChangeProperties();
+		}
+		protected override void OnPaintBackground(PaintEventArgs pevent)	{	}
+
+		public void ChangeProperties()
+		{
+			brush.Color = BackColor;
+			textBrush.Color = ForeColor;
+			// Update followed by Refresh makes the new brush colours show at once.
+			Update();
+			Refresh();
+		}
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			Graphics g = e.Graphics;
+			g.FillRectangle(brush,0,0,Width,Height);
+			g.DrawRectangle(pen,0,0,Width-1,Height-1);
+			g.DrawString(name,font,textBrush, 5,5);
+
+			if (pen.Color == Color.Red) frmDesign.PaintRedPen(e,this);
+		}
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+		}
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+		}
+		private void CDesignButton_Resize(object sender, EventArgs e)
+		{
+			Refresh();
+		}
+		public string name
+		{
+			get {return nameVal;}
+			set {nameVal = value;}
+		}
+
+		public Color PenColor
+		{
+			set {pen.Color = value;}
+		}
+		public Font font
+		{
+			get {return fontVal;}
+			set {fontVal = value;}
+		}
+		public string[] EventsName
+		{
+			get { return CDesignListBox.events;}
+		}
+		public bool myEnabled
+		{
+			get {return enabledVal;}
+			set {enabledVal = value;}
+		}
+		public bool myVisible
+		{
+			get {return visibleVal;}
+			set {visibleVal = value;}
+		}
+		public void CopyControl()
+		{
+			CDesignListBox l = new CDesignListBox(frmDesign);
+			l.Left = Left+10;
+			l.Top = Top+10;	
+			l.name = frmDesign.NextAvailableName("ListBox");
+			l.font = font;
+			l.BackColor = BackColor;
+			l.ForeColor= ForeColor;
+			l.myEnabled = myEnabled;
+			l.myVisible = myVisible;
+			l.dataText = dataText;
+			l.Parent = Parent;
+			l.Width = Width;
+			l.Height = Height;
+			int i = frmDesign.alControls.IndexOf(l.Parent);
+			frmDesign.alControls.Insert(i+1,l);
+			l.BringToFront();	
+			l.ChangeProperties();
+			
+		}
+		public void SpecialProperties(bool close, bool save)
+		{
+			if (save)
+			{
+				dataText = frmDesign.txtData.Text;
+			}
+			// Text is disabled while the list box is edited and the data box is enabled; closing
+			// reverses this and clears the data box.
+			frmDesign.txtText.Enabled = close;
+			frmDesign.txtData.Enabled = !close;
+			if (!close)
+			{
+				frmDesign.txtData.Text = dataText;
+			}
+			else
+			{
+				frmDesign.txtData.Text = "";
+			}
+
+		}
+		#region IDesignControl Members
+
+		int IDesignControl.Top
+		{
+			get
+			{
+				return Top;
+			}
+			set
+			{
+				Top = value;
+			}
+		}
+
+		int IDesignControl.Left
+		{
+			get
+			{
+				return Left;
+			}
+			set
+			{
+				Left = value;
+			}
+		}
+
+		int IDesignControl.Width
+		{
+			get
+			{
+				return Width;
+			}
+			set
+			{
+				Width = value;
+			}
+		}
+
+		int IDesignControl.Height
+		{
+			get
+			{
+				return Height;
+			}
+			set
+			{
+				Height = value;
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,18 @@
+using Dbasic.Other;
+
+namespace Dbasic.KeyWords.AddObjects
+{
+    public class CkwAddCheckBox : CkeyWords
+    {
+        public CkwAddCheckBox(CRunner CRunner)
+            : base(CRunner)
+        {
+        }
+
+        public override MethodReturn Method(Place place, ref Locals locals)
+        {
+            // Only the place is passed on; any value from the add call is dropped.
+            return new MethodReturn(CRunner.CCheckBox.addCheckBox(place, ref locals).place);
+        }
+    }
+}

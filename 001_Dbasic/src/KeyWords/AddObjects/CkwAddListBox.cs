@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+using Dbasic.Controls;
+
+namespace Dbasic.KeyWords.AddObjects
+{
+    /// <summary>
+    /// Delegates to the list box helper through its addCombo method, which returns the new
+    /// position.
+    /// </summary>
+    public class CkwAddListBox : CkeyWords
+    {
+        public CkwAddListBox(CRunner CRunner)
+            : base(CRunner)
+        {
+        }
+
+        public override MethodReturn Method(Place place, ref Locals locals)
+        {
+            return new MethodReturn(CRunner.CListBox.addCombo(place, ref locals).place);
+        }
+    }
+}

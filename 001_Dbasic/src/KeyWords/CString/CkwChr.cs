@@ -1,0 +1,25 @@
+namespace Dbasic.KeyWords.CString
+{
+    public class CkwChr : CkeyWords
+    {
+        public CkwChr(CRunner CRunner)
+            : base(CRunner)
+        {
+        }
+
+        public override MethodReturn Method(Place place, ref Locals locals)
+        {
+            place.WordI++;
+
+            RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+
+            place.WordI++;
+            double i = rr.vDouble;
+
+            // Fractions are dropped by the cast, so 65.9 gives the same character as 65.
+            MethodReturn mr = new MethodReturn(place, ((char)i).ToString(CRunner.cul), 0);
+            return mr;
+        }
+    }
+}

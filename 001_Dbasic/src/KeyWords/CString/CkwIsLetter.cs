@@ -1,0 +1,24 @@
+using System;
+
+
+namespace Dbasic.KeyWords.CString
+{
+    public class CkwIsLetter:CkeyWords
+    {
+        public CkwIsLetter(CRunner CRunner)
+            : base(CRunner)
+        { }
+        /// <summary>
+        /// Tests only the first character of the argument; an empty string throws
+        /// IndexOutOfRangeException.
+        /// </summary>
+        public override MethodReturn Method(Place place, ref Locals locals)
+        {
+            place.WordI += 1;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
+            place.WordI += 1;
+            return new MethodReturn(place, Char.IsLetter(rr.vString[0]).ToString(Dbasic.CRunner.cul).ToLower(Dbasic.CRunner.cul));
+        }
+    }
+}

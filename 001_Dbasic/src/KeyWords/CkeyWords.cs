@@ -1,0 +1,39 @@
+using Dbasic.Other;
+using Dbasic.Forms;
+
+namespace Dbasic.KeyWords
+{
+    /// <summary>
+    /// Base of keyword handlers; Run dispatches to Method, which must return the place after the
+    /// keyword's arguments.
+    /// </summary>
+    public abstract class CkeyWords
+    {
+        /// <summary>
+        /// Flags naming the kind passed as RunCode's string argument: false evaluates a number,
+        /// true a string.
+        /// </summary>
+        protected const bool MATH = false;
+        protected const bool STRING = true;
+
+        protected CRunner CRunner;
+
+        public CkeyWords()
+        {
+            
+        }
+
+        public CkeyWords(CRunner CRunner)
+        {
+            this.CRunner = CRunner;
+        }
+
+
+        public MethodReturn Run(Place place, ref Locals locals)
+        {
+            return Method(place, ref locals);
+        }
+
+        public abstract MethodReturn Method(Place place, ref Locals locals);
+    }
+}

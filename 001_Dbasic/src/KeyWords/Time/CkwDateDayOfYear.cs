@@ -1,0 +1,24 @@
+using System;
+
+namespace Dbasic.KeyWords.Time
+{
+    public class CkwDateDayOfYear : CkeyWords
+    {
+        public CkwDateDayOfYear(CRunner CRunner)
+            : base(CRunner)
+        {
+        }
+
+        public override MethodReturn Method(Place place, ref Locals locals)
+        {
+            place.WordI++;
+            RunReturn rr1 = CRunner.RunCode(place, false, true, ref locals);
+            place = rr1.place;
+            long ticks = (long)rr1.vDouble;
+            place.WordI++;
+            DateTime dt = new DateTime(ticks);
+
+            return new MethodReturn(place, dt.DayOfYear.ToString(CRunner.cul), 0);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace Dbasic.KeyWords.Time
+{
+    public class CkwDateFormat : CkeyWords
+    {
+        public CkwDateFormat(CRunner CRunner)
+            : base(CRunner)
+        {
+        }
+
+        public override MethodReturn Method(Place place, ref Locals locals)
+        {
+            place.WordI++;
+
+            RunReturn rr1 = CRunner.RunCode(place, true, true, ref locals);
+            place = rr1.place;
+            place.WordI++;
+
+            // Lower-casing and then turning every m into M makes "mm" mean month, so minutes
+            // cannot be written in this format.
+            Dbasic.CRunner.dateFormat = rr1.vString.ToLower(CRunner.cul).Replace("m", "M");
+            return new MethodReturn(place);
+        }
+    }
+}

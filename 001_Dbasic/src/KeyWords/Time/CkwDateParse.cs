@@ -1,0 +1,34 @@
+using System;
+
+namespace Dbasic.KeyWords.Time
+{
+    public class CkwDateParse : CkeyWords
+    {
+        public CkwDateParse(CRunner CRunner)
+            :
+            base(CRunner)
+        {
+        }
+
+        public override MethodReturn Method(Place place, ref Locals locals)
+        {
+            place.WordI++;
+            RunReturn rr1 = CRunner.RunCode(place, true, true, ref locals);
+            place = rr1.place;
+            place.WordI++;
+
+            DateTime dt;
+
+            try
+            {
+                dt = DateTime.ParseExact(rr1.vString, Dbasic.CRunner.dateFormat, CRunner.cul);
+            }
+            catch
+            {
+                // A string that does not match dateFormat yields 0 ticks instead of an error.
+                dt = new DateTime(0);
+            }
+            return new MethodReturn(place, dt.Ticks.ToString(CRunner.cul), 0);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace Dbasic.KeyWords.Time
+{
+    public class CkwDateYear : CkeyWords
+    {
+        public CkwDateYear(CRunner CRunner)
+            :
+            base(CRunner)
+        {
+        }
+
+        public override MethodReturn Method(Place place, ref Locals locals)
+        {
+            place.WordI++;
+            RunReturn rr1 = CRunner.RunCode(place, false, true, ref locals);
+            place = rr1.place;
+            long ticks = (long)rr1.vDouble;
+            place.WordI++;
+            DateTime dt = new DateTime(ticks);
+
+            return new MethodReturn(place, dt.Year.ToString(CRunner.cul), 0);
+        }
+    }
+}

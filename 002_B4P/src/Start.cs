@@ -1,0 +1,37 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Resources;
+
+namespace B4P
+{
+	class Start
+	{
+		/// <summary>
+		/// Windows Forms needs a single-threaded apartment on the thread that shows the message
+		/// box.
+		/// </summary>
+		[STAThread()]
+		static void Main(string[] args)
+		{
+			new Start(args);
+		}
+
+		public Start(string[] args)
+		{
+			try
+			{
+				Assembly thisExe = Assembly.LoadFrom("Basic4ppc.dll");
+				// Passing true makes a missing type throw here instead of returning null, so the
+				// catch reports it.
+				Type t1 = thisExe.GetType("Dbasic.Form1", true);
+				MethodInfo minfo = t1.GetMethod("Main", BindingFlags.NonPublic|BindingFlags.Static);
+				minfo.Invoke(null, new Object[] { args });
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.ToString());
+			}
+		}
+	}
+}
