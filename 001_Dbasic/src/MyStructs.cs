@@ -56,7 +56,8 @@ namespace Dbasic
             Mispar,
             Tavit,
             Module,
-            TypeOf
+            TypeOf,
+            ControlShem
         }
     }
 
@@ -90,6 +91,12 @@ namespace Dbasic
     {
         public Place place;
         public string vString;
+
+        public MethodReturn(Place place, string vString)
+        {
+            this.place = place;
+            this.vString = vString;
+        }
 
         public MethodReturn(Place place, string vString, double vDouble)
         {
@@ -131,6 +138,17 @@ namespace Dbasic
         /// Arrays and Reg start null; the error label starts at CRunner.emptySpace.
         /// </summary>
         public Place errorLabel = CRunner.emptySpace;
+    }
+
+    /// <summary>
+    /// An operand of a formula being worked out: its value, its operator's priority and the index
+    /// of the operand that has taken it in.
+    /// </summary>
+    public struct NUMtype
+    {
+        public double val;
+        public int pri;
+        public int owned;
     }
 
     public struct Constant

@@ -4,6 +4,14 @@ using Dbasic.Forms;
 namespace Dbasic.KeyWords
 {
     /// <summary>
+    /// Keyword codes that words are compared with.
+    /// </summary>
+    public enum CwKeyWords
+    {
+        ByRef = 0
+    }
+
+    /// <summary>
     /// Base of keyword handlers; Run dispatches to Method, which must return the place after the
     /// keyword's arguments.
     /// </summary>

@@ -3,6 +3,8 @@ namespace Dbasic.Other {
 	using System.Collections;
 	using System.Runtime.CompilerServices;
 
+	public delegate void ChangedEventHandler(object sender, int changedIndex);
+
 	/// <summary>
 	/// ArrayList that raises Changed after each overridden mutation, passing the affected index, or
 	/// -1 when the whole list changed.

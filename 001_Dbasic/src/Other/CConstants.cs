@@ -8,6 +8,8 @@ namespace Dbasic.Other
 		{
 		}
 
+		public const string ParOpener = "(", ParCloser = ")", Comma = ",", Period = ".";
+
 		/// <summary>
 		/// Each flag holds one bit of the high byte, so they can be ORed into a word's KeyWord and
 		/// tested with a mask; Immediate is the sign bit.

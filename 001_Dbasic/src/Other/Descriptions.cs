@@ -8,6 +8,8 @@ using System.Runtime.InteropServices;
 
 namespace Dbasic.Other
 {
+   public enum ClipboardFormat { CF_UNICODETEXT = 13 }
+
    /// <summary>
    /// Static tables and helpers for the editor: keyword help texts in htDesc, one member list per
    /// control type, and identifier context menus that type a chosen name into the editor by

@@ -4,6 +4,15 @@ using System.IO;
 
 namespace Dbasic.Other
 {
+    /// <summary>
+    /// A file opened by FileOpen, kept in CRunner.htStreams.
+    /// </summary>
+    public interface IStream
+    {
+        void Close();
+        void Flush();
+    }
+
     public class CStreamRandom : FileStream, IStream
     {
         public CStreamRandom(string path, FileMode fileMode, FileAccess fileAccess)

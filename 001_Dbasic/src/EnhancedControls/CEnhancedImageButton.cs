@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+
+namespace Dbasic.EnhancedControls {
+	public class CEnhancedImageButton : Control {
+	}
+}

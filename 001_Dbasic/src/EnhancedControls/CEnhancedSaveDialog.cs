@@ -1,0 +1,4 @@
+namespace Dbasic.EnhancedControls {
+	public class CEnhancedSaveDialog {
+	}
+}

@@ -1,0 +1,5 @@
+namespace Dbasic.EnhancedControls {
+	public interface IEnhancedControl {
+		string propName { get; }
+	}
+}

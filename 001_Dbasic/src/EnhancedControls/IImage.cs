@@ -1,0 +1,7 @@
+using System.Drawing;
+
+namespace Dbasic.EnhancedControls {
+	public interface IImage {
+		Image ReturnImage { get; }
+	}
+}

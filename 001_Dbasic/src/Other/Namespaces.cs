@@ -1,0 +1,3 @@
+// Dbasic.Forms and Dbasic.Enhanced are named in using lines and hold nothing.
+namespace Dbasic.Forms { }
+namespace Dbasic.Enhanced { }

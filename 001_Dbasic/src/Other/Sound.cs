@@ -1,0 +1,6 @@
+namespace Dbasic.Other
+{
+    public class Sound
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+using Dbasic.DesignControls;
+
+namespace Dbasic
+{
+    public class frmDesign : Form, IDesignControl
+    {
+        public enum MouseMode { None }
+    }
+}
