@@ -15,9 +15,9 @@ namespace Dbasic
     #region METHODS
     public static string AppPath()
     {
-      // CodeBase is the path of the running assembly, and removing the file name leaves the
+      // Location is the path of the running assembly, and removing the file name leaves the
       // application's folder.
-      string sPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+      string sPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       return sPath;
     }
     #endregion

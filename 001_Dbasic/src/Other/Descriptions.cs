@@ -4,16 +4,13 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using Dbasic.Other;
-using System.Runtime.InteropServices;
 
 namespace Dbasic.Other
 {
-   public enum ClipboardFormat { CF_UNICODETEXT = 13 }
-
    /// <summary>
    /// Static tables and helpers for the editor: keyword help texts in htDesc, one member list per
-   /// control type, and identifier context menus that type a chosen name into the editor by
-   /// simulated keystrokes. It also reads and writes Unicode text on the device clipboard. LoadDesc
+   /// control type, and identifier context menus that type a chosen name into the editor, key by
+   /// key, at its caret. It also reads and writes Unicode text on the clipboard. LoadDesc
    /// and LoadKeyboardData each fill the tables with Dictionary.Add, so each may run only once; a
    /// second call throws ArgumentException on the first duplicate key.
    /// </summary>
@@ -52,18 +49,13 @@ namespace Dbasic.Other
 	 /// </summary>
 	 public static Dictionary<List<SProperties>,string> htControlsPropetiesAndNames = new Dictionary<List<SProperties>,string>(); 
 	 /// <summary>
-	 /// Set through SetForm1. Until it is set, mnuKeys fails on form1.textBox1, and its empty catch
-	 /// swallows the error, so shifted characters are silently not typed.
+	 /// Set through SetForm1. Until it is set, SendKeys and mnuKeys fail on form1.textBox1, and their
+	 /// empty catches swallow the error, so characters are silently not typed.
 	 /// </summary>
 	 private static Form1 form1;
 	 public const byte VK_Q = 0xDE;
 	 public const byte VK_OP = 0x39;
 	 public const byte VK_CP = 0x30;
-	 private const byte KEYEVENTF_KEYUP = 0x02;
-     public const byte VK_LSHIFT = 0xA0;
-
-	 [DllImport("Coredll.dll")]
-	 private static extern void keybd_event(byte bVk, byte bScan, uint dwFlags, uint dwExtraInfo);
      /// <summary>
      /// Character-to-key-code table used by both menu click handlers. The 26 is only the starting
      /// capacity; LoadKeyboardData adds letters, digits and '_', so the dictionary grows past it.
@@ -181,43 +173,60 @@ namespace Dbasic.Other
    }
 
    /// <summary>
-   /// Sends one unshifted key to whichever window has focus. Unlike mnuKeys, this method never
-   /// moves focus itself.
+   /// Types one unshifted key into form1.textBox1. Unlike mnuKeys, this method never moves focus
+   /// itself.
    /// </summary>
    public static void SendKeys(byte c)
    {
-      // Any exception from the native call is swallowed, so a failed key press is silent.
+      // Any exception, such as a null form1, is swallowed, so a failed key press is silent.
       try
       {
-         // The key is pressed and then released. Without the release the key would stay logically
-         // held down and could repeat or combine with later keys.
-         keybd_event(c, 0, 0, 0);
-         keybd_event(c, 0, KEYEVENTF_KEYUP, 0);
+         TypeKey(c, false);
       }
       catch{}
    }
 
    /// <summary>
-   /// Sends one key with Shift held, after first focusing form1.textBox1.
+   /// Types one key with Shift held, after first focusing form1.textBox1.
    /// </summary>
    public static void mnuKeys(byte b)
    {
-      // A null form1 or a failing native call ends up in the empty catch. In that case nothing is
-      // typed and no error is reported.
+      // A null form1 ends up in the empty catch. In that case nothing is typed and no error is
+      // reported.
       try
       {
-          // Focus moves to the editor box before the keys go out, so the shifted key lands there
-          // rather than on the menu or another control.
           form1.textBox1.Focus();
-         // The order is Shift down, key down, key up, Shift up. Shift must be down before the key
-         // and released only after it, or the key is read unshifted. If the final Shift release
-         // were skipped, every later key would also come out shifted.
-         keybd_event(VK_LSHIFT, 0, 0, 0);         
-         keybd_event(b, 0, 0, 0);
-         keybd_event(b, 0, KEYEVENTF_KEYUP, 0);
-         keybd_event(VK_LSHIFT, 0, KEYEVENTF_KEYUP, 0);
+          TypeKey(b, true);
       }
       catch{}
+   }
+
+   /// <summary>
+   /// The key's character replaces the selection of form1.textBox1 and leaves the caret after it:
+   /// a letter is lowercase, or uppercase with Shift; a digit is itself, Shift turns VK_OP and VK_CP
+   /// into '(' and ')'; VK_Q is '\'' or, with Shift, '"'; 0x6c is '_'. Left and Right only scroll the
+   /// caret into view.
+   /// </summary>
+   private static void TypeKey(byte b, bool shift)
+   {
+      TextBox tb = form1.textBox1;
+      if (b == (byte)Keys.Left || b == (byte)Keys.Right)
+      {
+         tb.ScrollToCaret();
+         return;
+      }
+      string s = ((char)b).ToString();
+      if (b == VK_Q)
+         s = shift ? "\"" : "'";
+      else if (b == 0x6c)
+         s = "_";
+      else if (shift && b == VK_OP)
+         s = "(";
+      else if (shift && b == VK_CP)
+         s = ")";
+      else if (!shift)
+         s = s.ToLower(CRunner.cul);
+      tb.SelectedText = s;
    }
 
    /// <summary>
@@ -903,89 +912,23 @@ namespace Dbasic.Other
 
    }
 
-      [DllImport("coredll.dll", SetLastError = true)]
-      private extern static bool OpenClipboard(System.IntPtr hWndNewOwner);
-      [DllImport("coredll.dll", SetLastError = true)]
-      private extern static bool CloseClipboard();
-      [DllImport("coredll.dll", SetLastError = true)]
-      private extern static bool EmptyClipboard();
-      [DllImport("coredll.dll", SetLastError = true)]
-      private extern static bool IsClipboardFormatAvailable(int uFormat);
-      [DllImport("coredll.dll", SetLastError = true)]
-      private extern static IntPtr GetClipboardData(uint uFormat);
-      [DllImport("coredll.dll", SetLastError = true)]
-      private extern static IntPtr SetClipboardData(uint uFormat, IntPtr hMem);
-      private const int GMEM_FIXED = 0x0000;
-      private const int LMEM_MOVEABLE = 0x0002;
-      private const int LMEM_ZEROINIT = 0x0040;
-      private const int LPTR = 0x0040;
-      [DllImport("coredll.dll", SetLastError = true)]
-      private extern static IntPtr LocalAlloc(uint uFlags, uint Bytes);
-      
       /// <summary>
-      /// Copies s into newly allocated native memory as UTF-16 with a terminating null character,
-      /// ready for SetClipboardData. A null string returns IntPtr.Zero and allocates nothing.
-      /// </summary>
-      private static IntPtr StringToHGlobalUni(string s)
-      {
-         if (s == null)
-            return IntPtr.Zero;
-
-         // UTF-16 uses two bytes per character, plus two bytes for the terminator. For example,
-         // "abc" needs (3 + 1) * 2 = 8 bytes.
-         int nBytes = (s.Length + 1) * 2;
-         // LMEM_ZEROINIT zero-fills the block. Since only pText.Length bytes are copied, the final
-         // two bytes stay zero and form the terminator.
-         IntPtr text = LocalAlloc(LMEM_ZEROINIT, (uint)nBytes);
-         // Encoding.Unicode is UTF-16 little-endian, which matches the clipboard's Unicode text
-         // format.
-         byte[] pText = Encoding.Unicode.GetBytes(s);
-         Marshal.Copy(pText, 0, text, pText.Length);
-         return text;
-      }
-
-
-      /// <summary>
-      /// Returns the clipboard's Unicode text. It returns "" when the clipboard cannot be opened or
-      /// holds no Unicode text.
+      /// Returns the clipboard's Unicode text. It returns "" when the clipboard holds no Unicode
+      /// text.
       /// </summary>
       public static string GetClipboardData()
       {
-          string text = "";
-          // Close is skipped on this path, because the clipboard was never opened.
-          if (!OpenClipboard(IntPtr.Zero))
-              return text;
-
-          // Retrieve available clipboard format 
-          if (IsClipboardFormatAvailable((int)ClipboardFormat.CF_UNICODETEXT))
-          {
-              IntPtr hGlobal = GetClipboardData((int)ClipboardFormat.CF_UNICODETEXT);
-              // The text is read up to the first null character.
-              text = Marshal.PtrToStringUni(hGlobal);
-
-          }
-          // The clipboard is closed on every path where it was opened, so other programs can use
-          // it again.
-          CloseClipboard();
-          return text;
+          return Clipboard.GetText(TextDataFormat.UnicodeText);
       }
 
 
       /// <summary>
-      /// Replaces the clipboard contents with Data as Unicode text. If the clipboard cannot be
-      /// opened, the method returns and changes nothing.
+      /// Replaces the clipboard contents with Data as Unicode text; every format left by the
+      /// previous owner is removed. Data must not be empty (every caller checks).
       /// </summary>
       public static void SetClipboardData(string Data)
       {
-          if (!OpenClipboard(IntPtr.Zero))
-              return;
-          // Emptying the clipboard first removes every format left by the previous owner.
-          // Afterwards only the new text is offered.
-          EmptyClipboard();
-          IntPtr hGlobal = StringToHGlobalUni(Data);
-          if (SetClipboardData((int)ClipboardFormat.CF_UNICODETEXT, hGlobal) == IntPtr.Zero)
-              return;
-          CloseClipboard();
+          Clipboard.SetText(Data, TextDataFormat.UnicodeText);
       }
 
   }
