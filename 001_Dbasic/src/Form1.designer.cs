@@ -454,7 +454,8 @@ namespace Dbasic {
 			// Form1
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
 			this.BackColor = System.Drawing.Color.Silver;
-			this.ClientSize = new System.Drawing.Size(242, 241);
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+			this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
 			this.Controls.Add(this.pnlFind);
 			this.Controls.Add(this.pnlInput);
 			this.Controls.Add(this.textBox1);

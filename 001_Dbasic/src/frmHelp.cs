@@ -372,7 +372,8 @@ namespace Dbasic
 			// frmHelp
 			// 
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
-			this.ClientSize = new System.Drawing.Size(240, 268);
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+			this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
 			this.Controls.Add(this.textBox1);
 			this.KeyPreview = true;
 			this.Menu = this.mainMenu1;

@@ -205,18 +205,16 @@ namespace Dbasic.Other
    /// The key's character replaces the selection of form1.textBox1 and leaves the caret after it:
    /// a letter is lowercase, or uppercase with Shift; a digit is itself, Shift turns VK_OP and VK_CP
    /// into '(' and ')'; VK_Q is '\'' or, with Shift, '"'; 0x6c is '_'. Left and Right only scroll the
-   /// caret into view.
+   /// caret into view. Like a real key press the character goes through the message queue, so it
+   /// lands after the key being handled now, such as the '.' whose KeyPress opened the menu.
    /// </summary>
    private static void TypeKey(byte b, bool shift)
    {
       TextBox tb = form1.textBox1;
-      if (b == (byte)Keys.Left || b == (byte)Keys.Right)
-      {
-         tb.ScrollToCaret();
-         return;
-      }
       string s = ((char)b).ToString();
-      if (b == VK_Q)
+      if (b == (byte)Keys.Left || b == (byte)Keys.Right)
+         s = null;
+      else if (b == VK_Q)
          s = shift ? "\"" : "'";
       else if (b == 0x6c)
          s = "_";
@@ -226,7 +224,13 @@ namespace Dbasic.Other
          s = ")";
       else if (!shift)
          s = s.ToLower(CRunner.cul);
-      tb.SelectedText = s;
+      form1.BeginInvoke(new MethodInvoker(delegate
+      {
+         if (s == null)
+            tb.ScrollToCaret();
+         else
+            tb.SelectedText = s;
+      }));
    }
 
    /// <summary>
