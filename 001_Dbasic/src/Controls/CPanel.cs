@@ -45,7 +45,7 @@ namespace Dbasic.Controls {
             string sParent;
             // A literal word that already names a control is taken directly as the parent.
             // Anything else is evaluated as an expression that yields the parent name.
-            if ((wtTest.KeyWord & Dbasic.Other.CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(wtTest.Value.ToLower(this.CRunner.cul))) {
+            if ((wtTest.KeyWord & Dbasic.Other.CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(wtTest.Value.ToLower(CRunner.cul))) {
                 sParent = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
             }
             else {

@@ -78,7 +78,7 @@ namespace Dbasic.Controls {
 
             Word wtTest = CRunner.nextWord(false, ref place);
             string sParent;
-            if ((wtTest.KeyWord & Dbasic.Other.CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(wtTest.Value.ToLower(this.CRunner.cul))) {
+            if ((wtTest.KeyWord & Dbasic.Other.CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(wtTest.Value.ToLower(CRunner.cul))) {
                 sParent = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
             }
             else {

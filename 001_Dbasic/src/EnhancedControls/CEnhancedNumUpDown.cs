@@ -1,6 +1,11 @@
 using System.Windows.Forms;
 
 namespace Dbasic.EnhancedControls {
-	public class CEnhancedNumUpDown : NumericUpDown {
+	/// <summary>
+	/// A numeric up-down that carries a script name, exposed through propName.
+	/// </summary>
+	public class CEnhancedNumUpDown : NumericUpDown, IEnhancedControl {
+		public string name;
+		public string propName { get { return name; } }
 	}
 }
