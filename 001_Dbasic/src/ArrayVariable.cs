@@ -40,13 +40,16 @@ namespace Dbasic
         public override void FromNumber(double d, int[] indices) { array.SetValue(d != 0, indices); }
     }
 
+    /// <summary>
+    /// Every numeric element type; a Char element holds its character code.
+    /// </summary>
     public class ArrayNumber : ArrayVariable
     {
         Type type;
         public ArrayNumber(Array array, Type type) { this.array = array; this.type = type; }
         public override string ToStringValue(int[] indices) { return ToDoubleValue(indices).ToString(CRunner.cul); }
-        public override double ToDoubleValue(int[] indices) { return Convert.ToDouble(array.GetValue(indices), CRunner.cul); }
+        public override double ToDoubleValue(int[] indices) { object o = array.GetValue(indices); return o is char ? (char)o : Convert.ToDouble(o, CRunner.cul); }
         public override void FromString(string s, int[] indices) { FromNumber(RegularVariable.ParseNumber(s), indices); }
-        public override void FromNumber(double d, int[] indices) { array.SetValue(Convert.ChangeType(d, type, CRunner.cul), indices); }
+        public override void FromNumber(double d, int[] indices) { array.SetValue(type == typeof(char) ? (object)(char)d : Convert.ChangeType(d, type, CRunner.cul), indices); }
     }
 }

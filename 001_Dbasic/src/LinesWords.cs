@@ -1182,7 +1182,7 @@ namespace Dbasic {
                             else if (lastWord1.Value == CConstants.ParOpener) {
                                 // ok
                             }
-                            else if (word.Value == CConstants.ParCloser && word.Value == "-") {
+                            else if (lastWord1.Value != CConstants.ParCloser && word.Value == "-") {
                                 // ok
                             }
                             else if (lastWord1.Value != CConstants.ParCloser && word.Value == CConstants.ParOpener) {

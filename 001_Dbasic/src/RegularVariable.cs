@@ -45,7 +45,8 @@ namespace Dbasic
     }
 
     /// <summary>
-    /// Serves every numeric type of Dim: the value is kept as the declared type would hold it.
+    /// Serves every numeric type of Dim: the value is kept as the declared type would hold it; a
+    /// Char holds its character code.
     /// </summary>
     public class RegularNumber : RegularVariable
     {
@@ -56,6 +57,6 @@ namespace Dbasic
         public override string ToStringValue() { return value.ToString(CRunner.cul); }
         public override double ToDoubleValue() { return value; }
         public override void FromString(string s) { FromNumber(ParseNumber(s)); }
-        public override void FromNumber(double d) { value = type == typeof(double) ? d : Convert.ToDouble(Convert.ChangeType(d, type, CRunner.cul), CRunner.cul); }
+        public override void FromNumber(double d) { value = type == typeof(double) ? d : type == typeof(char) ? (char)d : Convert.ToDouble(Convert.ChangeType(d, type, CRunner.cul), CRunner.cul); }
     }
 }

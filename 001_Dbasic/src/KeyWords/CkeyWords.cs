@@ -4,11 +4,14 @@ using Dbasic.Forms;
 namespace Dbasic.KeyWords
 {
     /// <summary>
-    /// Keyword codes that words are compared with.
+    /// Keyword codes that words are compared with. A "byref" word is a general word and keeps
+    /// KeyWord 0, as "(", "," and "=" at depth 0 do, so ByRef is the code after the last id of
+    /// CRunner.htKeyWords (138), which no word carries: a Control(...) read after such a word is
+    /// not taken for an assignment.
     /// </summary>
     public enum CwKeyWords
     {
-        ByRef = 0
+        ByRef = 139
     }
 
     /// <summary>

@@ -56,9 +56,9 @@ namespace Dbasic.KeyWords
             if (pi == null)
                 pi = new ProcessInfo();
 
-            // A zeroed 128-byte block is passed as the startup-info argument.
-            byte[] si = new byte[128];
-            CreateProcess(ExeName, CmdLine, IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, si, pi);
+            // The native CreateProcess is the device's; here the framework starts the process. A
+            // failed start is ignored, as the native result was.
+            try { System.Diagnostics.Process.Start(ExeName, CmdLine); } catch { }
             return true;
 
         }

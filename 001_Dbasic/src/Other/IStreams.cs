@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 
-namespace Dbasic.Other
+namespace Dbasic
 {
     /// <summary>
     /// A file opened by FileOpen, kept in CRunner.htStreams.
@@ -12,7 +12,10 @@ namespace Dbasic.Other
         void Close();
         void Flush();
     }
+}
 
+namespace Dbasic.Other
+{
     public class CStreamRandom : FileStream, IStream
     {
         public CStreamRandom(string path, FileMode fileMode, FileAccess fileAccess)

@@ -19,7 +19,7 @@ namespace Dbasic.KeyWords.AddObjects {
             Word w1 = this.CRunner.nextWord(true, ref place);
 
             // if immediate object than return object name without fixing.
-            if ((w1.KeyWord & CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(w1.Value.ToLower(this.CRunner.cul))) {
+            if ((w1.KeyWord & CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(w1.Value.ToLower(Dbasic.CRunner.cul))) {
                 return new MethodReturn(place, w1.Value, 0);
             }
 

@@ -38,7 +38,7 @@ namespace Dbasic.KeyWords.CFiles {
 
             // Paths are combined with the script's folder, so an unsaved script has no folder to
             // resolve against.
-            if (this.CRunner.b4pDir == "") {
+            if (Dbasic.CRunner.b4pDir == "") {
                 this.CRunner.ThrowError("Source Code must be saved before using FileOpen.", place.LineI);
             }
 
@@ -51,7 +51,7 @@ namespace Dbasic.KeyWords.CFiles {
                     if (this.CRunner.nextWord(true, ref place).Value == ",") {
                         place.WordI++;
 
-                        if (this.CRunner.nextWord(true, ref place).Value.ToLower(this.CRunner.cul) == "cascii") {
+                        if (this.CRunner.nextWord(true, ref place).Value.ToLower(Dbasic.CRunner.cul) == "cascii") {
                             coding = Encoding.ASCII;
                         }
                         place.WordI++;
@@ -79,13 +79,13 @@ namespace Dbasic.KeyWords.CFiles {
                         if (s1 == "cappend") {
                             bAppend = true;
                             if (this.CRunner.nextWord(true, ref place).Value == ",") {
-                                if (this.CRunner.nextWord(true, ref place).Value.ToLower(this.CRunner.cul) == "cascii") {
+                                if (this.CRunner.nextWord(true, ref place).Value.ToLower(Dbasic.CRunner.cul) == "cascii") {
                                     coding = Encoding.ASCII;
                                     place.WordI++;
                                 }
                             }
                         } else if (s1 == ",") {
-                            if (this.CRunner.nextWord(true, ref place).Value.ToLower(this.CRunner.cul) == "cascii") {
+                            if (this.CRunner.nextWord(true, ref place).Value.ToLower(Dbasic.CRunner.cul) == "cascii") {
                                 coding = Encoding.ASCII;
                             }
                             place.WordI++;

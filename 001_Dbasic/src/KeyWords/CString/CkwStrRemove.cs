@@ -7,9 +7,25 @@ namespace Dbasic.KeyWords.CString
         public CkwStrRemove(CRunner CRunner)
             : base(CRunner)
         { }
+        /// <summary>
+        /// StrRemove(text, start, count) returns text without count characters from the zero-based start.
+        /// </summary>
         public override MethodReturn Method(Place place, ref Locals locals)
         {
-            throw new NotImplementedException();
+            place.WordI += 1;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
+            String s = rr.vString;
+            place.WordI += 1;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int start = (int)rr.vDouble;
+            place.WordI += 1;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int count = (int)rr.vDouble;
+            place.WordI += 1;
+            return new MethodReturn(place, s.Remove(start, count));
         }
     }
 }

@@ -9,7 +9,12 @@ namespace Dbasic.KeyWords.CString
         { }
         public override MethodReturn Method(Place place, ref Locals locals)
         {
-            throw new NotImplementedException();
+            place.WordI += 1;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
+            String s = rr.vString;
+            place.WordI += 1;
+            return new MethodReturn(place, s.ToLower(Dbasic.CRunner.cul));
         }
     }
 }

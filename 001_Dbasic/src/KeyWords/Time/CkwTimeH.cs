@@ -6,10 +6,13 @@ namespace Dbasic.KeyWords.Time
     {
         public CkwTimeH(CRunner CRunner)
             : base(CRunner)
-        { }
+        {
+        }
+
         public override MethodReturn Method(Place place, ref Locals locals)
         {
-            throw new NotImplementedException();
+            // Current hour, 0 to 23.
+            return new MethodReturn(place, DateTime.Now.Hour.ToString(CRunner.cul), 0);
         }
     }
 }

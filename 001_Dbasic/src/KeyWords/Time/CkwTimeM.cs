@@ -6,10 +6,13 @@ namespace Dbasic.KeyWords.Time
     {
         public CkwTimeM(CRunner CRunner)
             : base(CRunner)
-        { }
+        {
+        }
+
         public override MethodReturn Method(Place place, ref Locals locals)
         {
-            throw new NotImplementedException();
+            // Current minute, 0 to 59.
+            return new MethodReturn(place, DateTime.Now.Minute.ToString(CRunner.cul), 0);
         }
     }
 }

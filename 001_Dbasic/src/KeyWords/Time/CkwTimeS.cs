@@ -6,10 +6,13 @@ namespace Dbasic.KeyWords.Time
     {
         public CkwTimeS(CRunner CRunner)
             : base(CRunner)
-        { }
+        {
+        }
+
         public override MethodReturn Method(Place place, ref Locals locals)
         {
-            throw new NotImplementedException();
+            // Current second, 0 to 59.
+            return new MethodReturn(place, DateTime.Now.Second.ToString(CRunner.cul), 0);
         }
     }
 }

@@ -6,10 +6,19 @@ namespace Dbasic.KeyWords.Time
     {
         public CkwTimeSecond(CRunner CRunner)
             : base(CRunner)
-        { }
+        {
+        }
+
         public override MethodReturn Method(Place place, ref Locals locals)
         {
-            throw new NotImplementedException();
+            place.WordI++;
+            RunReturn rr1 = CRunner.RunCode(place, false, true, ref locals);
+            place = rr1.place;
+            long ticks = (long)rr1.vDouble;
+            place.WordI++;
+            DateTime dt = new DateTime(ticks);
+
+            return new MethodReturn(place, dt.Second.ToString(CRunner.cul), 0);
         }
     }
 }
