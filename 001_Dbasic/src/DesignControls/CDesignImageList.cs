@@ -73,10 +73,11 @@ namespace Dbasic.DesignControls
 
         public override string ToString()
         {
-            // Splitting on both newline characters yields an empty entry between each CR/LF pair,
-            // so only every second entry is read; e.g. "a\r\nb" gives {"a","","b"} and picks "a"
-            // and "b".
-            string[] items = dataText.Split(Environment.NewLine.ToCharArray());
+            // Line ends are made CRLF first (a TextBox on Mono types LF alone, and NewLine is LF
+            // there). Splitting on both newline characters yields an empty entry between each
+            // CR/LF pair, so only every second entry is read; e.g. "a\r\nb" gives {"a","","b"} and
+            // picks "a" and "b".
+            string[] items = dataText.Replace("\r\n", "\n").Replace("\n", "\r\n").Split("\r\n".ToCharArray());
             string itemsStr = "";
             int no = 0;
             for (int i = 0; i <= (items.Length - 1); i = (i + 2))

@@ -73,10 +73,11 @@ namespace Dbasic.DesignControls
 		}
 		public override string ToString()
 		{
+			// Line ends are made CRLF first (a TextBox on Mono types LF alone).
 			// Splitting on both CR and LF makes every CRLF give an empty piece between lines, so
 			// only even indices are read. Empty lines are dropped and ls counts the items that
 			// remain. Example: "a\r\nb" gives {"a","","b"}, so ls is 2.
-			string[] tt = dataText.Split("\r\n".ToCharArray());
+			string[] tt = dataText.Replace("\r\n", "\n").Replace("\n", "\r\n").Split("\r\n".ToCharArray());
 			string stt= "";
 			int ls = 0;
 			for(int i=0;i<tt.Length;i+=2)
