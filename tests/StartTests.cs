@@ -12,7 +12,7 @@ namespace Dbasic.Tests
 			Ide.Call("NewFile");
 			string text = Ide.Do(() => Ide.Editor.Text);
 			Hashtable pages = (Hashtable)Ide.Get(Ide.Form, "htCodePages");
-			Assert.Contains("Main", pages.Keys.Cast<object>().Select(k => k.ToString()));
+			Assert.Contains("main", pages.Keys.Cast<object>().Select(k => k.ToString()));
 			Assert.StartsWith("Sub Globals\r\n", text);
 			Assert.Contains("Sub App_Start\r\n Form1.Show\r\nEnd Sub", text);
 		}
