@@ -41,6 +41,31 @@ namespace Dbasic.Tests
 			return Do(() => typeof(Form1).GetMethod(method, All).Invoke(typeof(Form1).GetMethod(method, All).IsStatic ? null : Form, args));
 		}
 
+		/// <summary>
+		/// Runs a on the IDE's thread and closes the first modal dialog it opens; gives the dialog's
+		/// message, or null when a ends without one.
+		/// </summary>
+		public static string Dialog(Action a)
+		{
+			IAsyncResult r = Form.BeginInvoke(a);
+			for (int i = 0; i < 200; i++) {
+				Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+				if (d != null) {
+					FieldInfo text = d.GetType().GetField("msgbox_text", All);
+					string message = text != null ? (string)text.GetValue(d) : d.Text;
+					Do(() => d.Close());
+					Form.EndInvoke(r);
+					return message;
+				}
+				if (r.IsCompleted) {
+					Form.EndInvoke(r);
+					return null;
+				}
+				Thread.Sleep(50);
+			}
+			throw new TimeoutException("No dialog and no end.");
+		}
+
 		public static object Get(object o, string name)
 		{
 			Type t = o as Type ?? o.GetType();
