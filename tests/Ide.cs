@@ -5,6 +5,8 @@ using System.Threading;
 using System.Windows.Forms;
 using Dbasic;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Dbasic.Tests
 {
 	/// <summary>
