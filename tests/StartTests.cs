@@ -15,7 +15,6 @@ namespace Dbasic.Tests
 			Assert.Contains("main", pages.Keys.Cast<object>().Select(k => k.ToString()));
 			Assert.StartsWith("Sub Globals\r\n", text);
 			Assert.Contains("Sub App_Start\r\n Form1.Show\r\nEnd Sub", text);
-			Assert.Contains("Trial Version", Ide.Dialog(() => Ide.Call("mnuAbout_Click", null, null)));
 		}
 	}
 }

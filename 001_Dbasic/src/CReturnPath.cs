@@ -15,9 +15,9 @@ namespace Dbasic
     #region METHODS
     public static string AppPath()
     {
-      // Location is the path of the running assembly, and removing the file name leaves the
-      // application's folder.
-      string sPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+      // CodeBase is the URI the running assembly was loaded from (a shadow copy keeps it), and
+      // removing the file name from its local path leaves the application's folder.
+      string sPath = Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
       return sPath;
     }
     #endregion
