@@ -1014,8 +1014,8 @@ namespace Dbasic
 										{
 											throw new Exception("Variable: "+ReturnFullName(word.Value)+" was not assigned any value.");
 										}
-										if(var!=null)
-											returnString=var.ToStringValue();
+										// With unassigned checking off, a missing local reads as an empty string.
+										returnString=var!=null?var.ToStringValue():"";
 									}
 									// In a numeric context an unset or empty variable reads as
 									// "0", so dp does not fail.
