@@ -206,7 +206,8 @@ namespace Dbasic.Other
    /// a letter is lowercase, or uppercase with Shift; a digit is itself, Shift turns VK_OP and VK_CP
    /// into '(' and ')'; VK_Q is '\'' or, with Shift, '"'; 0x6c is '_'. Left and Right only scroll the
    /// caret into view. Like a real key press the character goes through the message queue, so it
-   /// lands after the key being handled now, such as the '.' whose KeyPress opened the menu.
+   /// lands after the key being handled now, such as the '.' whose KeyPress opened the menu, and
+   /// raises the editor's KeyPress before it is typed.
    /// </summary>
    private static void TypeKey(byte b, bool shift)
    {
@@ -229,7 +230,14 @@ namespace Dbasic.Other
          if (s == null)
             tb.ScrollToCaret();
          else
-            tb.SelectedText = s;
+         {
+            // As with a real key, the editor's KeyPress (SmartHelp) sees the text before the
+            // character, and the character is typed unless a handler took it.
+            KeyPressEventArgs e = new KeyPressEventArgs(s[0]);
+            typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tb, new object[] { e });
+            if (!e.Handled)
+               tb.SelectedText = s;
+         }
       }));
    }
 
