@@ -628,14 +628,17 @@ namespace Dbasic {
 		#region textBox1_KeyPress
 		private void textBox1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if (!smartHelp) {
-				return;
-			}
-			if (" ()\n\r".IndexOf(e.KeyChar) > -1 && currentPage != null) {
+			if (smartHelp && " ()\n\r".IndexOf(e.KeyChar) > -1 && currentPage != null) {
 				currentPage.SmartHelp(e.KeyChar);
 			}
-			else if (e.KeyChar == '.') {
+			else if (smartHelp && e.KeyChar == '.') {
 				ShowControlProperties();
+			}
+			// Enter ends the line in CRLF as on the device (Mono's TextBox would put "\n" alone), so
+			// the line indexes the compiler gives for the caret match the editor's text.
+			if (e.KeyChar == '\r') {
+				textBox1.SelectedText = "\r\n";
+				e.Handled = true;
 			}
 		}
 			#endregion
