@@ -806,6 +806,8 @@ namespace Dbasic
 									}
 									//if returnType is string since the word before was"&" then  place is after it, pointing to the first place of a potential formula.
 									fmlaFirstPlace=place.WordI+1;
+									// No operand follows yet, so a minus after "&" is a sign, not the end of the text before it.
+									returnString=null;
 								}
 								else
 								{
