@@ -2,10 +2,12 @@ namespace Dbasic.KeyWords
 {
 	/// <summary>
 	/// Implements Do While ... Loop; the condition is tested before each pass, so the body may
-	/// not run at all.
+	/// not run at all. CkwUntil leaves when the condition is true instead.
 	/// </summary>
 	public class CkwWhile : CkeyWords
 	{
+		protected bool until;
+
 		public CkwWhile(CRunner CRunner)
             : base(CRunner)
 		{
@@ -25,9 +27,9 @@ namespace Dbasic.KeyWords
 
             while(true){
 
-                // The condition follows the "do while" word.
+                // The condition follows the "do while" or "do until" word.
                 place = WhilePlace;
-                if (!this.CRunner.Condition(ref place, ref locals)) break;
+                if (this.CRunner.Condition(ref place, ref locals) == until) break;
 
                 rt = CRunner.RunCode(DoPlace, true, false, ref locals);
 
