@@ -37,7 +37,7 @@ namespace Dbasic
 		public ComboBox cmbImageMode;
 		TextBox txtName;
 		Panel pnlProps;
-		MenuItem mnuEvents, mnuProps;
+		MenuItem mnuEvents;
 
 		Form1 form1;
 		CCodePage page;
@@ -65,9 +65,6 @@ namespace Dbasic
 			mnuEdit.MenuItems.Add(new MenuItem("Copy", new EventHandler(mnuCopy_Click)));
 			mnuEdit.MenuItems.Add(new MenuItem("Delete", new EventHandler(mnuDelete_Click)));
 			mnuEdit.MenuItems.Add(new MenuItem("Menu Editor", new EventHandler(mnuMenu_Click)));
-			mnuProps = new MenuItem("Properties", new EventHandler(mnuProps_Click));
-			mnuProps.Checked = true;
-			mnuEdit.MenuItems.Add(mnuProps);
 			mnuEvents = new MenuItem("Events");
 			Menu = new MainMenu(new MenuItem[] {mnuAdd, mnuEdit, mnuEvents, new MenuItem("Close", new EventHandler(mnuClose_Click))});
 
@@ -207,7 +204,6 @@ namespace Dbasic
 					bgdImage = CDesignImage.LoadPicture(picFile);
 			}
 			picMode = bgdImage != null;
-			pnlProps.BringToFront();
 			SelectControl(this);
 			Refresh();
 		}
@@ -542,10 +538,6 @@ namespace Dbasic
 		{
 			e.Handled = true;
 		}
-		protected override void OnKeyDown(KeyEventArgs e)
-		{
-			MyKeyDown(e);
-		}
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);
@@ -640,10 +632,6 @@ namespace Dbasic
 			frmMenu f = new frmMenu(this, form1);
 			f.ShowDialog();
 			f.Dispose();
-		}
-		void mnuProps_Click(object sender, EventArgs e)
-		{
-			pnlProps.Visible = mnuProps.Checked = !pnlProps.Visible;
 		}
 		void btnApply_Click(object sender, EventArgs e)
 		{
