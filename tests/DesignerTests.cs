@@ -79,6 +79,7 @@ namespace Dbasic.Tests
 			Ide.Call("NewFile");
 			Ide.Do(() => {
 				CRunner.b4pDir = dir;
+				CRunner.currentModule = "_main_"; // as a run leaves it
 				Page.pageDesignText = Records;
 				Page.alForms.Add("Form2");
 				Page.alForms.Add("Form1");
