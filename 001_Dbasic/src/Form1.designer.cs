@@ -540,7 +540,7 @@ namespace Dbasic {
 				if (Path.GetExtension(s).ToLower(CRunner.cul) == ".txt") {
 					try {
 						using (StreamReader sr = new StreamReader(Path.Combine(CRunner.b4pDir, s), System.Text.Encoding.UTF8)) {
-							includedText += "\r\n" + sr.ReadToEnd().Replace("\r\n", "\n").Replace("\n", "\r\n"); // CRLF like the main module's text (CCodePage.Text)
+							includedText += "\r\n" + LinesWords.CrLf(sr.ReadToEnd()); // CRLF like the main module's text (CCodePage.Text)
 						}
 					}
 					catch {

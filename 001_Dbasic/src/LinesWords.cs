@@ -85,6 +85,14 @@ namespace Dbasic {
         /// </summary>
         public static readonly string sepWord = "' ,\t:&*+-/^().=<>";
 
+        /// <summary>
+        /// The text with every line ending in CR plus LF, as on the device, whatever line ends it was
+        /// given (a TextBox on Mono types LF alone; files may hold LF).
+        /// </summary>
+        public static string CrLf(string text) {
+            return text.Replace("\r\n", "\n").Replace("\n", "\r\n");
+        }
+
         public const string OPERATORS = "&*+-/^().";
         public const string CONDITIONS = "=<>";
         /// <summary>

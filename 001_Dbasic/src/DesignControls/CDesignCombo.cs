@@ -99,7 +99,7 @@ namespace Dbasic.DesignControls
 			// Line ends are made "\r\n" first (a TextBox on Mono types "\n" alone). Splitting on
 			// both '\r' and '\n' gives an empty piece between each pair, so only every second item
 			// is an entry: "a\r\nb" becomes [a, "", b].
-			string[] arr = dataText.Replace("\r\n", "\n").Replace("\n", "\r\n").Split("\r\n".ToCharArray());
+			string[] arr = LinesWords.CrLf(dataText).Split("\r\n".ToCharArray());
 			string sdata="";
 			int n=0;
 			for(int i=0; i<arr.Length; i+=2)

@@ -77,7 +77,7 @@ namespace Dbasic.DesignControls
             // there). Splitting on both newline characters yields an empty entry between each
             // CR/LF pair, so only every second entry is read; e.g. "a\r\nb" gives {"a","","b"} and
             // picks "a" and "b".
-            string[] items = dataText.Replace("\r\n", "\n").Replace("\n", "\r\n").Split("\r\n".ToCharArray());
+            string[] items = LinesWords.CrLf(dataText).Split("\r\n".ToCharArray());
             string itemsStr = "";
             int no = 0;
             for (int i = 0; i <= (items.Length - 1); i = (i + 2))

@@ -77,7 +77,7 @@ namespace Dbasic.DesignControls
 			// Splitting on both CR and LF makes every CRLF give an empty piece between lines, so
 			// only even indices are read. Empty lines are dropped and ls counts the items that
 			// remain. Example: "a\r\nb" gives {"a","","b"}, so ls is 2.
-			string[] tt = dataText.Replace("\r\n", "\n").Replace("\n", "\r\n").Split("\r\n".ToCharArray());
+			string[] tt = LinesWords.CrLf(dataText).Split("\r\n".ToCharArray());
 			string stt= "";
 			int ls = 0;
 			for(int i=0;i<tt.Length;i+=2)
