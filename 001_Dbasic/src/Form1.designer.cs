@@ -2014,7 +2014,7 @@ namespace Dbasic {
 			}
 		}
 		//Only letters and numbers are allowed after the first character.
-		private bool ValidateModuleName(string val) {
+		internal bool ValidateModuleName(string val) {
 			for (int i = 0; i < val.Length; i++) {
 				if (!Char.IsLetter(val[i])) {
 					if (i <= 0 || !Char.IsLetterOrDigit(val[i])) {

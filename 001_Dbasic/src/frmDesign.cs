@@ -279,14 +279,7 @@ namespace Dbasic
 			else if (oldName != name)
 			{
 				// Removed and added again: setting an item would drop its designer menu item.
-				for (int i = 0; i < page.alForms.Count; i++)
-				{
-					if ((string)page.alForms[i] == oldName)
-					{
-						page.alForms.RemoveAt(i);
-						break;
-					}
-				}
+				page.alForms.Remove(oldName);
 				page.alForms.Add(name);
 			}
 			oldName = name;
@@ -352,17 +345,16 @@ namespace Dbasic
 			return prefix + n.ToString(CRunner.cul);
 		}
 		/// <summary>
-		/// Throws unless name (lower case) is a letter followed by letters or digits (the rule of
-		/// Form1.ValidateModuleName) and is used by no control, form or module.
+		/// Throws unless name (lower case) passes Form1.ValidateModuleName (a letter followed by
+		/// letters or digits, and no module's name) and is used by no control or form.
 		/// </summary>
 		public void CheckName(string name)
 		{
-			for (int i = 0; i < name.Length; i++)
-				if (!Char.IsLetter(name[i]) && (i == 0 || !Char.IsLetterOrDigit(name[i])))
-					throw new ApplicationException("A name must start with a letter and hold only letters and digits.");
 			if (name.Length == 0)
 				throw new ApplicationException("A name can't be empty.");
-			if (htNames.Contains(name) || form1.htCodePages.Contains(name))
+			if (!form1.ValidateModuleName(name))
+				throw new ApplicationException("A name must start with a letter, hold only letters and digits and name no module.");
+			if (htNames.Contains(name))
 				throw new ApplicationException(name + " is already used.");
 		}
 
