@@ -9,19 +9,17 @@ namespace Dbasic.Tests
 	/// <summary>File > Run: the program in the editor is compiled and run, and its globals read back.</summary>
 	public class RunTests : IDisposable
 	{
-		static MenuItem Menu(string name) { return (MenuItem)Ide.Get(Ide.Form, name); }
-
-		readonly bool autoSave = Ide.Do(() => Menu("mnuAutoSave").Checked), checkUnassigned = Ide.Do(() => Menu("mnuCheckUnassigned").Checked);
+		readonly bool autoSave = Ide.Do(() => Steps.Menu("mnuAutoSave").Checked), checkUnassigned = Ide.Do(() => Steps.Menu("mnuCheckUnassigned").Checked);
 
 		public RunTests()
 		{
 			// Auto Save would ask for a file name first.
-			Ide.Do(() => { Menu("mnuAutoSave").Checked = false; Menu("mnuCheckUnassigned").Checked = true; });
+			Ide.Do(() => { Steps.Menu("mnuAutoSave").Checked = false; Steps.Menu("mnuCheckUnassigned").Checked = true; });
 		}
 
 		public void Dispose()
 		{
-			Ide.Do(() => { Menu("mnuAutoSave").Checked = autoSave; Menu("mnuCheckUnassigned").Checked = checkUnassigned; });
+			Ide.Do(() => { Steps.Menu("mnuAutoSave").Checked = autoSave; Steps.Menu("mnuCheckUnassigned").Checked = checkUnassigned; });
 			Ide.Call("NewFile");
 		}
 
@@ -141,7 +139,7 @@ namespace Dbasic.Tests
 
 			Type("Sub Globals\ny = 0\nEnd Sub\nSub App_Start\nx = 1\ny = x + z\nEnd Sub");
 			Assert.Contains("Variable main.z is used before it is assigned any value.", Run());
-			Ide.Do(() => Menu("mnuCheckUnassigned").Checked = false);
+			Ide.Do(() => Steps.Menu("mnuCheckUnassigned").Checked = false);
 			Assert.Null(Run());
 		}
 	}

@@ -59,11 +59,18 @@ namespace Dbasic.EnhancedControls {
 		}
 
 		/// <summary>
+		/// destRect in screen pixels: the area the bitmap is painted on.
+		/// </summary>
+		Rectangle ScreenRect {
+			get { return new Rectangle(0, 0, (int)(destRect.Width * CRunner.fixX), (int)(destRect.Height * CRunner.fixY)); }
+		}
+
+		/// <summary>
 		/// Sets the client size again, because menu items added after the constructor can take
 		/// their bar out of the client area.
 		/// </summary>
 		protected override void OnLoad(System.EventArgs e) {
-			ClientSize = new Size((int)(destRect.Width * CRunner.fixX), (int)(destRect.Height * CRunner.fixY));
+			ClientSize = ScreenRect.Size;
 			base.OnLoad(e);
 		}
 
@@ -74,7 +81,7 @@ namespace Dbasic.EnhancedControls {
 		}
 
 		protected override void OnPaint(PaintEventArgs e) {
-			Rectangle screenRect = new Rectangle(0, 0, (int)(destRect.Width * CRunner.fixX), (int)(destRect.Height * CRunner.fixY));
+			Rectangle screenRect = ScreenRect;
 			e.Graphics.DrawImage(bitmap, screenRect, destRect, GraphicsUnit.Pixel);
 			if (foreLayer)
 				e.Graphics.DrawImage(foreBitmap, screenRect, 0, 0, destRect.Width, destRect.Height, GraphicsUnit.Pixel, imageAttr);
