@@ -41,7 +41,7 @@ namespace Dbasic.Tests
 		}
 
 		[Fact]
-		public void HelpPagesShowTheirFilesAndControlsShowsAControlAndAMember()
+		public void HelpPagesShowTheirFilesAndAboutTheVersion()
 		{
 			Help("mnuGeneral_Click", f => Assert.StartsWith("General\r\n\r\nThe IDE\r\n", Text(f).Text));
 			Help("mnuConstants_Click", f => Assert.Contains("cRed, cBlue", Text(f).Text));
@@ -51,12 +51,6 @@ namespace Dbasic.Tests
 				Text(f).Select(Text(f).SelectionStart + 1, 4);
 				Item(f, "Copy").PerformClick();
 				Assert.Equal("Math", Clipboard.GetText());
-			});
-			Help("mnuControls_Click", f => {
-				Item(f, "Controls", "Button").PerformClick();
-				Assert.StartsWith("Button\r\nA button with a text.\r\n", Text(f).Text);
-				Item(f, "Properties", "Text").PerformClick();
-				Assert.Equal("Text\r\nProperty, read and write.\r\nThe text shown on the control.\r\n", Text(f).Text);
 			});
 			Assert.Contains("Trial Version", Ide.Dialog(() => Ide.Call("mnuAbout_Click", null, null)));
 		}

@@ -48,7 +48,8 @@ namespace Dbasic.Tests
 			for (int i = 0; i < 200 && !r.IsCompleted; i++) {
 				Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
 				if (d != null) {
-					Ide.Do(() => d.DialogResult = answer);
+					// A file dialog takes OK only from its own button.
+					Ide.Do(() => { if (d.AcceptButton != null && answer == DialogResult.OK) d.AcceptButton.PerformClick(); else d.DialogResult = answer; });
 					break;
 				}
 				Thread.Sleep(50);
@@ -143,6 +144,11 @@ namespace Dbasic.Tests
 					Assert.Same(Steps.Page("main"), Ide.Form.currentPage);
 					Assert.DoesNotContain("EXTRA", modules.MenuItems.Cast<MenuItem>().Select(m => m.Text.ToUpper()));
 				});
+				Ide.Call("SaveModule", Path.Combine(dir, "Calc.bas"), Steps.Page("main"));
+				Steps.Set(Ide.Form, "needToSave", false);
+				Ide.Do(() => ((OpenFileDialog)Ide.Get(Ide.Form, "openFileDialog1")).FileName = Path.Combine(dir, "Calc.bas"));
+				Steps.Answer(() => Ide.Call("mnuAddExistingModule_Click", null, null), DialogResult.OK);
+				Assert.True((bool)Ide.Get(Ide.Form, "needToSave") && Steps.Page("calc") != null);
 			}
 			finally {
 				Ide.Call("NewFile");

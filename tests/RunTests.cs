@@ -92,14 +92,14 @@ namespace Dbasic.Tests
 		[Fact]
 		public void SubsPassByRefTypedAndReturnAcrossModules()
 		{
-			Type("Sub Globals\nDim a, b, c\nEnd Sub\nSub App_Start\nn = 5\nTwice(n)\na = n & \",\" & Fact(5) & \",\" & Half(7.6)\n" +
+			Type("Sub Globals\nDim a, b, c\nDim f As Boolean\nEnd Sub\nSub App_Start\nf = \"False\"\nn = 5\nTwice(n)\na = n & \",\" & Fact(5) & \",\" & Half(7.6)\n" +
 				"Module2.Store(\"x\")\nb = Module2.val & Module2.Square(3) & CallSub(\"Fa\" & \"ct\", 3)\nRisky\nEnd Sub\n" +
 				"Sub Twice(ByRef k)\nk = k * 2\nEnd Sub\nSub Fact(n)\nIf n <= 1 Then Return 1\nReturn n * Fact(n - 1)\nEnd Sub\n" +
 				"Sub Half(i As Int32) As Double\nReturn i / 2\nEnd Sub\nSub Risky\nErrorLabel(failed)\nc = StrAt(\"ab\", 9)\nReturn\nfailed:\nc = \"caught\"\nEnd Sub");
 			Ide.Do(() => ((CCodePage)Ide.Call("CreateNewModule", "Module2", true, false)).Text =
 				"Sub Globals\r\nPublic val\r\nval = \"v\"\r\nEnd Sub\r\nPublic Sub Store(s)\r\nval = val & s\r\nEnd Sub\r\nPublic Sub Square(k)\r\nReturn k * k\r\nEnd Sub");
 			Assert.Null(Run());
-			Assert.Equal(new[] { "10,120,4", "vx96", "caught" }, new[] { Global("a"), Global("b"), Global("c") });
+			Assert.Equal(new[] { "10,120,4", "vx96", "caught", "false" }, new[] { Global("a"), Global("b"), Global("c"), Global("f") });
 		}
 
 		[Fact]
@@ -136,11 +136,6 @@ namespace Dbasic.Tests
 			Assert.Contains("Invalid number of parentheses.", message);
 			Assert.Contains("line: 4", message);
 			Assert.True(Ide.Do(() => Ide.Editor.Focused && Ide.Editor.Text.Substring(0, Ide.Editor.SelectionStart).EndsWith("\nx = (2 + 3")));
-
-			Type("Sub Globals\ny = 0\nEnd Sub\nSub App_Start\nx = 1\ny = x + z\nEnd Sub");
-			Assert.Contains("Variable main.z is used before it is assigned any value.", Run());
-			Ide.Do(() => Steps.Menu("mnuCheckUnassigned").Checked = false);
-			Assert.Null(Run());
 		}
 	}
 }

@@ -2050,6 +2050,7 @@ namespace Dbasic {
 					MessageBox.Show("File was copied to the application directory.", "Basic4ppc", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 				}
 				LoadExistingModule(name, true, true);
+				needToSave = true;
 				mnuRefresh_Click(null, null);
 			}
 			catch (Exception ex) {

@@ -40,7 +40,7 @@ namespace Dbasic
         public override Type VariableType { get { return typeof(bool); } }
         public override string ToStringValue() { return value ? "true" : "false"; }
         public override double ToDoubleValue() { return value ? 1 : 0; }
-        public override void FromString(string s) { value = s.ToLower(CRunner.cul) == "true" || (s != "false" && s.Length > 0 && ParseNumber(s) != 0); }
+        public override void FromString(string s) { s = s.ToLower(CRunner.cul); value = s == "true" || (s != "false" && s.Length > 0 && ParseNumber(s) != 0); }
         public override void FromNumber(double d) { value = d != 0; }
     }
 
