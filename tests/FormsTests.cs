@@ -1,8 +1,10 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Dbasic.EnhancedControls;
 using Xunit;
@@ -45,6 +47,41 @@ namespace Dbasic.Tests
 		{
 			Ide.Do(() => { if (Runner.mainForm != null) Runner.mainForm.Close(); });
 			Ide.Call("NewFile");
+		}
+
+		[Fact]
+		public void TableSavesXmlAfterAFailedSaveLoadsLineFeedCsvAndTheCalendarReadsBackItsText()
+		{
+			File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "formstests")).FullName, "lf.csv"), "Name,N\na,1\nb,2\n");
+			Assert.Null(Run(@"Sub Globals
+End Sub
+
+Sub App_Start
+ AddForm(""frm"",""X"")
+ frm.Show
+ AddTable(""frm"",""t"",0,0,200,100)
+ t.LoadCSV(""lf.csv"","","",True,True)
+ BadSave
+ t.SaveXML(""t.xml"")
+ AddLabel(""frm"",""out"",0,120,200,30,t.RowCount & t.Cell(""Name"",1))
+End Sub
+
+Sub BadSave
+ ErrorLabel(failed)
+ t.SaveXML(""none/t.xml"")
+failed:
+End Sub
+"));
+			Assert.Equal("2b", Ide.Do(() => C<Label>("out").Text));
+			Assert.Equal(new DateTime(2024, 3, 4), Ide.Do(() => {
+				CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
+				try {
+					CEnhancedDateTime d = new CEnhancedDateTime { dateFormat = "mm/dd/yyyy", Value = new DateTime(2024, 3, 4) };
+					d.Text = d.Text;
+					return d.Value;
+				} finally { Thread.CurrentThread.CurrentCulture = culture; }
+			}));
 		}
 
 		[Fact]

@@ -293,23 +293,30 @@ namespace Dbasic.Controls
                     string sort = dt.DefaultView.Sort;
                     string filter = dt.DefaultView.RowFilter;
                     DataSet xmlDs = new DataSet("temp");
-                    // A DataTable can belong to only one DataSet. Clearing the set afterwards
-                    // releases dt so this can run again.
-                    xmlDs.Tables.Add(dt);
                     rt = CRunner.RunCode(place, true, true, ref locals);
                     place = rt.place;
                     place.WordI++;
-                    XmlTextWriter xw = new XmlTextWriter(Path.Combine(CRunner.b4pDir, rt.vString), Encoding.UTF8);
-                    // Writing the schema keeps column types, so loadxml can restore numeric
-                    // columns as doubles.
-                    xmlDs.WriteXml(xw, System.Data.XmlWriteMode.WriteSchema);
-                    xmlDs.Tables.Clear();
-                    dt.DefaultView.Sort = sort;
-                    dt.DefaultView.RowFilter = filter;
-                    xw.Close();
-                    // The grid is bound to the view again after the table has moved in and out of
-                    // the DataSet.
-                    table.DataSource = dt.DefaultView;
+                    // A DataTable can belong to only one DataSet. Clearing the set afterwards,
+                    // also when the save fails, releases dt so this can run again.
+                    xmlDs.Tables.Add(dt);
+                    XmlTextWriter xw = null;
+                    try
+                    {
+                        xw = new XmlTextWriter(Path.Combine(CRunner.b4pDir, rt.vString), Encoding.UTF8);
+                        // Writing the schema keeps column types, so loadxml can restore numeric
+                        // columns as doubles.
+                        xmlDs.WriteXml(xw, System.Data.XmlWriteMode.WriteSchema);
+                    }
+                    finally
+                    {
+                        xmlDs.Tables.Clear();
+                        dt.DefaultView.Sort = sort;
+                        dt.DefaultView.RowFilter = filter;
+                        if (xw != null) xw.Close();
+                        // The grid is bound to the view again after the table has moved in and
+                        // out of the DataSet.
+                        table.DataSource = dt.DefaultView;
+                    }
                     dt.AcceptChanges();
                     return new MethodReturn(place);
                 case "loadxml":
@@ -568,8 +575,10 @@ namespace Dbasic.Controls
                         sb.Append(buffer, 0, read);
                     }
                     string data;
-                    // A final CRLF is ensured so every record, including the last, ends with the
-                    // '\r' the parsers look for. An empty file throws here.
+                    // Bare line feeds of a file without CR become CRLF, and a final CRLF is
+                    // ensured, so every record, including the last, ends with the '\r' the parsers
+                    // look for. An empty file throws here.
+                    if (sb.ToString().IndexOf('\r') == -1) sb.Replace("\n", "\r\n");
                     if (sb[sb.Length - 1] != '\n') data = sb.ToString() + "\r\n";
                     else data = sb.ToString();
                     int i = 0, quotePos;
@@ -606,8 +615,8 @@ namespace Dbasic.Controls
                             pos = data.IndexOf('\r', i);
                             if (pos < quotePos || quotePos == -1)
                             {
-                                // Records are assumed to end in CRLF. A line ending in bare LF has
-                                // no '\r' at this point.
+                                // Records end in CRLF here, as bare line feeds were turned into
+                                // CRLF above.
                                 types.Add(data.Substring(i, pos - i));
                                 i = pos + 2;
                                 break;

@@ -74,9 +74,9 @@ namespace Dbasic.EnhancedControls
 			}
 			set
 			{
-				// DateTime.Parse uses the current thread culture, not CRunner.cul, and throws on
-				// unparseable text.
-				Value = DateTime.Parse(value);
+				// Parsed with the same format and culture the getter writes with; text that does
+				// not match the format throws.
+				Value = DateTime.ParseExact(value, dateFormat.ToLower(CRunner.cul).Replace("m", "M"), CRunner.cul);
 			}
 		}
 
