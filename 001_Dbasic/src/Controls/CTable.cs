@@ -81,11 +81,11 @@ namespace Dbasic.Controls
                         if (rt.vString == "false" || rt.vString == "0") unique = false; else unique = true;
                         place.WordI++;
                     }
-                    // The grid style is added before the data column, so the two collections stay
-                    // in the same order. removecol relies on this by using the column ordinal as
-                    // the style index.
-                    table.TableStyles[0].GridColumnStyles.Add(col);
+                    // The data column is added before the grid style, so a column that cannot be
+                    // added leaves no style and the two collections stay in the same order.
+                    // removecol relies on this by using the column ordinal as the style index.
                     dt.Columns.Add(colName, Type.GetType(type));
+                    table.TableStyles[0].GridColumnStyles.Add(col);
                     int n;
                     // Existing rows get a default value before AllowDBNull is set to false,
                     // otherwise they would hold DBNull and the constraint could not be applied.
@@ -326,11 +326,18 @@ namespace Dbasic.Controls
                     XmlTextReader xr = new XmlTextReader(Path.Combine(CRunner.b4pDir, rt.vString));
                     // DTDs are refused, so the document cannot pull in entity definitions.
                     xr.DtdProcessing = DtdProcessing.Prohibit;
-                    // Grid styles are rebuilt from the loaded schema. The old ones are cleared
-                    // before reading, so a read failure leaves the grid without styles.
-                    table.TableStyles[0].GridColumnStyles.Clear();
                     DataSet xmlDs1 = new DataSet("temp");
-                    xmlDs1.ReadXml(xr, System.Data.XmlReadMode.ReadSchema);
+                    try
+                    {
+                        xmlDs1.ReadXml(xr, System.Data.XmlReadMode.ReadSchema);
+                    }
+                    finally
+                    {
+                        xr.Close();
+                    }
+                    // Grid styles are rebuilt from the loaded schema. The old ones are cleared
+                    // after reading, so a read failure leaves them in place.
+                    table.TableStyles[0].GridColumnStyles.Clear();
                     foreach (DataColumn dc in xmlDs1.Tables[0].Columns)
                     {
                         table.TableStyles[0].GridColumnStyles.Add(NewColumnStyle(dc.ColumnName));
@@ -347,7 +354,6 @@ namespace Dbasic.Controls
                     // afterwards.
                     xmlDs1.Tables.Clear();
                     xmlDs1 = null;
-                    xr.Close();
                     return new MethodReturn(place);
                 case "savecsv":
                     rt = CRunner.RunCode(place, true, true, ref locals);

@@ -165,6 +165,11 @@ namespace Dbasic.EnhancedControls
 				// bitmap matches and is rebuilt only on resize or font change.
 				Height = (int)(g.MeasureString("T", Font).Height * 1.5);
 
+				if (m_bmp != null)
+				{
+					m_graphics.Dispose();
+					m_bmp.Dispose();
+				}
 				m_bmp = new Bitmap(Width, Height);
 				m_graphics = Graphics.FromImage(m_bmp);
 
@@ -187,7 +192,10 @@ namespace Dbasic.EnhancedControls
 				m_penFrame = new Pen(SystemColors.WindowFrame);
 			// Only the fore brush follows a colour change; the others use fixed system colours.
 			if (m_brushFore == null || m_brushFore.Color != ForeColor)
+			{
+				if (m_brushFore != null) m_brushFore.Dispose();
 				m_brushFore = new SolidBrush(ForeColor);
+			}
 			if (m_brushDisabled == null)
 				m_brushDisabled = new SolidBrush(SystemColors.GrayText);
 		}
