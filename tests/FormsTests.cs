@@ -114,6 +114,25 @@ End Sub
 		}
 
 		[Fact]
+		public void ControlsScaleWhenOnlyOneAxisDiffers()
+		{
+			CRunner.fixX = 2;
+			try {
+				Assert.Null(Run(@"Sub Globals
+End Sub
+
+Sub App_Start
+ AddForm(""frm"",""S"")
+ AddButton(""frm"",""b1"",10,10,80,30,""Go"")
+ frm.Show
+End Sub
+"));
+				Assert.Equal(new Rectangle(20, 10, 160, 30), Ide.Do(() => C<Button>("b1").Bounds));
+			}
+			finally { CRunner.fixX = 1; }
+		}
+
+		[Fact]
 		public void EventsAreWiredBySubNameAndByAddEvent()
 		{
 			Assert.Null(Run(@"Sub Globals
@@ -184,6 +203,7 @@ End Sub
 		public void DrawingGoesIntoTheFormsBitmapAndTheForeLayer()
 		{
 			Assert.Null(Run(@"Sub Globals
+ Dim px(3) As Number, py(3) As Number
 End Sub
 
 Sub App_Start
@@ -192,6 +212,11 @@ Sub App_Start
  frm.Line(10,10,50,10,cRed)
  frm.Line(60,60,80,80,cBlue,BF)
  frm.Circle(120,120,10,cGreen,F)
+ px(0) = 150
+ px(1) = 190
+ px(2) = 150
+ py(2) = 40
+ frm.Polygon(px(),0,py(),0,3,cYellow,F)
  frm.ForeLayer = True
  frm.FLine(0,30,100,30,cBlack)
  frm.FErase(40,25,60,35)
@@ -203,6 +228,7 @@ End Sub
 			Bitmap back = Ide.Do(() => new Bitmap(frm.bitmap)), fore = Ide.Do(() => new Bitmap(frm.foreBitmap));
 			Assert.Equal(Color.Blue.ToArgb(), back.GetPixel(70, 70).ToArgb());
 			Assert.Equal(Color.Green.ToArgb(), back.GetPixel(120, 120).ToArgb());
+			Assert.Equal(Color.Yellow.ToArgb(), back.GetPixel(155, 5).ToArgb());
 			Assert.Equal(Color.White.ToArgb(), back.GetPixel(30, 30).ToArgb());
 			Assert.Equal(Color.Violet.ToArgb(), fore.GetPixel(50, 30).ToArgb());
 		}

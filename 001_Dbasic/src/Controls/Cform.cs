@@ -401,13 +401,11 @@ namespace Dbasic.Controls
                 }
                 else
                 {
-                    // In the one-dimensional array case, y values are read as strings. An array of
-                    // doubles would fail the cast to string[].
-                    string[] array2 = (string[])CRunner.globals.Arrays[strY].GetAll();
-                    y = Y = points[0].Y = (int)double.Parse(array2[Y1], CRunner.cul);
+                    ArrayVariable array2 = CRunner.globals.Arrays[strY];
+                    y = Y = points[0].Y = (int)array2.ToDoubleValue(new int[] { Y1 });
                     for (counter = 1; counter < count; counter++)
                     {
-                        y = Math.Min(y, points[counter].Y = (int)double.Parse(array2[Y1 + counter], CRunner.cul));
+                        y = Math.Min(y, points[counter].Y = (int)array2.ToDoubleValue(new int[] { Y1 + counter }));
                         Y = Math.Max(Y, points[counter].Y);
                     }
                 }

@@ -16,8 +16,8 @@ namespace Dbasic.Other
 
 		public CHtControls()
 		{
-            // Both axes must differ from 1.0; if only one does, nothing is scaled.
-            if (CRunner.fixX != 1.0 && CRunner.fixY != 1.0)
+            // Either axis differing from 1.0 is enough to scale.
+            if (CRunner.fixX != 1.0 || CRunner.fixY != 1.0)
             {
                 shouldScale = true;
             }
