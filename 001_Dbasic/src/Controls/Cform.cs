@@ -57,7 +57,7 @@ namespace Dbasic.Controls
                 if (assign)
                 {
                     frm.BackColor = CRunner.GetColor(ref place, ref locals);
-                    frm.graphics.FillRectangle(new SolidBrush(frm.BackColor), 0, 0, frm.Width, frm.Height);
+                    using (SolidBrush brush = new SolidBrush(frm.BackColor)) frm.graphics.FillRectangle(brush, 0, 0, frm.Width, frm.Height);
                     frm.Refresh();
                     return new MethodReturn(place);
                 }
@@ -74,7 +74,7 @@ namespace Dbasic.Controls
                     // An empty value clears the form to its back color instead of loading a
                     // picture.
                     if (iImage.vString.Length == 0)
-                        frm.graphics.FillRectangle(new SolidBrush(frm.BackColor), 0, 0, frm.Width, frm.Height);
+                        using (SolidBrush brush = new SolidBrush(frm.BackColor)) frm.graphics.FillRectangle(brush, 0, 0, frm.Width, frm.Height);
                     else
                         LoadPicture(frm, CRunner.BitmapFromString(iImage.vString));
                     frm.Refresh();
@@ -120,7 +120,7 @@ namespace Dbasic.Controls
                 RunReturn picturename = CRunner.RunCode(place, true, true, ref locals);
                 place = picturename.place;
                 if (picturename.vString.Length == 0)
-                    frm.graphics.FillRectangle(new SolidBrush(frm.BackColor), 0, 0, frm.Width, frm.Height);
+                    using (SolidBrush brush = new SolidBrush(frm.BackColor)) frm.graphics.FillRectangle(brush, 0, 0, frm.Width, frm.Height);
                 else
                     LoadPicture(frm, picturename.vString);
                 frm.Refresh();
@@ -265,15 +265,15 @@ namespace Dbasic.Controls
                 switch (CRunner.UnfixModuleNames(bOrF))
                 {
                 case "b":
-                    g.DrawRectangle(new Pen(color), rect);
+                    using (Pen pen = new Pen(color)) g.DrawRectangle(pen, rect);
                     break;
                 case "bf":
-                    g.FillRectangle(new SolidBrush(color), rect);
+                    using (SolidBrush brush = new SolidBrush(color)) g.FillRectangle(brush, rect);
                     break;
                 }
             }
             else
-                g.DrawLine(new Pen(color), X1, Y1, X2, Y2);
+                using (Pen pen = new Pen(color)) g.DrawLine(pen, X1, Y1, X2, Y2);
 
             // The size grows by 1 because the right and bottom edge pixels lie outside a rectangle
             // of exactly |x2-x1| by |y2-y1|. Without this, the last row and column of the line
@@ -499,11 +499,11 @@ namespace Dbasic.Controls
             {
                 string strBoF = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
                 if (CRunner.UnfixModuleNames(strBoF) == "f")
-                    g.FillEllipse(new SolidBrush(color), X - r, Y - r, 2 * r, 2 * r);
+                    using (SolidBrush brush = new SolidBrush(color)) g.FillEllipse(brush, X - r, Y - r, 2 * r, 2 * r);
                 place.WordI++;
             }
             else
-                g.DrawEllipse(new Pen(color), X - r, Y - r, 2 * r, 2 * r);
+                using (Pen pen = new Pen(color)) g.DrawEllipse(pen, X - r, Y - r, 2 * r, 2 * r);
 
             rect.Height++;
             rect.Width++;
@@ -548,7 +548,7 @@ namespace Dbasic.Controls
 
             // The script's font size is divided by fixY to undo screen scaling. The text wraps
             // inside the normalised rectangle.
-            g.DrawString(text, new Font(form.Font.Name, (float)(size / CRunner.fixY), form.Font.Style), new SolidBrush(color), rect);
+            using (Font font = new Font(form.Font.Name, (float)(size / CRunner.fixY), form.Font.Style)) using (SolidBrush brush = new SolidBrush(color)) g.DrawString(text, font, brush, rect);
             rect.Height++;
             rect.Width++;
             form.FixedInvalidate(rect);
