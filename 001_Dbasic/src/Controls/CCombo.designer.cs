@@ -58,7 +58,7 @@ namespace Dbasic.Controls
 					cbo.Items[index] = res.vString;
 					return new MethodReturn(place);
 			}
-			return default(MethodReturn);
+			return new MethodReturn(place);
 		Label_Add:
 			if (CRunner.GetWord(place.LineI, place.WordI).Value != "(")
                 CRunner.ThrowError("Missing \"(\".", place.LineI);

@@ -132,9 +132,7 @@ namespace Dbasic.Controls
                         return new MethodReturn(place, bmp.Height.ToString(CRunner.cul), 0);
                     }
             }
-            // Unknown members return a default MethodReturn, not one carrying the current place as
-            // the other wrappers do.
-            return default(MethodReturn);
+            return new MethodReturn(place);
         }
 
         public override void AddRunTimeEvent(object sender, string name)

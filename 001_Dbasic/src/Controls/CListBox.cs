@@ -153,9 +153,7 @@ namespace Dbasic.Controls
                         return new MethodReturn(place, cd.Items[index1].ToString(), 0);
                     }
             }
-            // Unknown property names return an empty MethodReturn with no place, unlike the
-            // handled cases.
-            return new MethodReturn();
+            return new MethodReturn(place);
         }
         /// <summary>
         /// Script command that creates a list box at run time. The arguments are parent, name,

@@ -71,8 +71,7 @@ namespace Dbasic.Controls
                         return new MethodReturn(place, cd.Increment.ToString(CRunner.cul), 0);
                     }
             }
-            // Unknown properties return an empty MethodReturn, as in the list box.
-            return new MethodReturn();
+            return new MethodReturn(place);
         }
         void AddEvents(CEnhancedNumUpDown num)
         {

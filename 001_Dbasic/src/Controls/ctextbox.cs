@@ -81,9 +81,8 @@ namespace Dbasic.Controls
 					// StartSub returns.
 					txt.handled = true;
 					return new MethodReturn(place);
-				// Unknown properties return default(MethodReturn), not the current place.
 				default:
-					return default(MethodReturn);
+					return new MethodReturn(place);
 			}
 		}
 
