@@ -50,15 +50,15 @@ place.WordI=place.WordI+1;
 runReturn=this.CRunner.RunCode(place,true,true,ref locals);place=runReturn.place;caption=runReturn.vString;
 // skip the comma
 System.Drawing.Color designColor=System.Drawing.Color.FromArgb(-2830136);
-// The button is listed in htControls before it joins its form, so a duplicate name throws from
-// Hashtable.Add before the form is changed.
+// The form is looked up before the button is listed in htControls, and the button joins it after,
+// so neither a missing form nor a duplicate name leaves a trace.
 place.WordI=place.WordI+1;
 // create button and set properties
-btn=new Dbasic.EnhancedControls.CEnhancedButton();btn.name=name;btn.Left=left;btn.Top=top;btn.Height=height;btn.Width=width;btn.Text=caption;btn.BackColor=designColor;btn.ForeColor=foreColor;btn.Visible=true;
+btn=new Dbasic.EnhancedControls.CEnhancedButton();btn.name=name;btn.Left=left;btn.Top=top;btn.Height=height;btn.Width=width;btn.Text=caption;btn.BackColor=designColor;btn.ForeColor=foreColor;btn.Visible=true;var formControl=(System.Windows.Forms.Control)((Dbasic.WrapControl)this.CRunner.htControls[formVarName]).control;
 // add it to the list of controls
 this.CRunner.htControls.Add(name,new Dbasic.WrapControl(btn,this));
 // add it to the right form
-var formControl=(System.Windows.Forms.Control)((Dbasic.WrapControl)this.CRunner.htControls[formVarName]).control;formControl.Controls.Add(btn);this.AddEvents(btn);return new Dbasic.MethodReturn(place);}private void AddEvents(Dbasic.EnhancedControls.CEnhancedButton btn){if(this.CRunner.htSubs.ContainsKey(btn.name+"_click")){btn.Click+=new System.EventHandler(this.Click);}
+formControl.Controls.Add(btn);this.AddEvents(btn);return new Dbasic.MethodReturn(place);}private void AddEvents(Dbasic.EnhancedControls.CEnhancedButton btn){if(this.CRunner.htSubs.ContainsKey(btn.name+"_click")){btn.Click+=new System.EventHandler(this.Click);}
 // Handlers are attached only when a matching sub exists, so a button named "ok" raises Click only
 // if "ok_click" is defined. Subs added later need AddRunTimeEvent.
 if(this.CRunner.htSubs.ContainsKey(btn.name+"_keypress")){btn.KeyPress+=new System.Windows.Forms.KeyPressEventHandler(this.KeyPress);}}public override void AddRunTimeEvent(object sender,string eventName){var btn=(Dbasic.EnhancedControls.CEnhancedButton)sender;switch(eventName){case "click":btn.Click+=new System.EventHandler(this.Click);break;

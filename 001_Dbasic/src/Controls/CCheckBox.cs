@@ -46,15 +46,15 @@ place.WordI=place.WordI+1;
 runReturn=this.CRunner.RunCode(place,true,true,ref locals);place=runReturn.place;caption=runReturn.vString;
 // skip the comma
 System.Drawing.Color designColor=System.Drawing.Color.FromArgb(-2830136);
-// Here the check box joins the form before it is listed in htControls, so a duplicate name leaves
-// it on the form while Add throws.
+// The form is looked up before the check box is listed in htControls, and the box joins it after,
+// so neither a missing form nor a duplicate name leaves a trace.
 place.WordI=place.WordI+1;
 // create checkbox and set properties
-rdo=new Dbasic.EnhancedControls.CEnhancedCheckBox();rdo.name=name;rdo.Left=left;rdo.Top=top;rdo.Height=height;rdo.Width=width;rdo.Text=caption;rdo.BackColor=designColor;rdo.ForeColor=foreColor;rdo.Visible=true;
-// add it to the right form
-var formControl=(System.Windows.Forms.Control)((Dbasic.WrapControl)this.CRunner.htControls[formVarName]).control;formControl.Controls.Add(rdo);
+rdo=new Dbasic.EnhancedControls.CEnhancedCheckBox();rdo.name=name;rdo.Left=left;rdo.Top=top;rdo.Height=height;rdo.Width=width;rdo.Text=caption;rdo.BackColor=designColor;rdo.ForeColor=foreColor;rdo.Visible=true;var formControl=(System.Windows.Forms.Control)((Dbasic.WrapControl)this.CRunner.htControls[formVarName]).control;
 // add it to the list of controls
-this.CRunner.htControls.Add(name,new Dbasic.WrapControl(rdo,this));this.AddEvents(rdo);return new Dbasic.MethodReturn(place);}private void AddEvents(Dbasic.EnhancedControls.CEnhancedCheckBox rdo){if(this.CRunner.htSubs.ContainsKey(rdo.name+"_click")){rdo.Click+=new System.EventHandler(this.Click);}}public override void AddRunTimeEvent(object sender,string eventName){var rdo=(Dbasic.EnhancedControls.CEnhancedCheckBox)sender;switch(eventName){case "click":rdo.Click+=new System.EventHandler(this.Click);break;}}private void Click(object sender,System.EventArgs e){var rdo=(Dbasic.EnhancedControls.CEnhancedCheckBox)sender;
+this.CRunner.htControls.Add(name,new Dbasic.WrapControl(rdo,this));
+// add it to the right form
+formControl.Controls.Add(rdo);this.AddEvents(rdo);return new Dbasic.MethodReturn(place);}private void AddEvents(Dbasic.EnhancedControls.CEnhancedCheckBox rdo){if(this.CRunner.htSubs.ContainsKey(rdo.name+"_click")){rdo.Click+=new System.EventHandler(this.Click);}}public override void AddRunTimeEvent(object sender,string eventName){var rdo=(Dbasic.EnhancedControls.CEnhancedCheckBox)sender;switch(eventName){case "click":rdo.Click+=new System.EventHandler(this.Click);break;}}private void Click(object sender,System.EventArgs e){var rdo=(Dbasic.EnhancedControls.CEnhancedCheckBox)sender;
 // we must be sure that all the parents are active
 System.Windows.Forms.Control parent;if(rdo.Parent is System.Windows.Forms.Form){if(rdo.Parent is Dbasic.EnhancedControls.CEnhancedForm&&!System.Convert.ToBoolean(((Dbasic.EnhancedControls.CEnhancedForm)rdo.Parent).activeState)){
 // the form is not Active, return

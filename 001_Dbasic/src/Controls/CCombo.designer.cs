@@ -171,9 +171,9 @@ namespace Dbasic.Controls
 			cbo.Visible = true;
 
 			Control pcbo = (Control)((WrapControl)CRunner.htControls[parentName]).control;
-			pcbo.Controls.Add(cbo);
 			AddEvents(cbo);
 			CRunner.htControls.Add(name, new WrapControl(cbo, this));
+			pcbo.Controls.Add(cbo);
 
 			return new MethodReturn(place);
 		}

@@ -161,10 +161,9 @@ namespace Dbasic.Controls
             // The parent must already be registered, else the lookup yields null and the cast
             // throws.
             Control parentForm = (Control)((WrapControl)CRunner.htControls[parentFormName]).control;
-            parentForm.Controls.Add(img);
-            // Registered after being parented, so a scaling CHtControls scales it already placed
-            // on the form.
+            // Registered before being parented, so a duplicate name leaves nothing on the form.
             CRunner.htControls.Add(imageName, new WrapControl(img, this));
+            parentForm.Controls.Add(img);
 
             AddEvents(img);
             return new MethodReturn(place);
@@ -241,7 +240,7 @@ namespace Dbasic.Controls
             if(pic.Length > 0)
                 this.LoadPicture(img);
 
-            // Here the control is registered before it is parented, the reverse of addImage.
+            // Here the control is registered before its parent is looked up, unlike addImage.
             CRunner.htControls.Add(img.name, new WrapControl(img, this));
             Control parentForm = (Control)((WrapControl)CRunner.htControls[formName]).control;
             parentForm.Controls.Add(img);

@@ -294,8 +294,8 @@ namespace Dbasic.Controls
             btn.imageMode = "cnormalimage";
 
             Control parentForm = (Control)((WrapControl)CRunner.htControls[parentFormName]).control;
-            parentForm.Controls.Add(btn);
             CRunner.htControls.Add(btnName, new WrapControl(btn, this));
+            parentForm.Controls.Add(btn);
             AddEvents(btn);
             return new MethodReturn(place);
         }

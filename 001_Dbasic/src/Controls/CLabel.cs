@@ -98,8 +98,8 @@ namespace Dbasic.Controls {
 			lbl.ForeColor = Color.Black;
 			lbl.Visible = true;
 
-			CRunner.htControls.Add(lblName, new WrapControl(lbl, this));
 			Control parent = (Control)((WrapControl)CRunner.htControls[parentName]).control;
+			CRunner.htControls.Add(lblName, new WrapControl(lbl, this));
 			parent.Controls.Add(lbl);
 			return new MethodReturn(place);
 		}

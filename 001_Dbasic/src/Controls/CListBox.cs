@@ -212,10 +212,10 @@ namespace Dbasic.Controls
             txt.BackColor = fore;
             txt.ForeColor = backColor;
             txt.Visible = true;
-            // htControls.Add throws on a duplicate name. This happens before the parent lookup, so
-            // a failed parent lookup still leaves the name registered.
-            CRunner.htControls.Add(name, new WrapControl(txt, this));
+            // htControls.Add throws on a duplicate name. This happens after the parent lookup, so
+            // a failed parent lookup leaves the name free.
             Control con = (Control)((WrapControl)CRunner.htControls[parent]).control;
+            CRunner.htControls.Add(name, new WrapControl(txt, this));
             con.Controls.Add(txt);
             AddEvents(txt);
             return new MethodReturn(place);

@@ -184,11 +184,11 @@ namespace Dbasic.Controls
                 num.Maximum = 100;
                 num.Minimum = 0;
                 num.Height = (int)(21.5 * CRunner.scaleY / CRunner.fixY);
-                // The name is registered before the parent lookup, so a bad parent leaves the name
-                // taken.
-                CRunner.htControls.Add(name, new WrapControl(num, this));
+                // The parent is looked up before the name is registered, so a bad parent leaves the
+                // name free.
                 Control parentControl =
                     (Control)((WrapControl)CRunner.htControls[parent]).control;
+                CRunner.htControls.Add(name, new WrapControl(num, this));
                 parentControl.Controls.Add(num);
                 AddEvents(num);
 

@@ -88,11 +88,10 @@ namespace Dbasic.Controls {
             pnl.BackColor = Color.White;
             pnl.Visible = true;
 
-            // The panel is registered before the parent lookup. If the parent name is missing, the
-            // panel is left in the table but never placed on a form.
-            CRunner.htControls.Add(sName, new WrapControl(pnl, this));
-
+            // The parent is looked up before the panel is registered, so a missing parent name
+            // leaves the panel's name free.
             Control frm = (Control)((WrapControl)CRunner.htControls[sParent]).control;
+            CRunner.htControls.Add(sName, new WrapControl(pnl, this));
             frm.Controls.Add(pnl);
 
             // Add events if they exist.

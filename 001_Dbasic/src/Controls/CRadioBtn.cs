@@ -134,8 +134,8 @@ namespace Dbasic.Controls {
             rdo.ForeColor = forecolor;
             rdo.Visible = true;
 
-            CRunner.htControls.Add(sName, new WrapControl(rdo, this));
             Control frm = (Control)((WrapControl)CRunner.htControls[sParent]).control;
+            CRunner.htControls.Add(sName, new WrapControl(rdo, this));
             frm.Controls.Add(rdo);
 
             // Add events if they exist.

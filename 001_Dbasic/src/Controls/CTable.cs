@@ -884,10 +884,10 @@ namespace Dbasic.Controls
             cmb.Width = width;
             cmb.Visible = true;
             Control par = (Control)((WrapControl)CRunner.htControls[parentName]).control;
-            par.Controls.Add(cmb);
             // The name is added to htControls, which throws if a control with that name already
             // exists.
             CRunner.htControls.Add(name, new WrapControl(cmb, this));
+            par.Controls.Add(cmb);
             AddEvents(cmb);
             return new MethodReturn(place);
         }

@@ -159,8 +159,8 @@ namespace Dbasic.Controls
 			txt.Visible = true;
 
 			Control parent = (Control)((WrapControl)CRunner.htControls[parentName]).control;
-			parent.Controls.Add(txt);
 			CRunner.htControls.Add(controlName, new WrapControl(txt, this));
+			parent.Controls.Add(txt);
 			// Only subs existing now are wired; later ones come through AddRunTimeEvent.
 			AddEvents(txt);
 			return new MethodReturn(place);
@@ -231,7 +231,7 @@ namespace Dbasic.Controls
 
 		/// <summary>
 		/// Builds a box from a designer line. Unlike addTextBox, it registers the name before
-		/// attaching to the parent. Font keeps its name and style; only the size changes.
+		/// looking up the parent. Font keeps its name and style; only the size changes.
 		/// </summary>
 		public override void ShortAdd(string s)
 		{
