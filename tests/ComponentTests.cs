@@ -52,7 +52,7 @@ namespace Dbasic.Tests
 			Ide.Do(() => frmInclude.alDevice.Add("SampleLib.dll"));
 			Ide.Call("LoadAssembliesDescription");
 			AddObject("Calculator", "calc");
-			Ide.Do(() => Ide.Editor.Text = "Sub Globals\r\nEnd Sub\r\n\r\nSub App_Start\r\n AddObject(\"c2\", \"Calculator\")\r\n c2.New2(10)\r\n c2.Name = \"n\"\r\n"
+			Ide.Do(() => Ide.Editor.Text = "Sub Globals\r\nEnd Sub\r\n\r\nSub App_Start\r\n AddObject(\"c2\", \"Calculator\")\r\n c2.New2(9)\r\n c2.Total = c2.Add(c2.Total, 1)\r\n c2.Name = \"n\"\r\n"
 				+ " Msgbox(c2.Name & c2.Total & c2.Add(2,3) & c2.Total)\r\n c2.Finish\r\n Msgbox(calc.Total)\r\nEnd Sub\r\n\r\n"
 				+ "Sub c2_Done\r\n Msgbox(\"done \" & Sender)\r\nEnd Sub\r\n");
 			List<string> said = Run();

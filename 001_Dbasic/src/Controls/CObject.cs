@@ -52,10 +52,8 @@ namespace Dbasic.Controls {
 
                 if (hasama){
                     place.WordI = place.WordI + 1;
-                    // Unlike the property branch, the cursor from the value expression is not
-                    // taken back here, so the returned place is the one from before the value was
-                    // parsed.
                     fi.SetValue(myAzam, doNeedBeEreh(fi.FieldType, ref place, out rr, ref locals));
+                    place = rr.place;
                     return new MethodReturn(place);
                 }
                 else{
