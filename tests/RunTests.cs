@@ -53,7 +53,7 @@ namespace Dbasic.Tests
 		[Fact]
 		public void RunRunsTheProgramTypedIntoTheEditor()
 		{
-			Type("Sub Globals\nDim total\nEnd Sub\nSub App_Start\nFor i = 1 To 4\nAdd(i)\nNext\nEnd Sub\nSub Add(n)\ntotal = total + n * n\nEnd Sub");
+			Type("Sub Globals\nDim total\nReset\nEnd Sub\nSub Reset\ntotal = 0\nEnd Sub\nSub App_Start\nFor i = 1 To 4\nAdd(i)\nNext\nEnd Sub\nSub Add(n)\ntotal = total + n * n\nEnd Sub");
 			Assert.Null(Run());
 			Assert.Equal("30", Global("total"));
 		}

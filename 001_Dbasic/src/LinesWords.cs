@@ -254,7 +254,7 @@ namespace Dbasic {
                         }
                     }
                 }
-                else if ((line.words.Count > 1 && line.words[0].sugMila == Word.SugMila.Mishtane) || line.words[1].Value == "=") {
+                else if (line.words.Count > 1 && (line.words[0].sugMila == Word.SugMila.Mishtane || line.words[1].Value == "=")) {
                     string val = line.words[0].Value;
                     if (!currentPage.htGlobals.ContainsKey(val)) {
                         currentPage.htGlobals.Add(val, VarStatus.Private);
