@@ -45,6 +45,11 @@ namespace Dbasic.KeyWords.CFiles {
             // UTF-8 is the default; the cAscii option switches to ASCII.
             Encoding coding = Encoding.UTF8;
 
+            // A connection must be closed before reuse; its name is checked before a file is opened.
+            if (this.CRunner.htStreams.Contains(connectionName)) {
+                this.CRunner.ThrowError("Connection is already open.", place.LineI);
+            }
+
             switch (method) {
                 case "0": //Input
 
@@ -59,8 +64,6 @@ namespace Dbasic.KeyWords.CFiles {
 
 
                     CStreamReader CSR = new CStreamReader(Path.Combine(CRunner.b4pDir, fileName), coding);
-                    // Adding a name that is already open throws, so a connection must be closed
-                    // before reuse.
                     this.CRunner.htStreams.Add(connectionName, CSR);
                     break;
 
