@@ -58,7 +58,7 @@ namespace Dbasic.KeyWords
 
             // The native CreateProcess is the device's; here the framework starts the process. A
             // failed start is ignored, as the native result was.
-            try { System.Diagnostics.Process.Start(ExeName, CmdLine); } catch { }
+            try { using (System.Diagnostics.Process.Start(ExeName, CmdLine)) { } } catch { }
             return true;
 
         }
