@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Resources;
@@ -21,7 +22,8 @@ namespace B4P
 		{
 			try
 			{
-				Assembly thisExe = Assembly.LoadFrom("Basic4ppc.dll");
+				// The library is beside the launcher, whatever folder the launcher was started from.
+				Assembly thisExe = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "Basic4ppc.dll"));
 				// Passing true makes a missing type throw here instead of returning null, so the
 				// catch reports it.
 				Type t1 = thisExe.GetType("Dbasic.Form1", true);
