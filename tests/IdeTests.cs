@@ -41,16 +41,18 @@ namespace Dbasic.Tests
 			Ide.Call("btnCloseInput_Click", null, null);
 		}
 
-		/// <summary>Runs a on the IDE's thread and answers the first modal dialog it opens.</summary>
-		public static void Answer(Action a, DialogResult answer)
+		/// <summary>Runs a on the IDE's thread and answers the modal dialogs it opens, in turn.</summary>
+		public static void Answer(Action a, params DialogResult[] answers)
 		{
 			IAsyncResult r = Ide.Form.BeginInvoke(a);
-			for (int i = 0; i < 200 && !r.IsCompleted; i++) {
-				Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+			Form last = null;
+			for (int i = 0, n = 0; i < 200 && !r.IsCompleted && n < answers.Length; i++) {
+				Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f != last);
 				if (d != null) {
+					DialogResult answer = answers[n++];
+					last = d;
 					// A file dialog takes OK only from its own button.
 					Ide.Do(() => { if (d.AcceptButton != null && answer == DialogResult.OK) d.AcceptButton.PerformClick(); else d.DialogResult = answer; });
-					break;
 				}
 				Thread.Sleep(50);
 			}
@@ -119,6 +121,26 @@ namespace Dbasic.Tests
 				Directory.Delete(dir, true);
 			}
 		}
+
+		[Fact]
+		public void YesThenCancellingTheSaveAsKeepsTheChanges()
+		{
+			string ini = Path.Combine(CReturnPath.AppPath(), "b4pV6.8.ini");
+			string before = File.Exists(ini) ? File.ReadAllText(ini) : null;
+			try {
+				Ide.Call("NewFile");
+				Ide.Do(() => Ide.Editor.Text = "Sub Kept\r\nEnd Sub");
+				Steps.Answer(() => Ide.Call("mnuNew_Click", null, null), DialogResult.Yes, DialogResult.Cancel);
+				Assert.Equal("Sub Kept\r\nEnd Sub", Ide.Do(() => Ide.Editor.Text));
+				var closing = new System.ComponentModel.CancelEventArgs();
+				Steps.Answer(() => Ide.Call("Form1_Closing", null, closing), DialogResult.Yes, DialogResult.Cancel);
+				Assert.True(closing.Cancel);
+			}
+			finally {
+				if (before == null) File.Delete(ini); else File.WriteAllText(ini, before);
+				Ide.Call("NewFile");
+			}
+		}
 	}
 
 	public class ModuleTests
@@ -149,6 +171,25 @@ namespace Dbasic.Tests
 				Ide.Do(() => ((OpenFileDialog)Ide.Get(Ide.Form, "openFileDialog1")).FileName = Path.Combine(dir, "Calc.bas"));
 				Steps.Answer(() => Ide.Call("mnuAddExistingModule_Click", null, null), DialogResult.OK);
 				Assert.True((bool)Ide.Get(Ide.Form, "needToSave") && Steps.Page("calc") != null);
+			}
+			finally {
+				Ide.Call("NewFile");
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void AModuleFileThatDoesNotLoadIsNotWrittenOver()
+		{
+			string dir = Steps.TempDir(), notes = Path.Combine(dir, "Notes.bas");
+			try {
+				Ide.Call("NewFile");
+				Ide.Do(() => CRunner.b4pDir = dir);
+				File.WriteAllText(notes, "Sub Globals\r\nEnd Sub\r\n");
+				Ide.Do(() => ((OpenFileDialog)Ide.Get(Ide.Form, "openFileDialog1")).FileName = notes);
+				Steps.Answer(() => Ide.Call("mnuAddExistingModule_Click", null, null), DialogResult.OK, DialogResult.OK);
+				Ide.Call("SaveFile", Path.Combine(dir, "p.sbp"));
+				Assert.Equal("Sub Globals\r\nEnd Sub\r\n", File.ReadAllText(notes));
 			}
 			finally {
 				Ide.Call("NewFile");
@@ -206,6 +247,28 @@ namespace Dbasic.Tests
 			Ide.Do(() => Ide.Editor.Text = "Sub A\r\n\t\tIf x Then\r\n\ty = 1\tz\r\nEnd Sub");
 			Ide.Call("mnuUnTab_Click", null, null);
 			Assert.Equal("Sub A\r\n  If x Then\r\n y = 1\tz\r\nEnd Sub", Ide.Do(() => Ide.Editor.Text));
+			Ide.Call("NewFile");
+		}
+
+		[Fact]
+		public void HelpForAMemberCallAtThePageStartThrowsNothing()
+		{
+			Ide.Call("NewFile");
+			foreach (string text in new[] { ".b", "(a).b", ".x.b" })
+				Ide.Do(() => { Ide.Editor.Text = text; Ide.Editor.Select(text.Length, 0); Steps.Page("main").SmartHelp('('); });
+			Assert.Equal("", Ide.Do(() => Ide.Form.txtDesc.Text));
+			Ide.Call("NewFile");
+		}
+
+		[Fact]
+		public void ADotInALongTextLooksBackOneWordOnly()
+		{
+			Ide.Call("NewFile");
+			string text = string.Concat(Enumerable.Repeat("Sub S\r\n x = 1 + 2\r\nEnd Sub\r\n", 2000)) + " a.b";
+			Ide.Do(() => { Ide.Editor.Text = text; Ide.Editor.Select(text.Length, 0); });
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			Ide.Call("ShowControlProperties");
+			Assert.InRange(watch.ElapsedMilliseconds, 0, 1000);
 			Ide.Call("NewFile");
 		}
 

@@ -57,13 +57,13 @@ if(Form1.htObjectsDescs.ContainsKey(sRes)){((Control)CCodePage.form1.txtDesc).Te
 // Text ends in "."; works back to the word before it, skipping a balanced "(...)" argument list if
 // there is one, to learn what member help to show.
 var code=CCodePage.form1.textBox1.Text;
-// step back a char
-c=code[--startI];
+// step back a char (before the page start reads as a line end)
+c=--startI<0?'\n':code[startI];
 // i counts parentheses while skipping back, so a nested call such as f(g(x)) ends at the "(" that
 // matches the outer ")".
 bool hadParens=false;if(c==')'){hadParens=true;
 // skip the param inside the ()
-while(startI>0){c=code[--startI];if(c==')'){i++;}else if(c=='('){i--;if(i==0){break;}}}c=code[--startI];}
+while(startI>0){c=code[--startI];if(c==')'){i++;}else if(c=='('){i--;if(i==0){break;}}}c=--startI<0?'\n':code[startI];}
 // at this point, we are positionned just before the "("
 // find next sep ( or \n
 max=startI+1;
@@ -86,7 +86,7 @@ if(CCodePage.form1.htCodePages.Contains(fromWhere)){
 // no need to say more
 return;}if(htObjects.ContainsKey(fromWhere)){var objUi=htObjects[fromWhere];if(objUi.desc.ContainsKey(sRes)){((Control)CCodePage.form1.txtDesc).Text=objUi.desc[sRes];}return;}if(htIControls.ContainsKey(fromWhere)){var IControl=htIControls[fromWhere];string str;Dbasic.Other.Descriptions.htDesc.TryGetValue(Dbasic.Other.Descriptions.htControlsPropetiesAndNames[IControl]+"_"+sRes, out str);if(str!=null){((Control)CCodePage.form1.txtDesc).Text=str;return;}}}}else{
 // skip that .
-max=startI;c=code[--startI];while(true){if((LinesWords.sepWord+'\n').IndexOf(c)>-1){break;}
+max=startI;c=--startI<0?'\n':code[startI];while(true){if((LinesWords.sepWord+'\n').IndexOf(c)>-1){break;}
 // if beginning of page, get out
 if(startI<=0){break;}
 // move back

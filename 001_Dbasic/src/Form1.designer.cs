@@ -712,6 +712,7 @@ namespace Dbasic {
 								if (htCodePages.Contains(val2)) {
 									ShowMemberList(val, (CCodePage)htCodePages[val2]);
 								}
+								break;
 							}
 						}
 					}
@@ -1233,6 +1234,7 @@ namespace Dbasic {
 				DialogResult ds = MessageBox.Show("Do you want to save changes?", "Basic4ppc", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 				if (ds == DialogResult.Yes) {
 					mnuSave_Click(null, new System.EventArgs());
+					return needToSave; // a cancelled or failed save stops the caller too
 				}
 				else if (ds == DialogResult.Cancel) {
 					return true;
@@ -1356,6 +1358,7 @@ namespace Dbasic {
 				DialogResult dr = MessageBox.Show("Save changes before closing?", "Basic4ppc", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 				if (dr == DialogResult.Yes) {
 					mnuSave_Click(null, new System.EventArgs());
+					e.Cancel = needToSave;
 				}
 				else if (dr == DialogResult.Cancel) {
 					e.Cancel = true;
@@ -1865,54 +1868,62 @@ namespace Dbasic {
 			CCodePage p = null;
 			using (StreamReader sr = new StreamReader(Path.Combine(CRunner.b4pDir, name + ".bas"), Encoding.UTF8)) {
 				p = CreateNewModule(name, addToTBC, false);
-				if (addToTBC) {
-					p.shouldBeDisplayedOnDesktop = "1";
-				}
-				else {
-					p.shouldBeDisplayedOnDesktop = "0";
-				}
-				string startingText;
-				IDictionary<string, string> section = Other.INIFile.Load(sr, out startingText);
-				if (section.Count == 0) { //old file version
-					LoadOldExistingModule(p, sr);
-					startingText = "";
-				}
-				else {
-					float ver = float.Parse(section["Version"], CRunner.cul);
-					if (ver >= float.Parse(CRunner.VERSION, CRunner.cul) + 0.1) {
-						MessageBox.Show("This module is from a newer version and it may run improperly.\nPlease check www.basic4ppc.example for updates.", "Basic4ppc", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+				try {
+					if (addToTBC) {
+						p.shouldBeDisplayedOnDesktop = "1";
 					}
-					for (int i = int.Parse(section["NumberOfForms"], CRunner.cul), to = 1; to <= i; to++) {
-						string tmp = section["Form" + to.ToString(CRunner.cul)];
-						p.alForms.Add(tmp);
+					else {
+						p.shouldBeDisplayedOnDesktop = "0";
 					}
-					int plusOne = int.Parse(section["NumberOfObjects"], CRunner.cul);
-					ArrayList warningNames = new ArrayList(2);
-					for (int i = 1, to = plusOne; i <= to; i++) {
-						string O = section["Object" + i.ToString(CRunner.cul)];
-						int index = O.IndexOf(':');
-						if (!AddUIObjects(O.Substring(0, index), O.Substring(index + 1), p)) {
-							warningNames.Add(O);
+					string startingText;
+					IDictionary<string, string> section = Other.INIFile.Load(sr, out startingText);
+					if (section.Count == 0) { //old file version
+						LoadOldExistingModule(p, sr);
+						startingText = "";
+					}
+					else {
+						float ver = float.Parse(section["Version"], CRunner.cul);
+						if (ver >= float.Parse(CRunner.VERSION, CRunner.cul) + 0.1) {
+							MessageBox.Show("This module is from a newer version and it may run improperly.\nPlease check www.basic4ppc.example for updates.", "Basic4ppc", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+						}
+						for (int i = int.Parse(section["NumberOfForms"], CRunner.cul), to = 1; to <= i; to++) {
+							string tmp = section["Form" + to.ToString(CRunner.cul)];
+							p.alForms.Add(tmp);
+						}
+						int plusOne = int.Parse(section["NumberOfObjects"], CRunner.cul);
+						ArrayList warningNames = new ArrayList(2);
+						for (int i = 1, to = plusOne; i <= to; i++) {
+							string O = section["Object" + i.ToString(CRunner.cul)];
+							int index = O.IndexOf(':');
+							if (!AddUIObjects(O.Substring(0, index), O.Substring(index + 1), p)) {
+								warningNames.Add(O);
+							}
+						}
+						if (warningNames.Count > 0) {
+							string message = "One or more libraries are missing.\nNo references were found to the following objects:";
+							foreach (string s in warningNames) {
+								message = message + "\n" + s;
+							}
+							ShowSourceError(message);
 						}
 					}
-					if (warningNames.Count > 0) {
-						string message = "One or more libraries are missing.\nNo references were found to the following objects:";
-						foreach (string s in warningNames) {
-							message = message + "\n" + s;
+					{
+						string tmp = startingText + sr.ReadToEnd();
+						int i2 = tmp.IndexOf("@EndOfDesignText@");
+						p.pageDesignText = tmp.Substring(0, i2);
+						p.Text = tmp.Substring(i2 + 19, tmp.Length - i2 - 19);
+						Other.Descriptions.RefreshControls(p);
+						RefreshTreeViewObjects(p, false);
+						if (switchTo) {
+							SwitchTab(p);
 						}
-						ShowSourceError(message);
 					}
 				}
-				{
-					string tmp = startingText + sr.ReadToEnd();
-					int i2 = tmp.IndexOf("@EndOfDesignText@");
-					p.pageDesignText = tmp.Substring(0, i2);
-					p.Text = tmp.Substring(i2 + 19, tmp.Length - i2 - 19);
-					Other.Descriptions.RefreshControls(p);
-					RefreshTreeViewObjects(p, false);
-					if (switchTo) {
-						SwitchTab(p);
-					}
+				catch {
+					// a page that did not load is not kept, so a save does not write it over the file
+					htCodePages.Remove(p.nameToLower);
+					mnuModulesList.MenuItems.Remove(p.menu);
+					throw;
 				}
 			}
 			return p;
