@@ -544,6 +544,7 @@ namespace Dbasic {
 						}
 					}
 					catch {
+						Cursor.Current = Cursors.Default;
 						Form1.ShowSourceError("Error loading file: \n" + s);
 						return;
 					}
@@ -1338,11 +1339,8 @@ namespace Dbasic {
 		private void mnuRecentFile_Click(object sender, System.EventArgs e) {
 			try {
 				MenuItem mi = (MenuItem)sender;
-				int i = 0;
+				int i = mi.Index - menuItem9.Index - 1; // the entries follow menuItem9 in recentFiles' order
 				if (SaveChanges() == false) {
-					for (; i < 4; i++) {
-						if (Path.GetFileName((string)recentFiles[i]) == mi.Text) break;
-					}
 					OpenFile((string)recentFiles[i]);
 				}
 			}
@@ -1404,7 +1402,7 @@ namespace Dbasic {
 				while (i > -1) {
 					if (i > s.Length - 2) break;
 					int j = i + 3;
-					for (; s[j] == '\t'; j++) {
+					for (; j < s.Length && s[j] == '\t'; j++) {
 					}
 					s = s.Remove(i + 2 , j - 2 - i).Insert(i + 2, new string(' ', j - 2 - i));
 					i = s.IndexOf("\r\n\t", i + 1);
@@ -2042,6 +2040,10 @@ namespace Dbasic {
 
 		private void mnuAddExistingModule_Click(object sender, System.EventArgs e)
 		{
+			if (CRunner.b4pDir == "") {
+				ShowSourceError("Please save source code first.");
+				return;
+			}
 			openFileDialog1.Filter = "Basic4ppc Modules|*.bas";
 			if (openFileDialog1.ShowDialog() == DialogResult.Cancel) return;
 			string name = Path.GetFileNameWithoutExtension(openFileDialog1.FileName);
