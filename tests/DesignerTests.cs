@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -113,6 +114,44 @@ namespace Dbasic.Tests
 				catch (ApplicationException) { return false; }
 			}).ToArray()));
 			Ide.Do(() => d.Hide());
+			Ide.Call("NewFile");
+		}
+
+		[Fact]
+		public void ATransparentImageButtonWhosePictureIsGoneIsCopiedWithoutIt()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "DesignerTests");
+			Directory.CreateDirectory(dir);
+			using (Bitmap b = new Bitmap(8, 8))
+				b.Save(Path.Combine(dir, "gone.bmp"));
+			Ide.Call("NewFile");
+			Ide.Do(() => {
+				CRunner.b4pDir = dir;
+				Page.pageDesignText = "Sub designer\r\naddform(Form1,\"\",\"\",1,2,3)@" +
+					"\r\naddimagebutton(form1,ImageButton1,1,2,85,30,\"\",1,2,3,4,5,6,\"cNormalImage\",\"gone.bmp\",True,True,True,9)@\r\nend sub\r\n";
+			});
+			Ide.Call("menuLoadForm_Click", new MenuItem("Form1"), EventArgs.Empty);
+			File.Delete(Path.Combine(dir, "gone.bmp"));
+			Ide.Do(() => typeof(frmDesign).GetMethod("SelectControl", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Designer, new[] { Designer.alControls[1] }));
+			Assert.Contains("Can't load image: gone.bmp", Ide.Dialog(() => Click("Edit", "Copy")));
+			Assert.Equal(3, Designer.alControls.Count);
+			Ide.Do(() => Designer.Hide());
+			Ide.Call("NewFile");
+		}
+
+		[Fact]
+		public void AnItemLeftCutByChangeParentStaysInTheMenu()
+		{
+			Ide.Call("NewFile");
+			Ide.Do(() => Page.pageDesignText = "Sub designer\r\naddform(Form1,\"\",\"\",1,2,3)@" +
+				"\r\naddmenuitem(form1,mnuFile,\"File\",True,False)@\r\naddmenuitem(form1,mnuEdit,\"Edit\",True,False)@\r\nend sub\r\n");
+			Ide.Call("menuLoadForm_Click", new MenuItem("Form1"), EventArgs.Empty);
+			frmMenu m = Ide.Do(() => new frmMenu(Designer, Ide.Form));
+			Ide.Do(() => { m.Show(); m.tree.SelectedNode = m.tree.Nodes[0].Nodes[0]; });
+			Steps.Answer(() => ((Button)Ide.Get(m, "btnChangeParent")).PerformClick(), DialogResult.OK);
+			Assert.Null(Ide.Dialog(() => m.Close()));
+			Assert.Equal("\r\naddmenuitem(form1,mnuFile,\"File\",True,False)@\r\naddmenuitem(form1,mnuEdit,\"Edit\",True,False)@", Designer.menuText.ToString());
+			Ide.Do(() => Designer.Hide());
 			Ide.Call("NewFile");
 		}
 	}

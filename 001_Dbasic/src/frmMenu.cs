@@ -163,7 +163,8 @@ namespace Dbasic
             this.Text = "Menu Editor";
             this.Closing += new System.ComponentModel.CancelEventHandler(this.frmMenu_Closing);
         }
-        TreeNode cutNode = null;
+        TreeNode cutNode = null, cutParent = null;
+        int cutIndex;
 
 		public frmMenu(frmDesign frmDesign, Form1 form1)
 		{
@@ -372,8 +373,10 @@ namespace Dbasic
 				if (MessageBox.Show("Select new parent and press again.", "Basic4ppc", MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.Cancel)
 					return;
 				cutNode = tree.SelectedNode;
+				cutParent = cutNode.Parent;
+				cutIndex = cutNode.Index;
 				// The node is removed from the tree right away and is kept only in cutNode until
-				// the second press. Closing in between drops it from the saved menu.
+				// the second press. Closing in between puts it back where it was.
 				cutNode.Parent.Nodes.Remove(tree.SelectedNode);
 				btnChangeParent.Text = "Place Menu";
 			}
@@ -405,6 +408,12 @@ namespace Dbasic
 		{
             try
             {
+                if (cutNode != null) //put back an item cut but not placed
+                {
+                    cutParent.Nodes.Insert(Math.Min(cutIndex, cutParent.Nodes.Count), cutNode);
+                    cutNode = null;
+                    btnChangeParent.Text = "Change Parent";
+                }
                 if (lastSelected != null) //save data in last selected menu
                 {
                     // Resets lastSelected to the current node so that SaveItem writes the pending

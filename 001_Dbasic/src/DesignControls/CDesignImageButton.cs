@@ -400,7 +400,7 @@ namespace Dbasic.DesignControls
             }
             else
             {
-                if(bitmap != null)
+                if(button.bitmap != null)
                 {
                     button.imageAttr.SetColorKey(button.bitmap.GetPixel(0,0),button.bitmap.GetPixel(0,0));
                 }
