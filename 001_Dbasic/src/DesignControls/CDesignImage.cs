@@ -392,7 +392,16 @@ namespace Dbasic.DesignControls
 							else
 							{
 								picFile = frmDesign.txtImage.Text;
-								bitmap = LoadPicture (picFile);
+								// The old bitmap is disposed once the new one is in place. A load
+								// that fails gives null and clears the path too.
+								using (bitmap)
+								{
+									bitmap = LoadPicture (picFile);
+								}
+								if (bitmap == null)
+								{
+									picFile = "";
+								}
 							}
 						}
 						catch
@@ -405,6 +414,10 @@ namespace Dbasic.DesignControls
 				else
 				{
 					picFile = "";
+					if (bitmap != null)
+					{
+						bitmap.Dispose();
+					}
 					bitmap = null;
 				}
 			}

@@ -213,6 +213,7 @@ namespace Dbasic.DesignControls
             // size; if none exists yet, OnPaint creates it.
             if(button != null && button.Size != Size)
             {
+                g.Dispose();
                 button.Dispose();
 
                 button = new Bitmap(Width,Height);
@@ -249,7 +250,10 @@ namespace Dbasic.DesignControls
                     // its parent's flat colour, never the picture.
                     if(Parent is Panel == true || frmDesign.picMode == false)
                     {
-                        g.FillRectangle(new SolidBrush(this.Parent.BackColor),0,0,Width,Height);
+                        using(SolidBrush parentBrush = new SolidBrush(this.Parent.BackColor))
+                        {
+                            g.FillRectangle(parentBrush,0,0,Width,Height);
+                        }
                     }
                     else
                     {
@@ -331,6 +335,15 @@ namespace Dbasic.DesignControls
                 bitmap.Dispose();
 
             }
+            if(button != null)
+            {
+                g.Dispose();
+                button.Dispose();
+            }
+            brush.Dispose();
+            textBrush.Dispose();
+            pen.Dispose();
+            imageAttr.Dispose();
             base.Dispose(disposing);
         }
 
@@ -440,7 +453,16 @@ namespace Dbasic.DesignControls
                             {
                                 picFile = frmDesign.txtImage.Text;
 
-                                this.bitmap = CDesignImage.LoadPicture(picFile);
+                                // The old bitmap is disposed once the new one is in place. A load
+                                // that fails gives null and clears the path too.
+                                using(this.bitmap)
+                                {
+                                    this.bitmap = CDesignImage.LoadPicture(picFile);
+                                }
+                                if(this.bitmap == null)
+                                {
+                                    this.picFile = "";
+                                }
                             }
                         }
                         catch
@@ -456,6 +478,10 @@ namespace Dbasic.DesignControls
                 {
                     // An empty path removes the image entirely.
                     this.picFile = "";
+                    if(this.bitmap != null)
+                    {
+                        this.bitmap.Dispose();
+                    }
                     this.bitmap = null;
                 }
                 if(this.transparent == false)

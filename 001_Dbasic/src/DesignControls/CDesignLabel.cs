@@ -163,7 +163,7 @@ namespace Dbasic.DesignControls
 			{
 				// Transparent over a Panel parent, or with no background picture, means filling
 				// with the parent's colour.
-				if (Parent is Panel || !frmDesign.picMode) g.FillRectangle(new SolidBrush(Parent.BackColor),0,0,Width,Height);			
+				if (Parent is Panel || !frmDesign.picMode) using (SolidBrush parentBrush = new SolidBrush(Parent.BackColor)) g.FillRectangle(parentBrush,0,0,Width,Height);			
 				else
 				{
 					// The background image is stretched to the form, so the label's screen

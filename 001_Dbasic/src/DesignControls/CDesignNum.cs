@@ -63,6 +63,11 @@ namespace Dbasic.DesignControls
 
 			Text = "";
 		}
+		protected override void Dispose(bool disposing)
+		{
+			if (bmpUpDown != null) bmpUpDown.Dispose();
+			base.Dispose(disposing);
+		}
 
 		private void CDesignButton_MouseDown(object sender, MouseEventArgs e)
 		{
