@@ -67,7 +67,8 @@ namespace Dbasic
 			this.mnuKeyWords.Enabled = false;
 			this.mnuProperties.Enabled = false;
 
-			// If the read fails, file stays null and later lookups fall into their catch blocks.
+			// If the read fails, the error is shown, file stays null and later lookups fall into
+			// their catch blocks.
 			try
 			{
                 string fileNameInUse = Path.Combine(CReturnPath.AppPath(),fileName);
@@ -76,8 +77,10 @@ namespace Dbasic
 					this.file = sr.ReadToEnd();
 				}
 			}
-			catch
-			{}
+			catch (Exception ex)
+			{
+				Form1.ShowSourceError(ex.Message);
+			}
 
 
 			// Keywords.txt falls through and shows the whole file. Controls.txt returns early and
@@ -92,8 +95,8 @@ namespace Dbasic
 					this.mainMenu1.MenuItems.Remove(this.mnuKeyWords);
 					htProp = new Hashtable();
 					htControls = new Hashtable();
-					this.FindControls();
 					this.textBox1.Text = "Please choose a control from the menu.";
+					this.FindControls();
 					return;
 			}
 
