@@ -428,6 +428,7 @@ namespace Dbasic.Other
         // their earlier contents, even though the name list and table were cleared above.
         RefreshPageCtxtMenus(page);
      }
+       catch(ArgumentOutOfRangeException){Form1.ShowSourceError("Invalid designer line after: " + cname + ".");}
        catch(ArgumentException){Form1.ShowSourceError("Two controls are named with the same name: " + cname + ".");}
    }
 
@@ -832,9 +833,9 @@ namespace Dbasic.Other
        alArrayList.Add(new SProperties("Sort() [M]","sort"));
        htControlsPropetiesAndNames.Add(alArrayList, "alarraylist");
        alHashtable.Add(new SProperties("Add() [M]","add"));
-       alHashtable.Add(new SProperties("AddOrUpdate() [M]","add"));
+       alHashtable.Add(new SProperties("AddOrUpdate() [M]","addorupdate"));
        alHashtable.Add(new SProperties("Clear [M]","clear"));
-       alHashtable.Add(new SProperties("Contains() [M]","count"));
+       alHashtable.Add(new SProperties("Contains() [M]","contains"));
        alHashtable.Add(new SProperties("Count [O]","count"));
        alHashtable.Add(new SProperties("Item() [M]","item"));
        alHashtable.Add(new SProperties("GetKey() [M]","getkey"));
@@ -866,7 +867,7 @@ namespace Dbasic.Other
        alImageList.Add(new SProperties("Height() [O]","height"));
        alImageList.Add(new SProperties("Insert() [M]","insert"));
        alImageList.Add(new SProperties("Item() [I/O]","item"));
-       alImageList.Add(new SProperties("Pixel() [M]","width"));
+       alImageList.Add(new SProperties("Pixel() [M]","pixel"));
        alImageList.Add(new SProperties("RemoveAt() [M]","removeat"));
        alImageList.Add(new SProperties("Width() [O]","width"));
        htControlsPropetiesAndNames.Add(alImageList, "alimagelist");
@@ -914,7 +915,7 @@ namespace Dbasic.Other
        // later would not appear in alLabel, and Transparent exists only on labels.
        alLabel.AddRange(alButton);
        alLabel.Add(new SProperties("Transparent [I/O]","transparent"));
-	   htControlsPropetiesAndNames.Add(alLabel, "altable");
+	   htControlsPropetiesAndNames.Add(alLabel, "allabel");
 	   alStack.Add(new SProperties("Clear [M]","clear"));
        alStack.Add(new SProperties("Count [O]","count"));
        alStack.Add(new SProperties("Peek [O]","peek"));
