@@ -71,6 +71,11 @@ namespace Dbasic.DesignControls
             
 			this.Text="";
 		}
+		protected override void Dispose(bool disposing)
+		{
+			if (bmpDownArrow != null) bmpDownArrow.Dispose();
+			base.Dispose(disposing);
+		}
 
 		private void CDesignButton_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{

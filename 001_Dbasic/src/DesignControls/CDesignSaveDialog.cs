@@ -66,6 +66,12 @@ namespace Dbasic.DesignControls
             pic = new Bitmap(Path.Combine(CReturnPath.AppPath(), "SAVE.BMP"));
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (pic != null) pic.Dispose();
+            base.Dispose(disposing);
+        }
+
         void CDesignButton_MouseDown(object sender, MouseEventArgs e)
         {
             Focus();
