@@ -61,10 +61,8 @@ namespace Dbasic.EnhancedControls
 				string text;
 				try
 				{
-					// Lowercasing and then mapping "m" to "M" makes "DD/MM/YYYY" become
-					// "dd/MM/yyyy", so the format never yields minutes. Any failure, including a
-					// null dateFormat, shows "?????".
-					text = Value.ToString(dateFormat.ToLower(CRunner.cul).Replace("m", "M"), CRunner.cul);
+					// Any failure, including a null dateFormat, shows "?????".
+					text = Value.ToString(DateFormatPattern, CRunner.cul);
 				}
 				catch
 				{
@@ -76,8 +74,15 @@ namespace Dbasic.EnhancedControls
 			{
 				// Parsed with the same format and culture the getter writes with; text that does
 				// not match the format throws.
-				Value = DateTime.ParseExact(value, dateFormat.ToLower(CRunner.cul).Replace("m", "M"), CRunner.cul);
+				Value = DateTime.ParseExact(value, DateFormatPattern, CRunner.cul);
 			}
+		}
+
+		// Lowercasing and then mapping "m" to "M" makes "DD/MM/YYYY" become "dd/MM/yyyy", so the
+		// format never yields minutes.
+		string DateFormatPattern
+		{
+			get {return dateFormat.ToLower(CRunner.cul).Replace("m", "M");}
 		}
 
 
