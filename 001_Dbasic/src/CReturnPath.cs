@@ -17,8 +17,7 @@ namespace Dbasic
     {
       // CodeBase is the URI the running assembly was loaded from (a shadow copy keeps it), and
       // removing the file name from its local path leaves the application's folder.
-      string sPath = Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
-      return sPath;
+      return Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
     }
     #endregion
   }
