@@ -71,9 +71,9 @@ namespace Dbasic {
 
         public static int errorIndex = 0;
 
-        Word lastWord1;
+        Word lastWord;
         bool blnThen;
-        int lineParenthesesInDecideWordTypeAndAddLine = 0;
+        int lineParentheses = 0;
         bool tdGUI;
         Form1 form1;
         CRunner CRunner;
@@ -161,12 +161,12 @@ namespace Dbasic {
             // it covers only the body of Globals.
             for (int i = globalSubPlace.LineI; i < lines.Count; i++) {
                 line = lines[i];
-                Word w1 = line.words[0];
-                if (w1.Value == "end sub")
+                Word firstWord = line.words[0];
+                if (firstWord.Value == "end sub")
                     break;
-                if (w1.KeyWord == kwDim || w1.Value == "public" || w1.Value == "private") {
+                if (firstWord.KeyWord == kwDim || firstWord.Value == "public" || firstWord.Value == "private") {
                     VarStatus status = VarStatus.Private;
-                    if (w1.Value == "public") {
+                    if (firstWord.Value == "public") {
                         status = VarStatus.Public;
                     }
                     else {
@@ -174,23 +174,23 @@ namespace Dbasic {
                     }
                     // Public and Private are turned into a reserved Dim here so that later passes
                     // treat all three declaration forms the same way.
-                    w1.Value = "dim";
-                    w1.KeyWord = kwDim;
-                    w1.sugMila = Word.SugMila.Shmura;
-                    line.words[0] = w1;
+                    firstWord.Value = "dim";
+                    firstWord.KeyWord = kwDim;
+                    firstWord.sugMila = Word.SugMila.Shmura;
+                    line.words[0] = firstWord;
                     for (int j = 0; j < line.words.Count - 1; j++) {
-                        Word w1Keyword = line.words[j];
+                        Word current = line.words[j];
                         // A new variable begins at word 0 or after a top-level comma; a comma with
                         // a nonzero KeyWord lies inside parentheses and separates array
                         // dimensions.
-                        if (j == 0 || (w1Keyword.Value == CConstants.Comma && w1Keyword.KeyWord == 0)) {
+                        if (j == 0 || (current.Value == CConstants.Comma && current.KeyWord == 0)) {
                             Word next = line.words[j + 1];
                             // A record type, "Dim Type (a, b) name", becomes an array with one
                             // extra dimension of size equal to its field count, and each field
                             // name maps to its index in keys.
                             if (next.Value == "type") {
                                 var keys = new Dictionary<string, int>(4);
-                                int x = 0;
+                                int fieldCount = 0;
                                 Word comma;
                                 j += 1;
                                 int startOfParenthesis = j;
@@ -198,16 +198,16 @@ namespace Dbasic {
                                 // the next field goes into keys with the next index.
                                 while (line.words[j + 1].Value != ")") {
                                     j += 2;
-                                    keys.Add(line.words[j].Value, x++);
+                                    keys.Add(line.words[j].Value, fieldCount++);
                                 }
                                 // Removes "type" together with the whole parenthesized field list:
-                                // x fields need x*2 words for the names and separators plus two
-                                // more for "type" and "(". With fields a and b, 6 words are
-                                // removed.
-                                line.words.RemoveRange(startOfParenthesis, (x + 1) * 2);
+                                // the fields need fieldCount*2 words for the names and separators
+                                // plus two more for "type" and "(". With fields a and b, 6 words
+                                // are removed.
+                                line.words.RemoveRange(startOfParenthesis, (fieldCount + 1) * 2);
                                 // Moves j back over the removed words so that it points at the
                                 // variable name that followed the field list.
-                                j -= ((x + 1) * 2) - 2;
+                                j -= ((fieldCount + 1) * 2) - 2;
                                 next = line.words[j];
                                 string varName = next.Value;
                                 // An array of records, "name(3)" for example, gets its field count
@@ -227,13 +227,13 @@ namespace Dbasic {
                                     // field count and a new ")" are inserted after it.
                                     comma = new Word(Word.SugMila.Klali, CConstants.Comma, 0, -1);
                                     line.words[j++] = comma;
-                                    line.words.Insert(j++, new Word(Word.SugMila.Mispar, x.ToString(CRunner.cul), 0, 0));
+                                    line.words.Insert(j++, new Word(Word.SugMila.Mispar, fieldCount.ToString(CRunner.cul), 0, 0));
                                     line.words.Insert(j, new Word(Word.SugMila.Peula, ")", 0, 0));
                                 }
                                 else {
                                     comma = new Word(Word.SugMila.Peula, CConstants.ParOpener, 0, 0);
                                     line.words.Insert(++j, comma);
-                                    comma = new Word(Word.SugMila.Mispar, x.ToString(CRunner.cul), 0, 0);
+                                    comma = new Word(Word.SugMila.Mispar, fieldCount.ToString(CRunner.cul), 0, 0);
                                     line.words.Insert(++j, comma);
                                     comma = new Word(Word.SugMila.Peula, CConstants.ParCloser, 0, 0);
                                     line.words.Insert(++j, comma);
@@ -255,9 +255,9 @@ namespace Dbasic {
                     }
                 }
                 else if (line.words.Count > 1 && (line.words[0].sugMila == Word.SugMila.Mishtane || line.words[1].Value == "=")) {
-                    string val = line.words[0].Value;
-                    if (!currentPage.htGlobals.ContainsKey(val)) {
-                        currentPage.htGlobals.Add(val, VarStatus.Private);
+                    string name = line.words[0].Value;
+                    if (!currentPage.htGlobals.ContainsKey(name)) {
+                        currentPage.htGlobals.Add(name, VarStatus.Private);
                     }
                 }
             }
@@ -438,35 +438,35 @@ namespace Dbasic {
             // The tokenizer state lives in fields of this object, so calls on the same instance
             // are serialized.
             lock (this) {
-                lineParenthesesInDecideWordTypeAndAddLine = (0);
+                lineParentheses = (0);
                 myDebug = debug;
                 sLoops = new Stack();
                 // The appended CRLF makes the last source line end like every other, so the
                 // step-by-2 walk over the split array still reaches it.
                 s = s + "\r\n";
 
-                int line_displayLine = line.displayLine;
-                int i1 = 0;
-                this.lastWord1 = new Word();
+                int displayLine = line.displayLine;
+                int index = 0;
+                this.lastWord = new Word();
                 Word word = new Word();
                 blnThen = false;
                 // Splitting on both '\r' and '\n' puts an empty entry between the two characters
                 // of every CRLF, so real source lines sit at even indexes; the loop steps by 2 for
                 // that reason and eolSize is 2 for the same pair of characters.
-                string[] strLms = s.Split("\r\n".ToCharArray());
+                string[] strLines = s.Split("\r\n".ToCharArray());
 
                 try {
                     if (firstRound) {
                         string strLine = "";
-                        for (int i = 0; i <= strLms.Length - 1; i += 2) {
-                            strLine = strLms[i];
-                            i1 += strLine.Length + eolSize;
-                            line.index = i1;
+                        for (int i = 0; i <= strLines.Length - 1; i += 2) {
+                            strLine = strLines[i];
+                            index += strLine.Length + eolSize;
+                            line.index = index;
                             line.text = strLine;
-                            line_displayLine++;
-                            line.displayLine = line_displayLine;
-                            BreakLine(ref line, ref lines, strLine, ref word, ref i, strLms,
-                                ref line_displayLine, ref i1);
+                            displayLine++;
+                            line.displayLine = displayLine;
+                            BreakLine(ref line, ref lines, strLine, ref word, ref i, strLines,
+                                ref displayLine, ref index);
                         }
                         FindGlobalVariables(ref lines, ref line);
                     }
@@ -519,14 +519,14 @@ namespace Dbasic {
                 blnThen = false;
                 // A line that ends with unclosed parentheses is an error. A surplus ")" is already
                 // rejected when it is read.
-                if (lineParenthesesInDecideWordTypeAndAddLine != 0) {
+                if (lineParentheses != 0) {
                     throw new Exception("Invalid number of parentheses.");
                 }
                 lines.Add(line);
                 line.words = new List<Word>();
-                lastWord1 = new Word();
+                lastWord = new Word();
                 line.number++;
-                lineParenthesesInDecideWordTypeAndAddLine = 0;
+                lineParentheses = 0;
             }
         }
 
@@ -1066,7 +1066,7 @@ namespace Dbasic {
             if (word.Value == "")
                 return;
             if (word.Value.Length == 1 && word.Value[0] == '_') {
-                if (lastWord1.Value == "sub") {
+                if (lastWord.Value == "sub") {
                     throw new Exception("Continuation character is not allowed here.");
                 }
                 if (strLine.Length >= 2) {
@@ -1108,8 +1108,8 @@ namespace Dbasic {
                 return;
             }
             if (word.Value[0] == '"') {
-                int lengthOfWord = word.Value.Length - 1;
-                if (lengthOfWord == 0 || word.Value[lengthOfWord] != '"') {
+                int lastIndex = word.Value.Length - 1;
+                if (lastIndex == 0 || word.Value[lastIndex] != '"') {
                     // A string literal that contains a separator was cut off at that separator, so
                     // the rest up to the next quote is appended and the scan continues past the
                     // closing quote.
@@ -1145,58 +1145,58 @@ namespace Dbasic {
                     word.sugMila = Word.SugMila.Klali;
                     // The KeyWord of a comma holds its negated parenthesis depth, so commas of the
                     // same argument list can be matched.
-                    word.KeyWord = -lineParenthesesInDecideWordTypeAndAddLine;
+                    word.KeyWord = -lineParentheses;
                 }
                 else if (OPERATORS.IndexOf(word.Value.ToLower(CRunner.cul)) > -1 || word.Value == "mod") {
                     // A number followed by "." is merged into one number word; the fraction digits
                     // are added when the next word arrives.
-                    if (lastWord1.sugMila == Word.SugMila.Mispar && word.Value == ".") {
+                    if (lastWord.sugMila == Word.SugMila.Mispar && word.Value == ".") {
                         line.words.RemoveAt(line.words.Count - 1);
-                        word.Value = lastWord1.Value + word.Value;
+                        word.Value = lastWord.Value + word.Value;
                         word.sugMila = Word.SugMila.Mispar;
                     }
                     else {
                         // "name." turns the name into a module reference when a page by that name
                         // exists, or into an object (Pakad) otherwise.
-                        if (lastWord1.sugMila == Word.SugMila.Mishtane && word.Value == ".") {
+                        if (lastWord.sugMila == Word.SugMila.Mishtane && word.Value == ".") {
                             line.words.RemoveAt(line.words.Count - 1);
-                            if (form1.htCodePages.Contains(lastWord1.Value)) {
-                                lastWord1.sugMila = Word.SugMila.Module;
+                            if (form1.htCodePages.Contains(lastWord.Value)) {
+                                lastWord.sugMila = Word.SugMila.Module;
                             }
                             else {
-                                lastWord1.sugMila = Word.SugMila.Pakad;
+                                lastWord.sugMila = Word.SugMila.Pakad;
                             }
-                            line.words.Add(lastWord1);
+                            line.words.Add(lastWord);
                         }
                         if (word.Value == CConstants.ParOpener) {
                             // Parentheses get the negated depth as their KeyWord, equal for a
                             // matching pair: for "f((a))" the openers get 0 and -1 and the closers
                             // -1 and 0.
-                            word.KeyWord = -lineParenthesesInDecideWordTypeAndAddLine;
-                            lineParenthesesInDecideWordTypeAndAddLine++;
+                            word.KeyWord = -lineParentheses;
+                            lineParentheses++;
                         }
                         else if (word.Value == CConstants.ParCloser) {
-                            lineParenthesesInDecideWordTypeAndAddLine--;
-                            word.KeyWord = -lineParenthesesInDecideWordTypeAndAddLine;
-                            if (lineParenthesesInDecideWordTypeAndAddLine < 0) {
+                            lineParentheses--;
+                            word.KeyWord = -lineParentheses;
+                            if (lineParentheses < 0) {
                                 throw new Exception(
                                 "Invalid number of parentheses.");
                             }
                         }
-                        if (lastWord1.sugMila == Word.SugMila.Peula) {
-                            if (word.Value == CConstants.Period && lastWord1.Value != CConstants.Period) {
+                        if (lastWord.sugMila == Word.SugMila.Peula) {
+                            if (word.Value == CConstants.Period && lastWord.Value != CConstants.Period) {
                                 // ok
                             }
-                            else if (lastWord1.Value == CConstants.ParOpener) {
+                            else if (lastWord.Value == CConstants.ParOpener) {
                                 // ok
                             }
-                            else if (lastWord1.Value != CConstants.ParCloser && word.Value == "-") {
+                            else if (lastWord.Value != CConstants.ParCloser && word.Value == "-") {
                                 // ok
                             }
-                            else if (lastWord1.Value != CConstants.ParCloser && word.Value == CConstants.ParOpener) {
+                            else if (lastWord.Value != CConstants.ParCloser && word.Value == CConstants.ParOpener) {
                                 // ok
                             }
-                            else if (lastWord1.Value == CConstants.ParCloser && word.Value != CConstants.ParOpener) {
+                            else if (lastWord.Value == CConstants.ParCloser && word.Value != CConstants.ParOpener) {
                                 // ok
                             }
                             else {
@@ -1209,27 +1209,27 @@ namespace Dbasic {
                 else if (CONDITIONS.IndexOf(word.Value) > -1 || word.Value == "and" || word.Value == "or") {
                     // Two adjacent comparison signs are joined, so "<" followed by "=" becomes
                     // "<=".
-                    if ("<>=".IndexOf(lastWord1.Value) > -1 && "<>=".IndexOf(word.Value) > -1) {
+                    if ("<>=".IndexOf(lastWord.Value) > -1 && "<>=".IndexOf(word.Value) > -1) {
                         line.words.RemoveAt(line.words.Count - 1);
-                        word.Value = lastWord1.Value + word.Value;
+                        word.Value = lastWord.Value + word.Value;
                     }
                     word.sugMila = Word.SugMila.Klali;
                 }
                 else {
                     if (sepWord.IndexOf(word.Value) > -1)
                         return;
-                    if ((lastWord1.sugMila == Word.SugMila.Klali && lastWord1.Value == "end") ||
-                        (lastWord1.Value == "else" && word.Value == "if")) {
+                    if ((lastWord.sugMila == Word.SugMila.Klali && lastWord.Value == "end") ||
+                        (lastWord.Value == "else" && word.Value == "if")) {
                         line.words.RemoveAt(line.words.Count - 1);
-                        word.Value = lastWord1.Value + " " + word.Value;
+                        word.Value = lastWord.Value + " " + word.Value;
                     }
-                    if (lastWord1.sugMila == Word.SugMila.Klali && lastWord1.Value == "do") {
+                    if (lastWord.sugMila == Word.SugMila.Klali && lastWord.Value == "do") {
                         if (word.Value == "while" || word.Value == "until") {
                             line.words.RemoveAt(line.words.Count - 1);
-                            word.Value = lastWord1.Value + " " + word.Value;
+                            word.Value = lastWord.Value + " " + word.Value;
                         }
                     }
-                    if (CRunner.htKeyWords.ContainsKey(word.Value) && lastWord1.Value != CConstants.Period) {
+                    if (CRunner.htKeyWords.ContainsKey(word.Value) && lastWord.Value != CConstants.Period) {
                         if (word.Value == "sub") {
                             // A sub word removes word 0 of the line, which is the Public/Private
                             // modifier when one is present.
@@ -1241,22 +1241,22 @@ namespace Dbasic {
                             // A Do followed later on the line by While or Until stays a reserved
                             // word so the pair can be joined. Without one, the scan reaches the
                             // end, j equals the line length, and Do is stored as a Klali word.
-                            string strTemp = strLine.ToLower(CRunner.cul);
+                            string lowerLine = strLine.ToLower(CRunner.cul);
                             int j = i;
-                            for (; j < strTemp.Length; j++) {
-                                if (strTemp[j] == '_') {
+                            for (; j < lowerLine.Length; j++) {
+                                if (lowerLine[j] == '_') {
                                     throw new Exception("Continuation character is not allowed here.");
                                 }
-                                if (strTemp[j] == 'w' || strTemp[j] == 'u') {
+                                if (lowerLine[j] == 'w' || lowerLine[j] == 'u') {
                                     break;
                                 }
-                                if (strTemp[j] == '\'' || strTemp[j] == ':') {
+                                if (lowerLine[j] == '\'' || lowerLine[j] == ':') {
                                     j = strLine.Length - 1;
                                 }
                             }
                             if (j != strLine.Length) {
                                 word.sugMila = Word.SugMila.Klali;
-                                lastWord1 = word;
+                                lastWord = word;
                                 line.words.Add(word);
                                 return;
                             }
@@ -1293,12 +1293,12 @@ namespace Dbasic {
                         // If and Select store the count and the (keyword, Place) pairs; loops
                         // store only the Places. The opener's Level points to the stored data.
                         if (sLoops.Count > 1) {
-                            Place tplacez = ((LevelPlace)sLoops.Peek()).place;
-                            Line lineTemp = lines[tplacez.LineI];
-                            Word word1 = lineTemp.words[tplacez.WordI];
-                            word1.Level = CRunner.alGotoWords.Count;
-                            lineTemp.words[tplacez.WordI] = word1;
-                            if (word1.Value == "if" || word1.Value == "select") {
+                            Place openerPlace = ((LevelPlace)sLoops.Peek()).place;
+                            Line openerLine = lines[openerPlace.LineI];
+                            Word opener = openerLine.words[openerPlace.WordI];
+                            opener.Level = CRunner.alGotoWords.Count;
+                            openerLine.words[openerPlace.WordI] = opener;
+                            if (opener.Value == "if" || opener.Value == "select") {
                                 CRunner.alGotoWords.Add(al.Count);
                                 for (int i1 = 0; i1 < al.Count; i1 += 2) {
                                     CRunner.alGotoWords.Add(al[i1]);
@@ -1327,10 +1327,10 @@ namespace Dbasic {
                         }
                     }
                     else if (Char.IsLetter(word.Value[0])) {
-                        if (lastWord1.sugMila == Word.SugMila.Klali && lastWord1.Value == "as") {
+                        if (lastWord.sugMila == Word.SugMila.Klali && lastWord.Value == "as") {
                             word.sugMila = Word.SugMila.TypeOf;
 						}
-						else if (lastWord1.Value == CConstants.Period) {
+						else if (lastWord.Value == CConstants.Period) {
                             word.sugMila = Word.SugMila.Property;
 						}
                         else if (!form1.htCodePages.Contains(word.Value)) {
@@ -1360,25 +1360,25 @@ namespace Dbasic {
                             endsWithE = true;
                         }
                         // check if the last word was a "."
-                        if (lastWord1.Value == CConstants.Period) {
+                        if (lastWord.Value == CConstants.Period) {
                             line.words.RemoveAt(line.words.Count - 1);
                             word.Value = CConstants.Period + word.Value;
                             // remvoving the "."
                         }
-                        else if (lastWord1.sugMila == Word.SugMila.Mispar) {
+                        else if (lastWord.sugMila == Word.SugMila.Mispar) {
                             // check if the last word was a number, that combined with the current number is a legal double
                             line.words.RemoveAt(line.words.Count - 1);
-                            word.Value = lastWord1.Value + word.Value; // adding the prev. word
+                            word.Value = lastWord.Value + word.Value; // adding the prev. word
                         }
                         if (!endsWithE) {
                             double tryParse = double.Parse(word.Value, CRunner.cul);
                             word.Value = tryParse.ToString(CRunner.cul);
                         }
                         else {
-                            int tempIndexOf = strLine.IndexOfAny(sepWord.ToCharArray(), i + 1);
-                            if (tempIndexOf != -1) {
-                                word.Value = word.Value + strLine.Substring(i, tempIndexOf - i);
-                                i = tempIndexOf;
+                            int nextSeparator = strLine.IndexOfAny(sepWord.ToCharArray(), i + 1);
+                            if (nextSeparator != -1) {
+                                word.Value = word.Value + strLine.Substring(i, nextSeparator - i);
+                                i = nextSeparator;
                             }
                             else {
                                 word.Value = word.Value + strLine.Substring(i, strLine.Length - i);
@@ -1392,14 +1392,14 @@ namespace Dbasic {
             // The word after "sub" is the sub name; its Place is recorded globally. A name without
             // "_" cannot have come through FixModuleNames and is taken as a clash with a module
             // name.
-            if ((lastWord1.Value == "sub") && (lastWord1.sugMila == Word.SugMila.Shmura)) {
+            if ((lastWord.Value == "sub") && (lastWord.sugMila == Word.SugMila.Shmura)) {
                 if (word.Value.IndexOf("_") == -1)
                     throw new Exception("A module and a sub cannot share the same name: " + word.Value);
-                Sub tempS = (Sub)currentPage.htSubs[word.Value];
-                tempS.place = new Place(lines.Count, line.words.Count);
-                CRunner.htSubs.Add(word.Value, tempS);
+                Sub sub = (Sub)currentPage.htSubs[word.Value];
+                sub.place = new Place(lines.Count, line.words.Count);
+                CRunner.htSubs.Add(word.Value, sub);
             }
-            lastWord1 = word;
+            lastWord = word;
             line.words.Add(word);
         }
 
@@ -1409,28 +1409,28 @@ namespace Dbasic {
         void BreakLine(ref Line line, ref List<Line> lines, string strLine, ref Word word, ref int lineIndex, string[] strLines,
             ref int displayLine, ref int index) {
             int WordIndex;
-            int value1 = strLine.Length - 1;
-            int value2 = -1;
-            if (value1 == -1)
+            int lastIndex = strLine.Length - 1;
+            int lastConsumed = -1;
+            if (lastIndex == -1)
                 return;
             WordIndex = 0;
             while (true) {
                 bool continued = false;
                 bool finished = false;
-                while (WordIndex <= value1)
+                while (WordIndex <= lastIndex)
                 {
                     if (sepWord.IndexOf(strLine[WordIndex]) > -1)
                     {
                         word.Level = 0;
                         word.KeyWord = 0;
-                        word.Value = strLine.Substring(value2 + 1, WordIndex - value2 - 1);
+                        word.Value = strLine.Substring(lastConsumed + 1, WordIndex - lastConsumed - 1);
                         decideWordType(ref word, ref line, strLine, ref WordIndex, lines);
                         if (WordIndex == -1)
                         {
                             continued = true;
                             break;
                         }
-                        if (WordIndex > value1)
+                        if (WordIndex > lastIndex)
                         {
                             finished = true;
                             break;
@@ -1462,7 +1462,7 @@ namespace Dbasic {
                             }
                             AddLine(ref line, ref lines, strLine);
                             BreakLine(ref line, ref lines, strLine.Substring(WordIndex + 1,
-                                                                             value1 - WordIndex), ref word, ref lineIndex,
+                                                                             lastIndex - WordIndex), ref word, ref lineIndex,
                                       strLines, ref displayLine, ref index);
                             return;
                         }
@@ -1473,19 +1473,19 @@ namespace Dbasic {
                             continued = true;
                             break;
                         }
-                        if (WordIndex > value1)
+                        if (WordIndex > lastIndex)
                         {
                             finished = true;
                             break;
                         }
-                        value2 = WordIndex;
+                        lastConsumed = WordIndex;
                     }
                     WordIndex++;
                 }
                 if (!continued && !finished) {
                     word.Level = 0;
                     word.KeyWord = 0;
-                    word.Value = strLine.Substring(value2 + 1, WordIndex - value2 - 1);
+                    word.Value = strLine.Substring(lastConsumed + 1, WordIndex - lastConsumed - 1);
                     decideWordType(ref word, ref line, strLine, ref WordIndex, lines);
                     if (WordIndex == -1)
                         continued = true;
@@ -1506,13 +1506,13 @@ namespace Dbasic {
                 line.text = line.text + "\n" + strLines[lineIndex];
                 displayLine++;
                 index = index + strLines[lineIndex].Length + eolSize;
-                // Scanning resumes at the old end of the line, and value2 marks the last character
-                // already consumed, so the appended text is broken into words as if it had always
-                // been part of this line.
+                // Scanning resumes at the old end of the line, and lastConsumed marks the last
+                // character already consumed, so the appended text is broken into words as if it
+                // had always been part of this line.
                 WordIndex = strLine.Length;
-                value2 = strLine.Length - 1;
+                lastConsumed = strLine.Length - 1;
                 strLine = strLine + strLines[lineIndex];
-                value1 = strLine.Length - 1;
+                lastIndex = strLine.Length - 1;
             }
         }
     }
