@@ -538,9 +538,9 @@ namespace Dbasic {
         void FixRuntimeAddControls(ref Line line, int wordNum) {
             Word word = line.words[wordNum];
             Word fixRuntime = new Word(Word.SugMila.Shmura, "", 0, this.CRunner.htKeyWords["_FixRuntimeControlNames"]);
-            Word parOpener = new Word(Word.SugMila.Peula, "&", 0, 0);
+            Word ampersand = new Word(Word.SugMila.Peula, "&", 0, 0);
             line.words.Insert(wordNum + 2, fixRuntime);
-            line.words.Insert(wordNum + 3, parOpener);
+            line.words.Insert(wordNum + 3, ampersand);
             Word next = line.words[wordNum + 4];
             if (line.words[wordNum + 5].Value == CConstants.Comma) {
                 // A name argument made of a single word followed by a comma is marked as
@@ -553,21 +553,21 @@ namespace Dbasic {
             string controlName = word.Value.Remove(0, 3);
             if (InternalControls.controlClasses[controlName].namePlaceInAddKW != 1) {
                 wordNum++;
-                int super = 0;
-                // super tracks the depth of parentheses so that only a comma at depth 0 counts as
+                int depth = 0;
+                // depth counts the open parentheses so that only a comma at depth 0 counts as
                 // the end of the argument.
                 do {
                     wordNum++;
                     next = line.words[wordNum];
                     if (next.Value == CConstants.ParOpener) {
-                        super++;
+                        depth++;
                     }
                     else if (next.Value == CConstants.ParCloser) {
-                        super--;
+                        depth--;
                     }
-                } while (!(next.Value == CConstants.Comma && super == 0));
+                } while (!(next.Value == CConstants.Comma && depth == 0));
                 line.words.Insert(wordNum + 1, fixRuntime);
-                line.words.Insert(wordNum + 2, parOpener);
+                line.words.Insert(wordNum + 2, ampersand);
             }
         }
 
@@ -579,7 +579,7 @@ namespace Dbasic {
             Hashtable alVars = new Hashtable(16);
             int lastSubLevel = 0;
             string lastSubName = "";
-            Stack identifySubBeforeLastDim = null;
+            Stack conditionParentheses = null;
             for (int lineI = firstLine; lineI < lastLine; lineI++) {
                 line = lines[lineI];
                 Word word = new Word();
@@ -652,37 +652,37 @@ namespace Dbasic {
                         // group it reaches. Lines shorter than five words cannot hold two names
                         // with a type.
                         if (line.words.Count >= 5) {
-							bool commaR = true;
-							Word bear = new Word();
+							bool afterComma = true;
+							Word typeWord = new Word();
                             for (int i = line.words.Count - 1; i >= 0 ; i--) {
-								Word keyWord = line.words[i];
-								if (commaR) {
-									if (keyWord.sugMila == Word.SugMila.TypeOf) {
-										bear = keyWord;
+								Word current = line.words[i];
+								if (afterComma) {
+									if (current.sugMila == Word.SugMila.TypeOf) {
+										typeWord = current;
 									} else {
-										if (bear.sugMila == Word.SugMila.TypeOf) {
+										if (typeWord.sugMila == Word.SugMila.TypeOf) {
 											Word flExp = new Word(Word.SugMila.Klali, "as", 0, 0);
 											line.words.Insert(i + 1, flExp);
-											line.words.Insert(i + 2, bear);
+											line.words.Insert(i + 2, typeWord);
 										}
 									}
-									commaR = false;
+									afterComma = false;
 								}
-								if (keyWord.sugMila == Word.SugMila.Klali && keyWord.Value == CConstants.Comma && keyWord.KeyWord == 0) {
-									commaR = true;
+								if (current.sugMila == Word.SugMila.Klali && current.Value == CConstants.Comma && current.KeyWord == 0) {
+									afterComma = true;
 								}
 							}
                         }
                     }
-                    bool SubBeforeLastDim = false;
+                    bool inCondition = false;
                     // Condition lines (If, While, Until, Loop, Else If) get a new stack for
                     // matching their parentheses, so condition parentheses can be told apart from
                     // call or array parentheses.
                     if (word.KeyWord == kwIf ||
                         word.KeyWord == kwWhile ||
                         word.KeyWord == kwUntil || word.Value == "loop" || word.Value == "else if") {
-                        identifySubBeforeLastDim = new Stack();
-                        SubBeforeLastDim = true;
+                        conditionParentheses = new Stack();
+                        inCondition = true;
                     }
                     int parenthesisCounter = 0;
                     for (int wordI = 0; wordI < line.words.Count; wordI++) {
@@ -963,7 +963,7 @@ namespace Dbasic {
                             if (wordI > 1 && line.words[1].sugMila == Word.SugMila.Klali &&
                                 word.sugMila == Word.SugMila.Klali) {
                                 if (word.Value == "then" || word.Value == "else") {
-                                    SubBeforeLastDim = false;
+                                    inCondition = false;
                                     temp = line.words[1];
                                     if (word.Value == "then")
                                         temp.Level = wordI;
@@ -977,57 +977,57 @@ namespace Dbasic {
                             // ConditionOpener once a comparison or And/Or occurs inside it, and
                             // plain "(" when an operator occurs inside it. Its Level gets the
                             // negated position of the matching ")".
-                            if (SubBeforeLastDim) {
+                            if (inCondition) {
                                 if (word.sugMila == Word.SugMila.Klali &&
                                     word.Value.Length > 0) {
                                     if (word.Value[0] == '=' ||
                                         word.Value[0] == '<' || word.Value[0] == '>') {
-                                        if (identifySubBeforeLastDim.Count > 0) {
-                                            int putSub = (int)identifySubBeforeLastDim.Peek();
-                                            // the 3 below lines will take care of the sub
-                                            Word temp2 = line.words[putSub];
-                                            temp2.Value = CConstants.ParOpener;
-                                            temp2.KeyWord = CConstants.ConditionOpener;
-                                            line.words[putSub] = temp2;
+                                        if (conditionParentheses.Count > 0) {
+                                            int openerIndex = (int)conditionParentheses.Peek();
+                                            // the 3 lines below make the open parenthesis a condition opener
+                                            Word opener = line.words[openerIndex];
+                                            opener.Value = CConstants.ParOpener;
+                                            opener.KeyWord = CConstants.ConditionOpener;
+                                            line.words[openerIndex] = opener;
                                         }
                                         word.KeyWord = CConstants.Condition;
                                         line.words[wordI] = word;
                                     }
                                 }
                                 if (word.sugMila == Word.SugMila.Klali &&
-                                    identifySubBeforeLastDim.Count > 0) {
+                                    conditionParentheses.Count > 0) {
                                     if (word.Value == "and" || word.Value == "or") {
-                                        int putSub = (int)identifySubBeforeLastDim.Peek();
-                                        // the 3 below lines will take care of the sub
-                                        Word temp2 = line.words[putSub];
-                                        temp2.Value = CConstants.ParOpener;
-                                        temp2.KeyWord = CConstants.ConditionOpener;
-                                        line.words[putSub] = temp2;
+                                        int openerIndex = (int)conditionParentheses.Peek();
+                                        // the 3 lines below make the open parenthesis a condition opener
+                                        Word opener = line.words[openerIndex];
+                                        opener.Value = CConstants.ParOpener;
+                                        opener.KeyWord = CConstants.ConditionOpener;
+                                        line.words[openerIndex] = opener;
                                     }
                                 }
                                 if (word.sugMila == Word.SugMila.Peula) {
                                     if (word.Value == CConstants.ParOpener) {
                                         word.Value = "{";
                                         line.words[wordI] = word;
-                                        identifySubBeforeLastDim.Push(wordI);
+                                        conditionParentheses.Push(wordI);
                                     }
                                     else if (word.Value == CConstants.ParCloser) {
-                                        int putSub = (int)identifySubBeforeLastDim.Pop();
-                                        Word subPar = line.words[putSub];
-                                        if (subPar.Value == "{") {
-                                            subPar.Value = CConstants.ParOpener;
-                                            subPar.KeyWord = CConstants.ConditionOpener;
+                                        int openerIndex = (int)conditionParentheses.Pop();
+                                        Word opener = line.words[openerIndex];
+                                        if (opener.Value == "{") {
+                                            opener.Value = CConstants.ParOpener;
+                                            opener.KeyWord = CConstants.ConditionOpener;
                                         }
-                                        subPar.Level = -wordI;
-                                        line.words[putSub] = subPar;
+                                        opener.Level = -wordI;
+                                        line.words[openerIndex] = opener;
                                     }
                                     else if (word.Value != ".") {
-                                        if (identifySubBeforeLastDim.Count > 0) {
-                                            int putSub = (int)identifySubBeforeLastDim.Peek();
-                                            Word subPar = line.words[putSub];
-                                            if (subPar.Value == "{") {
-                                                subPar.Value = CConstants.ParOpener;
-                                                line.words[putSub] = subPar;
+                                        if (conditionParentheses.Count > 0) {
+                                            int openerIndex = (int)conditionParentheses.Peek();
+                                            Word opener = line.words[openerIndex];
+                                            if (opener.Value == "{") {
+                                                opener.Value = CConstants.ParOpener;
+                                                line.words[openerIndex] = opener;
                                             }
                                         }
                                     }
