@@ -42,9 +42,7 @@ namespace Dbasic {
             currentPage.htSubs.Clear();
             // we are looking for subs, not realy interesting in something like: 'abc sub a
             // or like whatever_sub
-            string strCompare = '\n' + str;
-
-            MatchCollection matches = rxSubs.Matches(strCompare, 0);
+            MatchCollection matches = rxSubs.Matches('\n' + str, 0);
             bool isPublic;
             foreach (Match match in matches) {
                 isPublic = false;
@@ -191,7 +189,6 @@ namespace Dbasic {
                             if (next.Value == "type") {
                                 var keys = new Dictionary<string, int>(4);
                                 int fieldCount = 0;
-                                Word comma;
                                 j += 1;
                                 int startOfParenthesis = j;
                                 // Fields alternate with commas, so each step moves two words and
@@ -220,23 +217,18 @@ namespace Dbasic {
                                     // skipping the commas of multi-dimension bounds.
                                     do {
                                         tpar = line.words[++j];
-                                        comma = tpar;
                                         // this is to skip 2d/3d/etc arrays
-                                    } while (!(tpar.Value == CConstants.ParCloser && comma.KeyWord == parK));
+                                    } while (!(tpar.Value == CConstants.ParCloser && tpar.KeyWord == parK));
                                     // The closing parenthesis is replaced by a comma, then the
                                     // field count and a new ")" are inserted after it.
-                                    comma = new Word(Word.SugMila.Klali, CConstants.Comma, 0, -1);
-                                    line.words[j++] = comma;
+                                    line.words[j++] = new Word(Word.SugMila.Klali, CConstants.Comma, 0, -1);
                                     line.words.Insert(j++, new Word(Word.SugMila.Mispar, fieldCount.ToString(CRunner.cul), 0, 0));
                                     line.words.Insert(j, new Word(Word.SugMila.Peula, ")", 0, 0));
                                 }
                                 else {
-                                    comma = new Word(Word.SugMila.Peula, CConstants.ParOpener, 0, 0);
-                                    line.words.Insert(++j, comma);
-                                    comma = new Word(Word.SugMila.Mispar, fieldCount.ToString(CRunner.cul), 0, 0);
-                                    line.words.Insert(++j, comma);
-                                    comma = new Word(Word.SugMila.Peula, CConstants.ParCloser, 0, 0);
-                                    line.words.Insert(++j, comma);
+                                    line.words.Insert(++j, new Word(Word.SugMila.Peula, CConstants.ParOpener, 0, 0));
+                                    line.words.Insert(++j, new Word(Word.SugMila.Mispar, fieldCount.ToString(CRunner.cul), 0, 0));
+                                    line.words.Insert(++j, new Word(Word.SugMila.Peula, CConstants.ParCloser, 0, 0));
                                 }
                                 // Dictionary Add throws on a name used for two records in the same
                                 // Globals sub.
@@ -438,7 +430,7 @@ namespace Dbasic {
             // The tokenizer state lives in fields of this object, so calls on the same instance
             // are serialized.
             lock (this) {
-                lineParentheses = (0);
+                lineParentheses = 0;
                 myDebug = debug;
                 sLoops = new Stack();
                 // The appended CRLF makes the last source line end like every other, so the
@@ -585,7 +577,7 @@ namespace Dbasic {
                 Word word = new Word();
                 Word wordLast = new Word("", 0);
                 word = line.words[0];
-                Word temp;
+                Word placeholder;
                 if (word.sugMila != Word.SugMila.Mishtane
 				    && word.sugMila != Word.SugMila.Shmura && word.sugMila != Word.SugMila.Pakad
 				    && word.sugMila != Word.SugMila.SubCall && word.sugMila != Word.SugMila.Module)
@@ -661,8 +653,7 @@ namespace Dbasic {
 										typeWord = current;
 									} else {
 										if (typeWord.sugMila == Word.SugMila.TypeOf) {
-											Word flExp = new Word(Word.SugMila.Klali, "as", 0, 0);
-											line.words.Insert(i + 1, flExp);
+											line.words.Insert(i + 1, new Word(Word.SugMila.Klali, "as", 0, 0));
 											line.words.Insert(i + 2, typeWord);
 										}
 									}
@@ -772,12 +763,9 @@ namespace Dbasic {
 								string varName = word.Value;
 								word.sugMila = Word.SugMila.Mishtane;
 								line.words[wordI] = word;
-								Word parentheses = new Word(Word.SugMila.Peula, CConstants.ParOpener, 0, 0);
-								line.words[wordI + 1] = parentheses;
-								parentheses = new Word(Word.SugMila.Mispar, activePage.htStructs[varName][CRunner.FixModuleNames(line.words[wordI + 2].Value, activePage.nameToLower)].ToString(CRunner.cul), 0, 0);
-								line.words[wordI + 2] = parentheses;
-								parentheses = new Word(Word.SugMila.Peula, CConstants.ParCloser, 0, 0);
-								line.words.Insert(wordI + 3, parentheses);
+								line.words[wordI + 1] = new Word(Word.SugMila.Peula, CConstants.ParOpener, 0, 0);
+								line.words[wordI + 2] = new Word(Word.SugMila.Mispar, activePage.htStructs[varName][CRunner.FixModuleNames(line.words[wordI + 2].Value, activePage.nameToLower)].ToString(CRunner.cul), 0, 0);
+								line.words.Insert(wordI + 3, new Word(Word.SugMila.Peula, CConstants.ParCloser, 0, 0));
 							}
 						}
                         if (wordI > 0) {
@@ -826,9 +814,8 @@ namespace Dbasic {
                                         // not turn "sa" and
                                         // "(" into immediate
                                         Word wordNext = line.words[wordI + 1];
-                                        temp = wordNext;
-                                        if (wordNext.sugMila == Word.SugMila.Peula && temp.Value != CConstants.ParCloser &&
-                                            temp.Value != CConstants.Comma) {
+                                        if (wordNext.sugMila == Word.SugMila.Peula && wordNext.Value != CConstants.ParCloser &&
+                                            wordNext.Value != CConstants.Comma) {
                                             isImmediate = false;
                                         }
                                     }
@@ -851,9 +838,8 @@ namespace Dbasic {
                                         Word tpar;
                                         do {
                                             tpar = line.words[++wordJ];
-											temp = tpar;
                                             // this is to skip 2d/3d/etc arrays
-                                        } while (!(tpar.Value == ")" && temp.KeyWord == parK));
+                                        } while (!(tpar.Value == ")" && tpar.KeyWord == parK));
 
 										// The closing ")" becomes ",", the "." becomes the field
 										// index and the field name becomes ")".
@@ -910,10 +896,8 @@ namespace Dbasic {
                                             wordJ++;
                                             parenthesis = line.words[wordJ];
                                         }
-                                        Word comma = new Word(Word.SugMila.Klali, CConstants.Comma, 0);
-                                        line.words.Insert(wordJ, comma);
-                                        Word string1 = new Word(Word.SugMila.Mahrozet, currentPage.nameToLower + "_" + nameToLook, 0);
-                                        line.words.Insert(wordJ + 1, string1);
+                                        line.words.Insert(wordJ, new Word(Word.SugMila.Klali, CConstants.Comma, 0));
+                                        line.words.Insert(wordJ + 1, new Word(Word.SugMila.Mahrozet, currentPage.nameToLower + "_" + nameToLook, 0));
                                     }
                                     else {
                                         throw new Exception("Use of undeclared array.");
@@ -936,7 +920,7 @@ namespace Dbasic {
                                                     Dbasic.Other.CConstants.Immediate)
                                                 != Dbasic.Other.CConstants.Immediate) {
                                                 throw new Exception("Variable " +
-                                                    CRunner.ReturnFullName((String)word.Value) +
+                                                    CRunner.ReturnFullName(word.Value) +
                                                     " is used before it is assigned any value.");
                                             }
                                         }
@@ -964,13 +948,13 @@ namespace Dbasic {
                                 word.sugMila == Word.SugMila.Klali) {
                                 if (word.Value == "then" || word.Value == "else") {
                                     inCondition = false;
-                                    temp = line.words[1];
+                                    placeholder = line.words[1];
                                     if (word.Value == "then")
-                                        temp.Level = wordI;
+                                        placeholder.Level = wordI;
                                     else {
-                                        temp.KeyWord = -wordI;
+                                        placeholder.KeyWord = -wordI;
                                     }
-                                    line.words[1] = temp;
+                                    line.words[1] = placeholder;
                                 }
                             }
                             // Inside conditions each "(" is first marked "{". It becomes a
@@ -1371,8 +1355,7 @@ namespace Dbasic {
                             word.Value = lastWord.Value + word.Value; // adding the prev. word
                         }
                         if (!endsWithE) {
-                            double tryParse = double.Parse(word.Value, CRunner.cul);
-                            word.Value = tryParse.ToString(CRunner.cul);
+                            word.Value = double.Parse(word.Value, CRunner.cul).ToString(CRunner.cul);
                         }
                         else {
                             int nextSeparator = strLine.IndexOfAny(sepWord.ToCharArray(), i + 1);
