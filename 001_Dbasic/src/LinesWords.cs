@@ -470,9 +470,10 @@ namespace Dbasic {
                 catch (Exception err) {
                     if (!tdGUI) {
                         form1.SwitchTab(line.page);
-                        // line.index counts the line's own CRLF, so subtracting 2 places the caret
-                        // at the end of that source line; Form1 puts it there again after the message.
-                        form1.textBox1.SelectionStart = errorIndex = line.index - 2;
+                        // line.index counts the line's own CRLF, so subtracting eolSize places the
+                        // caret at the end of that source line; Form1 puts it there again after the
+                        // message.
+                        form1.textBox1.SelectionStart = errorIndex = line.index - eolSize;
                         form1.textBox1.ScrollToCaret();
                         throw new Exception("Error compiling program." + "\r\n" +
                                             "Error description: " + err.Message + "\r\n" +
