@@ -1223,9 +1223,9 @@ namespace Dbasic {
                             // a modifier before a new sub is dropped
                         }
                         if (word.Value == "do") {
-                            // A Do followed later on the line by While or Until stays a reserved
-                            // word so the pair can be joined. Without one, the scan reaches the
-                            // end, j equals the line length, and Do is stored as a Klali word.
+                            // A Do followed later on the line by While or Until is stored as a
+                            // Klali word so the pair can be joined. Without one, the scan reaches
+                            // the end, j equals the line length, and Do stays a reserved word.
                             string lowerLine = strLine.ToLower(CRunner.cul);
                             int j = i;
                             for (; j < lowerLine.Length; j++) {
