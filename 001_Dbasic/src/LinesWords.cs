@@ -613,7 +613,7 @@ namespace Dbasic {
                         throw new Exception("Syntax error.");
                     lastSubLevel++;
                     alVars.Clear();
-                    Sub sub = (Sub)currentPage.htSubs[line.words[1].Value];
+                    Sub sub = currentPage.htSubs[line.words[1].Value];
                     ParseSubLine(line, sub, currentPage, false);
                     lastSubName = sub.subName;
                     foreach (string s in sub.varsNames) {
@@ -1379,7 +1379,7 @@ namespace Dbasic {
             if ((lastWord.Value == "sub") && (lastWord.sugMila == Word.SugMila.Shmura)) {
                 if (word.Value.IndexOf("_") == -1)
                     throw new Exception("A module and a sub cannot share the same name: " + word.Value);
-                Sub sub = (Sub)currentPage.htSubs[word.Value];
+                Sub sub = currentPage.htSubs[word.Value];
                 sub.place = new Place(lines.Count, line.words.Count);
                 CRunner.htSubs.Add(word.Value, sub);
             }
