@@ -27,7 +27,7 @@ namespace Dbasic.KeyWords
 
             rr1 = CRunner.RunCode(place, false, true, ref locals);
             place = rr1.place;
-            int idx1 = (int)rr1.vDouble;
+            int sourceIndex = (int)rr1.vDouble;
 
             place.WordI++;
 
@@ -45,11 +45,11 @@ namespace Dbasic.KeyWords
 
             rr1 = CRunner.RunCode(place, false, true, ref locals);
             place = rr1.place;
-            int idx2 = (int)rr1.vDouble;
+            int targetIndex = (int)rr1.vDouble;
 
             place.WordI++;
 
-            Array.Copy(source, idx1, target, idx2, len);
+            Array.Copy(source, sourceIndex, target, targetIndex, len);
 
             return new MethodReturn(place);
         }

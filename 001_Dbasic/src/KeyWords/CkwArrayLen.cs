@@ -19,7 +19,7 @@ namespace Dbasic.KeyWords
 
             // Dimension is 1-based in script, so the default of 1 maps to GetLength(0);
             // "ArrayLen(a, 2)" reads dimension index 1.
-            int n = 1;
+            int dimension = 1;
             Word w = CRunner.nextWord(false, ref place);
             if (w.Value == ",")
             {
@@ -27,12 +27,12 @@ namespace Dbasic.KeyWords
                 rr1 = new RunReturn();
                 rr1 = CRunner.RunCode(place, false, true, ref locals);
                 place = rr1.place;
-                n = (int)rr1.vDouble;
+                dimension = (int)rr1.vDouble;
             }
 
             place.WordI++;
 
-            return new MethodReturn(place, array.GetLength(n - 1).ToString(CRunner.cul), 0);
+            return new MethodReturn(place, array.GetLength(dimension - 1).ToString(CRunner.cul), 0);
         }
     }
 }

@@ -139,13 +139,13 @@ namespace Dbasic.KeyWords
             {
                 av = new ArrayNumber(array, t);
             }
-            ArrayVariable av1;
-            CRunner.globals.Arrays.TryGetValue(name, out av1);
+            ArrayVariable existing;
+            CRunner.globals.Arrays.TryGetValue(name, out existing);
             // An existing array keeps its entry and takes the new contents through SetAll, so
             // references already held stay valid.
-            if (av1 != null)
+            if (existing != null)
             {
-                av1.SetAll(av.GetAll());
+                existing.SetAll(av.GetAll());
             }
             else
             {

@@ -26,9 +26,9 @@ namespace Dbasic.KeyWords {
             // An empty argument lists every registered control.
             if (rt.vString == "") {
                 controlsName = new string[this.CRunner.htControls.Count];
-                int b1 = 0;
+                int index = 0;
                 foreach (DictionaryEntry wCE in this.CRunner.htControls) {
-                    controlsName[b1++] = CRunner.ReturnFullName(wCE.Key.ToString());
+                    controlsName[index++] = CRunner.ReturnFullName(wCE.Key.ToString());
                 }
             } else {
                 // The name is resolved relative to the page of the current line.
@@ -39,22 +39,22 @@ namespace Dbasic.KeyWords {
                     // The array is sized for all children, but only enhanced ones are filled, so
                     // trailing entries may stay null.
                     controlsName = new string[frmTemp.Controls.Count];
-                    int b1 = 0;
+                    int index = 0;
 
                     foreach (Control O in frmTemp.Controls) {
                         if (O is IEnhancedControl) {
-                            controlsName[b1++] = CRunner.ReturnFullName(((IEnhancedControl)O).propName);
+                            controlsName[index++] = CRunner.ReturnFullName(((IEnhancedControl)O).propName);
                         }
                     }
 
                 } else if (wCont.control is Menu) {
                     Menu mnu = (Menu)wCont.control;
                     controlsName = new string[mnu.MenuItems.Count];
-                    int b1 = 0;
+                    int index = 0;
 
                     foreach (object O in mnu.MenuItems) {
                         if (O is IEnhancedControl) {
-                            controlsName[b1++] = CRunner.ReturnFullName(((IEnhancedControl)O).propName);
+                            controlsName[index++] = CRunner.ReturnFullName(((IEnhancedControl)O).propName);
                         }
                     }
                 }

@@ -14,11 +14,11 @@ namespace Dbasic.KeyWords {
             place.WordI++;
             RunReturn rt = this.CRunner.RunCode(place, false, true, ref locals);
             // The number is taken as ARGB, for example 16711680 (0xFF0000) gives 255, 0, 0.
-            Color c1 = Color.FromArgb((int)rt.vDouble);
+            Color color = Color.FromArgb((int)rt.vDouble);
             place = rt.place;
             place.WordI++;
 
-            this.CRunner.returnObject = new string[] {c1.R.ToString(), c1.G.ToString(), c1.B.ToString()};
+            this.CRunner.returnObject = new string[] {color.R.ToString(), color.G.ToString(), color.B.ToString()};
 
 
             return new MethodReturn(place, "", 0);

@@ -82,29 +82,29 @@ namespace Dbasic.KeyWords
             if(arrayDamiision>0)
             {
                 ArrayVariable av = CRunner.globals.Arrays[varname];
-                int[] pll = null;
+                int[] indices = null;
                 switch (arrayDamiision)
                 {
                     case 1:
-                        pll = new int[] { dime1 };
+                        indices = new int[] { dime1 };
                         break;
                     case 2:
-                        pll = new int[] { dime1, dime2 };
+                        indices = new int[] { dime1, dime2 };
                         break;
                     case 3:
-                        pll = new int[] { dime1, dime2, dime3 };
+                        indices = new int[] { dime1, dime2, dime3 };
                         break;
                 }
                 if (av.IsString)
                 {
                     RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
-                    av.FromString(rr.vString, pll);
+                    av.FromString(rr.vString, indices);
                     place = rr.place;
                 }
                 else
                 {
                     RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
-                    av.FromNumber(rr.vDouble, pll);
+                    av.FromNumber(rr.vDouble, indices);
                     place = rr.place;
                 }
                 return new MethodReturn(place);

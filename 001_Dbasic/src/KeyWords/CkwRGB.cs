@@ -18,19 +18,19 @@ namespace Dbasic.KeyWords
             RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
             place = rr.place;
             place.WordI += 1;//,
-            Int32 intA = (Int32)rr.vDouble;
+            Int32 intRed = (Int32)rr.vDouble;
             rr = CRunner.RunCode(place, false, true, ref locals);
             place = rr.place;
             place.WordI += 1;//,
-            Int32 intB = (Int32)rr.vDouble;
+            Int32 intGreen = (Int32)rr.vDouble;
             rr = CRunner.RunCode(place, false, true, ref locals);
             place = rr.place;
             place.WordI += 1;//,
-            Int32 intC = (Int32)rr.vDouble;
+            Int32 intBlue = (Int32)rr.vDouble;
                        
 
             // Returns the packed ARGB integer as text; alpha is always 255.
-            return new MethodReturn(place, Color.FromArgb(intA, intB, intC).ToArgb().ToString(Dbasic.CRunner.cul));
+            return new MethodReturn(place, Color.FromArgb(intRed, intGreen, intBlue).ToArgb().ToString(Dbasic.CRunner.cul));
         }
     }
 }

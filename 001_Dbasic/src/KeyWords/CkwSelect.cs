@@ -14,7 +14,7 @@ namespace Dbasic.KeyWords
         public override MethodReturn Method(Place place, ref Locals locals)
         {
             Int32 lvl = CRunner.GetWord(place.LineI, place.WordI).Level;
-            Int32 sizeOfIfWord = (Int32)CRunner.alGotoWords[lvl];
+            Int32 sizeOfSelectWord = (Int32)CRunner.alGotoWords[lvl];
             String cont = "end select";
 
             RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
@@ -23,7 +23,7 @@ namespace Dbasic.KeyWords
             Word.SugMila sugMila = rr.word.sugMila;
 
             // j is advanced twice per loop to step over a (label, position) pair.
-            for (int j = 1; j < sizeOfIfWord; j++)
+            for (int j = 1; j < sizeOfSelectWord; j++)
             {
                 cont = (String)CRunner.alGotoWords[lvl + j];
                 place = (Place)CRunner.alGotoWords[lvl + 1 + j];
@@ -56,7 +56,7 @@ namespace Dbasic.KeyWords
                         place.LineI++;//go next Line
                         place.WordI = -1;
                         rr = CRunner.RunCode(place, true,false, ref locals);
-                        place = (Place)CRunner.alGotoWords[lvl + sizeOfIfWord];
+                        place = (Place)CRunner.alGotoWords[lvl + sizeOfSelectWord];
                         found = true;
                         break;
                     }
