@@ -41,8 +41,7 @@ namespace Dbasic.KeyWords
             else
             {
                 CRunner.htSubs.Add(controlName + "_" + eventName, CRunner.htSubs[subName]);
-                Dbasic.Controls.CControls cControl = ((WrapControl)CRunner.htControls[controlName]).cControl;
-                cControl.AddRunTimeEvent(((WrapControl)CRunner.htControls[controlName]).control, eventName);
+                ((WrapControl)CRunner.htControls[controlName]).cControl.AddRunTimeEvent(((WrapControl)CRunner.htControls[controlName]).control, eventName);
 
             }
             

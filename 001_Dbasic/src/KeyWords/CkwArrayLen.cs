@@ -24,7 +24,6 @@ namespace Dbasic.KeyWords
             if (w.Value == ",")
             {
                 place.WordI++;
-                rr1 = new RunReturn();
                 rr1 = CRunner.RunCode(place, false, true, ref locals);
                 place = rr1.place;
                 dimension = (int)rr1.vDouble;

@@ -46,8 +46,7 @@ namespace Dbasic.KeyWords
                 }
             }
 
-            MethodReturn mr = cControl.Run(name, place, reference, ref locals);
-            return mr;
+            return cControl.Run(name, place, reference, ref locals);
         }
     }
 }

@@ -63,8 +63,7 @@ namespace Dbasic.KeyWords
                 }
             }
 
-            MethodReturn mr = new MethodReturn(place, controlType, 0);
-            return mr;
+            return new MethodReturn(place, controlType, 0);
         }
     }
 }

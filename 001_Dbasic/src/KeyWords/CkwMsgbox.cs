@@ -26,7 +26,6 @@ namespace Dbasic.KeyWords
             if (CRunner.nextWord(false, ref place).Value == ",")
             {
                 place.WordI += 1;
-                rr = new RunReturn();
                 //Title
                 rr = CRunner.RunCode(place, true, true, ref locals);
                 place = rr.place;

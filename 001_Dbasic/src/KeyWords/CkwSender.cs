@@ -32,8 +32,7 @@ namespace Dbasic.KeyWords
                     else
                         fWord = false;
                 }
-                MethodReturn mr = ccontrol.Run(sender, place, fWord, ref locals);
-                return mr;
+                return ccontrol.Run(sender, place, fWord, ref locals);
 
             }
             else

@@ -22,8 +22,7 @@ namespace Dbasic.KeyWords
             place.WordI += 1;
 
             // The file name is always taken relative to b4pDir.
-            Sound s = new Sound(Path.Combine(Dbasic.CRunner.b4pDir,rr.vString));
-            s.Play();
+            new Sound(Path.Combine(Dbasic.CRunner.b4pDir,rr.vString)).Play();
             return new MethodReturn(place);
         }
     }
