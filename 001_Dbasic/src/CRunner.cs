@@ -627,16 +627,16 @@ namespace Dbasic
 						  || immdWord.sugMila==Word.SugMila.Mispar)
 					{
 						place.WordI=place.WordI+1;
-						RegularVariable the;
+						RegularVariable variable;
 						if(immdWord.sugMila==Word.SugMila.Mishtane)
 						{
 							if((immdWord.KeyWord & CConstants.Global)==CConstants.Global)
 							{
-								the=globals.Reg[immdWord.Value];
+								variable=globals.Reg[immdWord.Value];
 							}
 							else
 							{
-								bool found=locals.Reg.TryGetValue(immdWord.Value,out the);
+								bool found=locals.Reg.TryGetValue(immdWord.Value,out variable);
 								if(Form1.blnCheckUnassigned && !found)
 								{
 									throw new Exception("Variable: "+ReturnFullName(immdWord.Value)+" was not assigned any value.");
@@ -644,12 +644,12 @@ namespace Dbasic
 								// With unassigned checking off, a missing local reads as an empty
 								// string.
 								if(!found)
-									the=new RegularString("");
+									variable=new RegularString("");
 							}
 							if(returnType==false)
-								return new RunReturn(place,the.ToStringValue(),the.ToDoubleValue(),immdWord);
+								return new RunReturn(place,variable.ToStringValue(),variable.ToDoubleValue(),immdWord);
 							else
-								return new RunReturn(place,the.ToStringValue(),0,immdWord);
+								return new RunReturn(place,variable.ToStringValue(),0,immdWord);
 						}
 						else
 						{
@@ -924,11 +924,11 @@ namespace Dbasic
 									throw new Exception("A Control and a Sub cannot share the same name: "+word.Value);
 
 								Dictionary<string,RegularVariable> localsReg=new Dictionary<string,RegularVariable>();
-								Sub subs=(Sub)htSubs[word.Value];
-								if(subs.varsNames.Count>0)
+								Sub sub=(Sub)htSubs[word.Value];
+								if(sub.varsNames.Count>0)
 								{
 									//Check if valid number of parameters is passed to the Sub
-									for(int k=0;k<subs.parametersTypes.Count;k++)
+									for(int k=0;k<sub.parametersTypes.Count;k++)
 									{
 										if("(,".IndexOf(nextWord(true,ref place).Value)==-1)
 											throw new Exception("Invalid number of parameters.");
@@ -936,7 +936,7 @@ namespace Dbasic
 										// A by-ref argument must be a bare regular variable. The
 										// callee gets the same RegularVariable object, so its
 										// writes are seen by the caller.
-										if(subs.byrefs[k])
+										if(sub.byrefs[k])
 										{
 											Word var=nextWord(true,ref place);
 											if(var.sugMila!=Word.SugMila.Mishtane || (var.KeyWord & CConstants.Immediate)!=CConstants.Immediate)
@@ -946,23 +946,23 @@ namespace Dbasic
 											else if(!locals.Reg.TryGetValue(var.Value,out value))
 											{
 												//If the variable doesn't exist, it is created automatically.
-												value=CkwDim.CreateRegularVariable(subs.parametersTypes[k]);
+												value=CkwDim.CreateRegularVariable(sub.parametersTypes[k]);
 												locals.Reg.Add(var.Value,value);
 											}
 											//Check for correct variable type.
-											if(value.VariableType!=subs.parametersTypes[k])
+											if(value.VariableType!=sub.parametersTypes[k])
 												throw new Exception("Variable type does not match parameter type.");
 										}
 										else
 										{
 											//Create intermediate variable that holds result.
-											value=CkwDim.CreateRegularVariable(subs.parametersTypes[k]);
+											value=CkwDim.CreateRegularVariable(sub.parametersTypes[k]);
 											// A by-value argument is evaluated into a fresh
 											// variable of the parameter type, so the caller's
 											// value is not aliased.
 											CkwLet.AssignFromRunCode(this,value,ref place,locals);
 										}
-										localsReg.Add(subs.varsNames[k],value);
+										localsReg.Add(sub.varsNames[k],value);
 									}
 
 									if(nextWord(true,ref place).Value!=")")
@@ -971,7 +971,7 @@ namespace Dbasic
 									}
 								}
 
-								returnString=StartSub(subs.place,localsReg,subs).ToStringValue();
+								returnString=StartSub(sub.place,localsReg,sub).ToStringValue();
 								s.Append(returnString);
 
 								if(specialTrick)
@@ -1309,10 +1309,10 @@ endLoop:
 				//Run the globals subs from the first module to the last.
 				foreach(string modName in modulesNames)
 				{
-					string globals=CRunner.FixModuleNames("globals",modName);
-					if(htSubs.ContainsKey(globals))
+					string globalsSub=CRunner.FixModuleNames("globals",modName);
+					if(htSubs.ContainsKey(globalsSub))
 					{
-						Place place=(Place) htSubs[globals];
+						Place place=(Place) htSubs[globalsSub];
 						this.RunCode(place,true,false,ref this.globals);
 					}
 				}
@@ -1329,9 +1329,9 @@ endLoop:
 
 				tdRunning=Thread.CurrentThread;
 
-				Sub subs=htSubs[CRunner.FixModuleNames("app_start",Form1.MainName.ToLower(cul))];
-				Place p=subs.place;
-				StartSub(p,new Dictionary<string,RegularVariable>(),subs);
+				Sub sub=htSubs[CRunner.FixModuleNames("app_start",Form1.MainName.ToLower(cul))];
+				Place p=sub.place;
+				StartSub(p,new Dictionary<string,RegularVariable>(),sub);
 			}
 			catch
 			{
@@ -1399,7 +1399,7 @@ endLoop:
 			{
 				// Enabled timers are paused while the dialog is up, so they cannot raise more
 				// errors. They are turned back on only when the user chooses to continue.
-				ArrayList temps=new ArrayList();
+				ArrayList pausedTimers=new ArrayList();
 				foreach(DictionaryEntry de in htControls)
 				{
 					WrapControl wc=(WrapControl)de.Value;
@@ -1409,7 +1409,7 @@ endLoop:
 						if(((System.Windows.Forms.Timer)wc.control).Enabled==true)
 						{
 							((CEnhancedTimer)wc.control).Enabled=false;
-							temps.Add(wc.control);
+							pausedTimers.Add(wc.control);
 						}
 					}
 				}
@@ -1427,7 +1427,7 @@ endLoop:
 				}
 				else
 				{
-					foreach(CEnhancedTimer ctmr in temps)
+					foreach(CEnhancedTimer ctmr in pausedTimers)
 					{
 						ctmr.Enabled=true;
 					}
@@ -1502,9 +1502,9 @@ endLoop:
 			}
 			RunReturn rtf=RunCode(place,MATH,true,ref locals);
 			place=rtf.place;
-			int num0=(int)rtf.vDouble;
-			int num1;
-			int num2;
+			int index0=(int)rtf.vDouble;
+			int index1;
+			int index2;
 
 			ArrayVariable array=globals.Arrays[varName];
 
@@ -1512,24 +1512,24 @@ endLoop:
 			{
 				rtf=RunCode(place,MATH,true,ref locals);
 				place=rtf.place;
-				num1=(int)rtf.vDouble;
+				index1=(int)rtf.vDouble;
 				if(nextWord(true,ref place).Value==",")
 				{
 					rtf=RunCode(place,MATH,true,ref locals);
 					place=rtf.place;
-					num2=(int)rtf.vDouble;
+					index2=(int)rtf.vDouble;
 					place.WordI=place.WordI+1;
 
-					return array.ToStringValue(new int[]{num0,num1,num2});
+					return array.ToStringValue(new int[]{index0,index1,index2});
 				}
 				else
 				{
-					return array.ToStringValue(new int[]{num0,num1});
+					return array.ToStringValue(new int[]{index0,index1});
 				}
 			}
 			else
 			{
-				return array.ToStringValue(new int[]{num0});
+				return array.ToStringValue(new int[]{index0});
 			}
 		}
 
@@ -1867,7 +1867,7 @@ endLoop:
 		}
 		//Called by Dbasic classes:
 		//cform,cbutton,ctextbox,ccombo,clistbox,ccheckbox,cradiobtn,cimage,cpanel,clabel
-		public MethodReturn SharedProperties(Control cmb,
+		public MethodReturn SharedProperties(Control control,
 				string property,ref Place place,
 				bool assign,ref Locals locals)
 		{
@@ -1879,12 +1879,12 @@ endLoop:
 					{
 						RunReturn rtf=RunCode(place,STRING,true,ref locals);
 						place=rtf.place;
-						cmb.Text=rtf.vString;
+						control.Text=rtf.vString;
 						return new MethodReturn(place);
 					}
 					else
 					{
-						return new MethodReturn(place,cmb.Text,0);
+						return new MethodReturn(place,control.Text,0);
 					}
 				}
 				case "focus":
@@ -1892,28 +1892,28 @@ endLoop:
 					if(lines[place.LineI].words.Count>place.WordI && lines[place.LineI].words[place.WordI].Value=="=")
 						ThrowError("Focus is a method, not a property.\r\nUsage example: Form1.Focus",
 							place.LineI);
-					cmb.Focus();
+					control.Focus();
 					return new MethodReturn(place);
 				}
 				case "dispose":
 				{
-					cmb.Dispose();
-					string s=((IEnhancedControl)cmb).propName;
+					control.Dispose();
+					string s=((IEnhancedControl)control).propName;
 					htControls.Remove(s);
 					return new MethodReturn(place);
 				}
 				case "name":
 				{
-					return new MethodReturn(place,UnfixModuleNames(((IEnhancedControl)cmb).propName),0);
+					return new MethodReturn(place,UnfixModuleNames(((IEnhancedControl)control).propName),0);
 				}
 				case "refresh":
 				{
-					cmb.Refresh();
+					control.Refresh();
 					return new MethodReturn(place);
 				}
 				case "bringtofront":
 				{
-					cmb.BringToFront();
+					control.BringToFront();
 					return new MethodReturn(place);
 				}
 
@@ -1926,12 +1926,12 @@ endLoop:
 						// Positions and sizes are kept in designer units. Set values are
 						// multiplied by fixX/fixY and read values divided, so a program sees the
 						// same numbers on any screen.
-						cmb.Width=(int) (rtf.vDouble*CRunner.fixX);
+						control.Width=(int) (rtf.vDouble*CRunner.fixX);
 						return new MethodReturn(place);
 					}
 					else
 					{
-						return new MethodReturn(place,(cmb.Width/CRunner.fixX).ToString(cul),0);
+						return new MethodReturn(place,(control.Width/CRunner.fixX).ToString(cul),0);
 					}
 				}
 				case "height":
@@ -1940,12 +1940,12 @@ endLoop:
 					{
 						RunReturn rtf=RunCode(place,MATH,true,ref locals);
 						place=rtf.place;
-						cmb.Height=(int) (rtf.vDouble*CRunner.fixY);
+						control.Height=(int) (rtf.vDouble*CRunner.fixY);
 						return new MethodReturn(place);
 					}
 					else
 					{
-						return new MethodReturn(place,(cmb.Height/CRunner.fixY).ToString(cul),0);
+						return new MethodReturn(place,(control.Height/CRunner.fixY).ToString(cul),0);
 					}
 				}
 				case "left":
@@ -1954,12 +1954,12 @@ endLoop:
 					{
 						RunReturn rtf=RunCode(place,MATH,true,ref locals);
 						place=rtf.place;
-						cmb.Left=(int) (rtf.vDouble*CRunner.fixX);
+						control.Left=(int) (rtf.vDouble*CRunner.fixX);
 						return new MethodReturn(place);
 					}
 					else
 					{
-						return new MethodReturn(place,(cmb.Left/CRunner.fixX).ToString(cul),0);
+						return new MethodReturn(place,(control.Left/CRunner.fixX).ToString(cul),0);
 					}
 				}
 				case "top":
@@ -1968,12 +1968,12 @@ endLoop:
 					{
 						RunReturn rtf=RunCode(place,MATH,true,ref locals);
 						place=rtf.place;
-						cmb.Top=(int) (rtf.vDouble*CRunner.fixY);
+						control.Top=(int) (rtf.vDouble*CRunner.fixY);
 						return new MethodReturn(place);
 					}
 					else
 					{
-						return new MethodReturn(place,(cmb.Top/CRunner.fixY).ToString(cul),0);
+						return new MethodReturn(place,(control.Top/CRunner.fixY).ToString(cul),0);
 					}
 				}
 				case "visible":
@@ -1986,12 +1986,12 @@ endLoop:
 						// "false".
 						if(rtf.vString=="false" || rtf.vString=="0")
 						{
-							cmb.Visible=false;
+							control.Visible=false;
 							return new MethodReturn(place);
 						}
 						else if(rtf.vString=="true")
 						{
-							cmb.Visible=true;
+							control.Visible=true;
 							return new MethodReturn(place);
 						}
 						else
@@ -2002,7 +2002,7 @@ endLoop:
 					}
 					else
 					{
-						return new MethodReturn(place,cmb.Visible.ToString(cul).ToLower(cul),0);
+						return new MethodReturn(place,control.Visible.ToString(cul).ToLower(cul),0);
 					}
 				}
 				case "enabled":
@@ -2013,12 +2013,12 @@ endLoop:
 						place=rtf.place;
 						if(rtf.vString=="false")
 						{
-							cmb.Enabled=false;
+							control.Enabled=false;
 							return new MethodReturn(place);
 						}
 						else if(rtf.vString=="true")
 						{
-							cmb.Enabled=true;
+							control.Enabled=true;
 							return new MethodReturn(place);
 						}
 						else
@@ -2029,31 +2029,31 @@ endLoop:
 					}
 					else
 					{
-						return new MethodReturn(place,cmb.Enabled.ToString(cul).ToLower(cul),0);
+						return new MethodReturn(place,control.Enabled.ToString(cul).ToLower(cul),0);
 					}
 				}
 				case "color":
 				{
 					if(assign)
 					{
-						cmb.BackColor=GetColor(ref place,ref locals);
+						control.BackColor=GetColor(ref place,ref locals);
 						return new MethodReturn(place);
 					}
 					else
 					{
-						return new MethodReturn(place,cmb.BackColor.ToArgb().ToString(cul),0);
+						return new MethodReturn(place,control.BackColor.ToArgb().ToString(cul),0);
 					}
 				}
 				case "fontcolor":
 				{
 					if(assign)
 					{
-						cmb.ForeColor=GetColor(ref place,ref locals);
+						control.ForeColor=GetColor(ref place,ref locals);
 						return new MethodReturn(place);
 					}
 					else
 					{
-						return new MethodReturn(place,cmb.ForeColor.ToArgb().ToString(cul),0);
+						return new MethodReturn(place,control.ForeColor.ToArgb().ToString(cul),0);
 					}
 				}
 				case "fontsize":
@@ -2062,12 +2062,12 @@ endLoop:
 					{
 						RunReturn rtf=RunCode(place,MATH,true,ref locals);
 						place=rtf.place;
-						cmb.Font=new Font(cmb.Font.Name,(float)rtf.vDouble,cmb.Font.Style);
+						control.Font=new Font(control.Font.Name,(float)rtf.vDouble,control.Font.Style);
 						return new MethodReturn(place);
 					}
 					else
 					{
-						return new MethodReturn(place,cmb.Font.Size.ToString(cul),0);
+						return new MethodReturn(place,control.Font.Size.ToString(cul),0);
 					}
 				}
 			}
@@ -2259,9 +2259,9 @@ endLoop:
 				alFmla.Add(null);
 			}
 
-			// tmp points at the two header cells just reserved. They are filled once the steps are
-			// known, and the record length counts the cells after tmp.
-			int tmp=alFmla.Count-2;
+			// headerI points at the two header cells just reserved. They are filled once the steps are
+			// known, and the record length counts the cells after headerI.
+			int headerI=alFmla.Count-2;
 
 			for(i=pMAX;i>=0;i--)
 			{
@@ -2281,8 +2281,8 @@ endLoop:
 
 			if(storeSolved)
 			{
-				alFmla[tmp]=numI;
-				alFmla[tmp+1]=alFmla.Count-1-tmp;
+				alFmla[headerI]=numI;
+				alFmla[headerI+1]=alFmla.Count-1-headerI;
 			}
 			// pMAX is a field, so it is reset here. Otherwise the next formula would start from
 			// this one's top priority.
@@ -2368,9 +2368,9 @@ endLoop:
 		}
 
 		//a higher priority means this operation should be done sooner!
-		private int calcPRI(int I)
+		private int calcPRI(int opr)
 		{
-			switch (I)
+			switch (opr)
 			{
 				case 1:
 					return 0;
@@ -2417,13 +2417,13 @@ endLoop:
 						int conNum=1;
 						foreach(ConstructorInfo ci in t.GetConstructors(BindingFlags.Public|BindingFlags.Static|BindingFlags.Instance))
 						{
-							string field="new"+conNum.ToString(cul);
+							string constructorName="new"+conNum.ToString(cul);
 							SConstructInfo m=new SConstructInfo(ci);
 							foreach(ParameterInfo pi in ci.GetParameters())
 							{
 								m.alParameters.Add(pi.ParameterType);
 							}
-							cInfo.htConstructors.Add(field,m);
+							cInfo.htConstructors.Add(constructorName,m);
 							conNum++;
 						}
 
@@ -2479,9 +2479,9 @@ endLoop:
 						//fields
 						foreach(FieldInfo fi in t.GetFields(BindingFlags.Public|BindingFlags.Instance|BindingFlags.Static))
 						{
-							string fn2=fi.Name.ToLower(cul);
-							if(fn2!="b4p_autoscale")
-								cInfo.htFields.Add(fn2,fi);
+							string fieldName=fi.Name.ToLower(cul);
+							if(fieldName!="b4p_autoscale")
+								cInfo.htFields.Add(fieldName,fi);
 						}
 
 						//add class info
