@@ -536,7 +536,7 @@ namespace Dbasic
 			htConstants.Add("cupkey",new Constant((38).ToString(cul),Word.SugMila.Mispar));
 			htConstants.Add("cdownkey",new Constant((40).ToString(cul),Word.SugMila.Mispar));
 			htConstants.Add("cmiddlekey",new Constant((13).ToString(cul),Word.SugMila.Mispar));
-			htConstants.Add("version",new Constant(VERSION.ToString(cul),Word.SugMila.Mahrozet));
+			htConstants.Add("version",new Constant(VERSION,Word.SugMila.Mahrozet));
 			htConstants.Add("cwrite",new Constant("1",Word.SugMila.Mahrozet));
 			htConstants.Add("cread",new Constant("0",Word.SugMila.Mahrozet));
 			htConstants.Add("crandom",new Constant("2",Word.SugMila.Mahrozet));
@@ -879,8 +879,7 @@ namespace Dbasic
 							}
 							case Word.SugMila.Shmura:
 							{
-								CkeyWords cKw=keyWords[word.KeyWord];
-								MethodReturn mr=cKw.Run(place,ref locals);
+								MethodReturn mr=keyWords[word.KeyWord].Run(place,ref locals);
 
 								// A keyword such as return or exit set a flag. The evaluation
 								// unwinds at once, and the caller handles the flag.
@@ -924,7 +923,7 @@ namespace Dbasic
 									throw new Exception("A Control and a Sub cannot share the same name: "+word.Value);
 
 								Dictionary<string,RegularVariable> localsReg=new Dictionary<string,RegularVariable>();
-								Sub sub=(Sub)htSubs[word.Value];
+								Sub sub=htSubs[word.Value];
 								if(sub.varsNames.Count>0)
 								{
 									//Check if valid number of parameters is passed to the Sub
@@ -988,8 +987,7 @@ namespace Dbasic
 								if((word.KeyWord & CConstants.Assign)==CConstants.Assign)
 								{
 									place.WordI=place.WordI-1;
-									CkeyWords ckw=keyWords[121];
-									MethodReturn mr=ckw.Run(place,ref locals);
+									MethodReturn mr=keyWords[121].Run(place,ref locals);
 									place=mr.place;
 									returnString=mr.vString;
 									s.Append( returnString);
@@ -1330,8 +1328,7 @@ endLoop:
 				tdRunning=Thread.CurrentThread;
 
 				Sub sub=htSubs[CRunner.FixModuleNames("app_start",Form1.MainName.ToLower(cul))];
-				Place p=sub.place;
-				StartSub(p,new Dictionary<string,RegularVariable>(),sub);
+				StartSub(sub.place,new Dictionary<string,RegularVariable>(),sub);
 			}
 			catch
 			{
@@ -1711,7 +1708,7 @@ endLoop:
 
 		public Word nextWordLine(bool procceed,ref Place place,bool jumpLines)
 		{
-			Line line=  (Line) lines[place.LineI];
+			Line line=lines[place.LineI];
 			Place lPlace=place;
 
 			// With jumpLines, each call moves to the next line's first word. Without it, only
@@ -1719,7 +1716,7 @@ endLoop:
 			if(( jumpLines && place.WordI>=0 )|| lPlace.WordI>=line.words.Count-1)
 			{
 				lPlace.LineI=lPlace.LineI+1;
-				line=(Line)lines[lPlace.LineI];
+				line=lines[lPlace.LineI];
 				lPlace.WordI=-1;
 			}
 
@@ -1727,8 +1724,7 @@ endLoop:
 			if(procceed)
 				place=lPlace;
 
-			Word word=line.words[lPlace.WordI];
-			return word;
+			return line.words[lPlace.WordI];
 		}
 
 		public Word GetWord(int lineI,int wordI)
@@ -1898,8 +1894,7 @@ endLoop:
 				case "dispose":
 				{
 					control.Dispose();
-					string s=((IEnhancedControl)control).propName;
-					htControls.Remove(s);
+					htControls.Remove(((IEnhancedControl)control).propName);
 					return new MethodReturn(place);
 				}
 				case "name":
@@ -2227,13 +2222,13 @@ endLoop:
 					sNum[a]=sNum[a]/sNum[b];
 					return;
 				case 5:
-					sNum[a]=(double)Math.Pow(sNum[a],sNum[b]);
+					sNum[a]=Math.Pow(sNum[a],sNum[b]);
 					return;
 				case 15:
-					sNum[a]=sNum[a]*(double)Math.Pow(10,sNum[b]);
+					sNum[a]=sNum[a]*Math.Pow(10,sNum[b]);
 					return;
 				case 16:
-					sNum[a]=sNum[a]*(double)Math.Pow(10,-sNum[b]);
+					sNum[a]=sNum[a]*Math.Pow(10,-sNum[b]);
 					return;
 				case 17:
 					sNum[a]=sNum[a]%sNum[b];
@@ -2327,13 +2322,13 @@ endLoop:
 					Num[a].val=Num[a].val/Num[b].val;
 					return;
 				case 5:
-					Num[a].val=(double)Math.Pow(Num[a].val,Num[b].val);
+					Num[a].val=Math.Pow(Num[a].val,Num[b].val);
 					return;
 				case 15:
-					Num[a].val=Num[a].val*(double)Math.Pow(10,Num[b].val);
+					Num[a].val=Num[a].val*Math.Pow(10,Num[b].val);
 					return;
 				case 16:
-					Num[a].val=Num[a].val*(double)Math.Pow(10,-Num[b].val);
+					Num[a].val=Num[a].val*Math.Pow(10,-Num[b].val);
 					return;
 				case 17:
 					Num[a].val=Num[a].val%Num[b].val;
