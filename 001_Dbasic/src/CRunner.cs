@@ -564,8 +564,8 @@ namespace Dbasic
 			htConstants.Add("cmsgboxquestion",new Constant((32).ToString(cul),Word.SugMila.Mispar));
 			htConstants.Add("cticksperday",new Constant((TimeSpan.TicksPerDay).ToString(cul),Word.SugMila.Mispar));
 			htConstants.Add("cticksperhour",new Constant((TimeSpan.TicksPerHour).ToString(cul),Word.SugMila.Mispar));
-			htConstants.Add("cticksperminute",new Constant((600000000).ToString(cul),Word.SugMila.Mispar));
-			htConstants.Add("ctickspersecond",new Constant((10000000).ToString(cul),Word.SugMila.Mispar));
+			htConstants.Add("cticksperminute",new Constant((TimeSpan.TicksPerMinute).ToString(cul),Word.SugMila.Mispar));
+			htConstants.Add("ctickspersecond",new Constant((TimeSpan.TicksPerSecond).ToString(cul),Word.SugMila.Mispar));
 			htConstants.Add("cppc",new Constant("true",Word.SugMila.Mahrozet));
 			htConstants.Add("ccasesensitive",new Constant("0",Word.SugMila.Mispar));
 			htConstants.Add("ccaseunsensitive",new Constant("1",Word.SugMila.Mispar));
