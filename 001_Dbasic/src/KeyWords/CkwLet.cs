@@ -182,7 +182,7 @@ namespace Dbasic.KeyWords
                 int parmitor1=1;
                 int parmitor2=1;
                 int paranteziOpen=1;
-                Boolean p1=true;
+                Boolean inFirstGroup=true;
                 String w;
                 // First pass only counts: commas at depth 1 give rows, commas inside the first
                 // inner group give columns.
@@ -198,9 +198,9 @@ namespace Dbasic.KeyWords
                         if (paranteziOpen == 1)
                         {
                             parmitor2++;
-                            p1 = false;
+                            inFirstGroup = false;
                         }
-                        else if (p1 && paranteziOpen ==2)
+                        else if (inFirstGroup && paranteziOpen ==2)
                             parmitor1++;
                     }
                 }

@@ -26,8 +26,8 @@ namespace Dbasic.KeyWords
                     fWord = true;
                 else
                 {
-                    String controlName = CRunner.GetWord(place.LineI, place.WordI - 1).Value;
-                    if (controlName == "for" || controlName == "then" || controlName == "else")
+                    String previousWord = CRunner.GetWord(place.LineI, place.WordI - 1).Value;
+                    if (previousWord == "for" || previousWord == "then" || previousWord == "else")
                         fWord = true;
                     else
                         fWord = false;
