@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Resources;
 
 namespace B4P
 {
@@ -23,12 +22,12 @@ namespace B4P
 			try
 			{
 				// The library is beside the launcher, whatever folder the launcher was started from.
-				Assembly thisExe = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "Basic4ppc.dll"));
+				Assembly library = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "Basic4ppc.dll"));
 				// Passing true makes a missing type throw here instead of returning null, so the
 				// catch reports it.
-				Type t1 = thisExe.GetType("Dbasic.Form1", true);
-				MethodInfo minfo = t1.GetMethod("Main", BindingFlags.NonPublic|BindingFlags.Static);
-				minfo.Invoke(null, new Object[] { args });
+				Type formType = library.GetType("Dbasic.Form1", true);
+				MethodInfo mainMethod = formType.GetMethod("Main", BindingFlags.NonPublic|BindingFlags.Static);
+				mainMethod.Invoke(null, new Object[] { args });
 			}
 			catch (Exception ex)
 			{
