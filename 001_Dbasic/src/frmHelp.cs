@@ -1,11 +1,8 @@
 namespace Dbasic
 {
 	using System;
-	using System.Drawing;
 	using System.Collections;
-	using System.ComponentModel;
 	using System.Windows.Forms;
-	using System.Threading;
 	using System.IO;
     using System.Text;
 
@@ -50,14 +47,14 @@ namespace Dbasic
         private MenuItem menuItem25;
         private MenuItem menuItem28;
         private MenuItem mnuOK;
-        private string file;
+        private string fileText;
 
 
 		public frmHelp(string fileName, Form1 form1)
 		{
 			InitializeComponent();
 
-			this.textBox1.Width = (int)(Screen.PrimaryScreen.Bounds.Width);
+			this.textBox1.Width = Screen.PrimaryScreen.Bounds.Width;
 			// Leaves 52 units, scaled by CRunner.scaleY, below the text box.
 			this.textBox1.Height = (int)(Screen.PrimaryScreen.Bounds.Height - 52 * CRunner.scaleY);
 
@@ -67,14 +64,13 @@ namespace Dbasic
 			this.mnuKeyWords.Enabled = false;
 			this.mnuProperties.Enabled = false;
 
-			// If the read fails, the error is shown, file stays null and later lookups fall into
+			// If the read fails, the error is shown, fileText stays null and later lookups fall into
 			// their catch blocks.
 			try
 			{
-                string fileNameInUse = Path.Combine(CReturnPath.AppPath(),fileName);
-                using (StreamReader sr = new StreamReader(fileNameInUse, Encoding.ASCII))
+                using (StreamReader sr = new StreamReader(Path.Combine(CReturnPath.AppPath(),fileName), Encoding.ASCII))
                 {
-					this.file = sr.ReadToEnd();
+					this.fileText = sr.ReadToEnd();
 				}
 			}
 			catch (Exception ex)
@@ -100,7 +96,7 @@ namespace Dbasic
 					return;
 			}
 
-			this.textBox1.Text = this.file;
+			this.textBox1.Text = this.fileText;
 			this.mainMenu1.MenuItems.Remove(this.mnuControls);
 			this.mainMenu1.MenuItems.Remove(this.mnuProperties);
 
@@ -195,32 +191,32 @@ namespace Dbasic
 			// menuItem2
 			// 
             this.menuItem2.Text = "General";
-			this.menuItem2.Click += new System.EventHandler(this.menuItem3_Click);
+			this.menuItem2.Click += new System.EventHandler(this.mnuKeywordSection_Click);
 			// 
 			// menuItem6
 			// 
             this.menuItem6.Text = "RunTime Controls";
-			this.menuItem6.Click += new System.EventHandler(this.menuItem3_Click);
+			this.menuItem6.Click += new System.EventHandler(this.mnuKeywordSection_Click);
 			// 
 			// menuItem5
 			// 
             this.menuItem5.Text = "File";
-			this.menuItem5.Click += new System.EventHandler(this.menuItem3_Click);
+			this.menuItem5.Click += new System.EventHandler(this.mnuKeywordSection_Click);
 			// 
 			// menuItem3
 			// 
 			this.menuItem3.Text = "Math";
-			this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
+			this.menuItem3.Click += new System.EventHandler(this.mnuKeywordSection_Click);
 			// 
 			// menuItem4
 			// 
 			this.menuItem4.Text = "String";
-			this.menuItem4.Click += new System.EventHandler(this.menuItem3_Click);
+			this.menuItem4.Click += new System.EventHandler(this.mnuKeywordSection_Click);
 			// 
             // menuItem22
             // 
             this.menuItem22.Text = "Date and Time";
-            this.menuItem22.Click += new System.EventHandler(this.menuItem3_Click);
+            this.menuItem22.Click += new System.EventHandler(this.mnuKeywordSection_Click);
             // 
 			// mnuControls
 			// 
@@ -242,62 +238,62 @@ namespace Dbasic
             // menuItem24
             // 
             this.menuItem24.Text = "ArrayList";
-            this.menuItem24.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItem24.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem1
 			// 
 			this.menuItem1.Text = "Button";
-			this.menuItem1.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem1.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem16
 			// 
 			this.menuItem16.Text = "Calendar";
-			this.menuItem16.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem16.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem7
 			// 
             this.menuItem7.Text = "CheckBox";
-			this.menuItem7.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem7.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem8
 			// 
 			this.menuItem8.Text = "ComboBox";
-			this.menuItem8.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem8.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem9
 			// 
             this.menuItem9.Text = "Form";
-			this.menuItem9.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem9.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
             // menuItem25
             // 
             this.menuItem25.Text = "Hashtable";
-            this.menuItem25.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItem25.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem10
 			// 
 			this.menuItem10.Text = "Image";
-			this.menuItem10.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem10.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
             // menuItem26
             // 
             this.menuItem26.Text = "ImageButton";
-            this.menuItem26.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItem26.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
             // menuItem27
             // 
             this.menuItem27.Text = "ImageList";
-            this.menuItem27.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItem27.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem11
 			// 
 			this.menuItem11.Text = "Label";
-			this.menuItem11.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem11.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem19
 			// 
 			this.menuItem19.Text = "ListBox";
-			this.menuItem19.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem19.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
             // mnuMore
 			// 
@@ -316,52 +312,52 @@ namespace Dbasic
             // menuItem20
             // 
             this.menuItem20.Text = "MenuItem";
-            this.menuItem20.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItem20.Click += new System.EventHandler(this.mnuControl_Click);
             // 
 			// menuItem21
 			// 
 			this.menuItem21.Text = "NumUpDown";
-			this.menuItem21.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem21.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem17
 			// 
 			this.menuItem17.Text = "OpenDialog";
-			this.menuItem17.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem17.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem12
 			// 
 			this.menuItem12.Text = "Panel";
-			this.menuItem12.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem12.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem13
 			// 
 			this.menuItem13.Text = "RadioBtn";
-			this.menuItem13.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem13.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem18
 			// 
 			this.menuItem18.Text = "SaveDialog";
-			this.menuItem18.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem18.Click += new System.EventHandler(this.mnuControl_Click);
             // 
             // menuItem28
             // 
             this.menuItem28.Text = "Stack";
-            this.menuItem28.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItem28.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// menuItem14
 			// 
 			this.menuItem14.Text = "TextBox";
-			this.menuItem14.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem14.Click += new System.EventHandler(this.mnuControl_Click);
             // 
             // menuItem23
             // 
             this.menuItem23.Text = "Table";
-            this.menuItem23.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItem23.Click += new System.EventHandler(this.mnuControl_Click);
             // 
             // menuItem15
             // 
             this.menuItem15.Text = "Timer";
-            this.menuItem15.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItem15.Click += new System.EventHandler(this.mnuControl_Click);
 			// 
 			// mnuProperties
 			// 
@@ -406,7 +402,7 @@ namespace Dbasic
 					// "More" is a submenu. Its children are indexed by the second loop.
 					if (mni.Text != "More")
 					{
-						int index = file.IndexOf("@" + mni.Text, 0);
+						int index = fileText.IndexOf("@" + mni.Text, 0);
 						// A repeated control name makes Add throw, which stops the indexing and
 						// shows the error text.
 						this.htControls.Add(mni.Text, index);
@@ -416,14 +412,14 @@ namespace Dbasic
 				{
 					if (mni.Text != "More")
 					{
-						int index = file.IndexOf("@" + mni.Text, 0);
+						int index = fileText.IndexOf("@" + mni.Text, 0);
 						this.htControls.Add(mni.Text, index);
 					}
 				}
 				// A line holding only "@" starts the block of property descriptions. Lookups in
 				// properties search from here, so the "@Name" control headers above it are not
 				// matched.
-				this.htControls.Add("props", file.IndexOf("\r\n@\r\n"));
+				this.htControls.Add("props", fileText.IndexOf("\r\n@\r\n"));
 			}
 			catch
 			{
@@ -431,7 +427,7 @@ namespace Dbasic
 			}
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void mnuControl_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -441,41 +437,41 @@ namespace Dbasic
 				this.mnuProperties.MenuItems.Clear();
 				this.mnuProperties.Enabled = true;
 				int index = (int)htControls[((MenuItem)sender).Text];
-				int propTimePos = file.IndexOf("Properties and Methods", index);
+				int propertiesPos = fileText.IndexOf("Properties and Methods", index);
 				// The index points at the "@", so +1 skips it. The description runs up to the
 				// "Properties and Methods" heading.
-				this.textBox1.Text = file.Substring(index + 1, propTimePos - index - 1);
-				int eventPos = file.IndexOf("\r\nEvent", propTimePos);
+				this.textBox1.Text = fileText.Substring(index + 1, propertiesPos - index - 1);
+				int eventPos = fileText.IndexOf("\r\nEvent", propertiesPos);
 				// Each tab-led line between "Properties and Methods" and the next "\r\nEvent"
 				// becomes one Properties menu item.
-				int pos = file.IndexOf("\t", propTimePos, eventPos - propTimePos);
+				int pos = fileText.IndexOf("\t", propertiesPos, eventPos - propertiesPos);
 				string text = null;
-				string propFile = null;
+				string descName = null;
 				while ((pos > -1) && (pos < eventPos))
 				{
-					int endPos = file.IndexOf("\r\n", pos);
+					int endPos = fileText.IndexOf("\r\n", pos);
 					// A line like "\tText@Text2" shows "Text" and looks up the description
 					// "Text2". With no "@", the shown text is also the lookup name.
-					int atPos = file.IndexOf("@", pos, endPos - pos);
+					int atPos = fileText.IndexOf("@", pos, endPos - pos);
 					if (atPos > -1)
 					{
-						text = file.Substring(pos + 1, atPos - pos - 1);
-						propFile = file.Substring(atPos + 1, endPos - atPos - 1).TrimEnd();
+						text = fileText.Substring(pos + 1, atPos - pos - 1);
+						descName = fileText.Substring(atPos + 1, endPos - atPos - 1).TrimEnd();
 					}
 					else
 					{
-						text = file.Substring(pos + 1, endPos - pos - 1).TrimEnd();
-						propFile = text;
+						text = fileText.Substring(pos + 1, endPos - pos - 1).TrimEnd();
+						descName = text;
 					}
 
 					MenuItem mnuItem = new System.Windows.Forms.MenuItem();
 					mnuItem.Text = text;
-					mnuItem.Click += new System.EventHandler(properties);
+					mnuItem.Click += new System.EventHandler(mnuProperty_Click);
 					this.mnuProperties.MenuItems.Add(mnuItem);
 					// Hashtable.Add throws on a repeated name. That lands in the catch below and
 					// leaves the menu only partly built.
-					this.htProp.Add(text, propFile);
-					pos = file.IndexOf("\t", endPos);
+					this.htProp.Add(text, descName);
+					pos = fileText.IndexOf("\t", endPos);
 				}
 				
 				
@@ -486,20 +482,20 @@ namespace Dbasic
 			}
 		}
 
-		private void properties(object sender, System.EventArgs e)
+		private void mnuProperty_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
 				int propPos = (int)htControls["props"];
 				string text = ((MenuItem)sender).Text;
-				string propStr = (string)this.htProp[text];
+				string descName = (string)this.htProp[text];
 				// The match includes "\r\n", so a name that is a prefix of a longer one does not
 				// match it.
-				int index = file.IndexOf("@" + propStr + "\r\n", propPos);
-				int nextIndex = file.IndexOf("@", index + 1);
-				int differance = file.IndexOf("\r\n",index);
+				int index = fileText.IndexOf("@" + descName + "\r\n", propPos);
+				int nextIndex = fileText.IndexOf("@", index + 1);
+				int headerEnd = fileText.IndexOf("\r\n",index);
 				// +2 skips the CRLF after the header line. The description ends at the next "@".
-				this.textBox1.Text = text + "\r\n" + file.Substring(differance + 2, nextIndex - differance - 2);
+				this.textBox1.Text = text + "\r\n" + fileText.Substring(headerEnd + 2, nextIndex - headerEnd - 2);
 			}
 			catch
 			{
@@ -507,14 +503,14 @@ namespace Dbasic
 			}
 		}
 
-		private void menuItem3_Click(object sender, System.EventArgs e)
+		private void mnuKeywordSection_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
 				string text = ((MenuItem)sender).Text;
 				// Keyword sections are marked by "*" plus the menu text. Because the text box
 				// holds the whole file, a file index is also a text box position.
-				int index = file.IndexOf("*" + text);
+				int index = fileText.IndexOf("*" + text);
 				// Scrolling to the end first means the next ScrollToCaret has to scroll back up,
 				// so the chosen section lands at the top of the view instead of just inside it.
 				this.textBox1.SelectionStart = this.textBox1.Text.Length - 1;
