@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System.ComponentModel;
