@@ -582,8 +582,8 @@ namespace Dbasic {
 				i++;
 			}
 			{
-				ArrayString str = new ArrayString(GetArguments());
-				CRunner.globals.Arrays.Add(CRunner.FixModuleNames("args", MainName.ToLower(CRunner.cul)), str);
+				ArrayString arguments = new ArrayString(GetArguments());
+				CRunner.globals.Arrays.Add(CRunner.FixModuleNames("args", MainName.ToLower(CRunner.cul)), arguments);
 				CRunner.StartProgram();
 			}
 		}
@@ -595,29 +595,29 @@ namespace Dbasic {
 			  return new string[0];
 			}
 			int index;
-			int tmpIndex = -1;
+			int lastSeparator = -1;
 			ArrayList res = new ArrayList();
 			for (index = 0; index < commandLine.Length; index++) {
 				if (commandLine[index] == '\"') {
-					tmpIndex = index;
+					lastSeparator = index;
 					index++;
 					for (;index < commandLine.Length && commandLine[index] != '\"'; index++);
-					string item = commandLine.Substring(tmpIndex + 1, index - tmpIndex - 1);
+					string item = commandLine.Substring(lastSeparator + 1, index - lastSeparator - 1);
 					if (item.Length > 0) {
 						res.Add(item);
 					}
-					tmpIndex = index;
+					lastSeparator = index;
 				}
 				else if (commandLine[index] == ' ') {
-					string item = commandLine.Substring(tmpIndex + 1, index - tmpIndex - 1);
+					string item = commandLine.Substring(lastSeparator + 1, index - lastSeparator - 1);
 					if (item.Length > 0) {
 						res.Add(item);
 					}
-					tmpIndex = index;
+					lastSeparator = index;
 				}
 			}
 			if (index == commandLine.Length) {
-				string item = commandLine.Substring(tmpIndex + 1, index - tmpIndex - 1);
+				string item = commandLine.Substring(lastSeparator + 1, index - lastSeparator - 1);
 				if (item.Length > 0) {
 					res.Add(item);
 				}
@@ -682,15 +682,15 @@ namespace Dbasic {
 		private void ShowControlProperties() {
 			int i = textBox1.SelectionStart;
 			if (i > 2 && textBox1.Text[i - 1] == ')') {
-				int c = 1;
+				int depth = 1;
 				i -= 2;
 				for (; i >= 0; i--) {
 					if (textBox1.Text[i] == ')') {
-						c++;
+						depth++;
 					}
 					else if (textBox1.Text[i] == '(') {
-						c--;
-						if (c == 0) {
+						depth--;
+						if (depth == 0) {
 							break;
 						}
 					}
@@ -708,10 +708,10 @@ namespace Dbasic {
 					if (s[j] == '.') {
 						for (int k = j - 1; k >= 0; k--) {
 							if ((LinesWords.sepWord + "\n").IndexOf(s[k]) > -1) {
-								string val2 = s.Substring(k + 1, j - k - 1).ToLower(CRunner.cul);
-								if (val2 == null) return;
-								if (htCodePages.Contains(val2)) {
-									ShowMemberList(val, (CCodePage)htCodePages[val2]);
+								string pageName = s.Substring(k + 1, j - k - 1).ToLower(CRunner.cul);
+								if (pageName == null) return;
+								if (htCodePages.Contains(pageName)) {
+									ShowMemberList(val, (CCodePage)htCodePages[pageName]);
 								}
 								break;
 							}
@@ -720,7 +720,7 @@ namespace Dbasic {
 					else {
 						if (htCodePages.Contains(val)) {
 							CCodePage p = (CCodePage)htCodePages[val];
-							if ((object)p != (object)currentPage) {
+							if (p != currentPage) {
 								p.publicCtxtMenu.Show(textBox1, new Point(200, 2));
 							}
 							else {
@@ -789,13 +789,13 @@ namespace Dbasic {
 				if (p.TextChanged) {
 					p.TextChanged = false;
 					string s = "\r\n" + p.Text;
-					MatchCollection M = rxFillSubs.Matches(s, 0);
+					MatchCollection matches = rxFillSubs.Matches(s, 0);
 					p.menu.MenuItems.Clear();
 					alSubList.Clear();
-					foreach (Match m in M) {
-						string mm = m.ToString();
-						mm = mm.Replace(" ", "").Replace("\n", "").Replace("\t", "").Replace("\r", "");
-						if (mm.ToLower(CRunner.cul) == "globals") {
+					foreach (Match m in matches) {
+						string subName = m.ToString();
+						subName = subName.Replace(" ", "").Replace("\n", "").Replace("\t", "").Replace("\r", "");
+						if (subName.ToLower(CRunner.cul) == "globals") {
 							Match endMatch = rxFillSubsEndSub.Match(s, m.Index);
 							if (endMatch.Success) {
 								string subText = s.Substring(m.Index, endMatch.Index + endMatch.Length - m.Index);
@@ -823,23 +823,23 @@ namespace Dbasic {
 							}
 						}
 						if (m.Groups[1].Value.ToLower(CRunner.cul) == "public") {
-							mm = "P" + mm;
+							subName = "P" + subName;
 						}
 						else {
-							mm = "p" + mm;
+							subName = "p" + subName;
 						}
-						alSubList.Add(mm);
+						alSubList.Add(subName);
 					}
 					alSubList.Sort();
 					p.intellipromptSubs.Clear();
 					p.intellipromptPublicSubs.Clear();
-					foreach (string s2 in alSubList) {
+					foreach (string entry in alSubList) {
 						MenuItem mi = new MenuItem();
-						string val = s2.Substring(1);
+						string val = entry.Substring(1);
 						mi.Text = val;
 						mi.Click += new EventHandler(menuSubs_Click);
 						p.menu.MenuItems.Add(mi);
-						if (s2[0] == 'P') {
+						if (entry[0] == 'P') {
 							p.intellipromptPublicSubs.Add(val);
 							p.intellipromptSubs.Add(val);
 						}
@@ -890,9 +890,9 @@ namespace Dbasic {
 				mnuDesign.MenuItems.RemoveAt(i - 1);
 			}
 			if (currentPage.alFormsMenuItems != null && currentPage.alFormsMenuItems.Count > 0) {
-				List<MenuItem> L = new List<MenuItem>(currentPage.alFormsMenuItems);
-				L.Sort(new MenuComparator());
-				foreach (MenuItem mi in L) {
+				List<MenuItem> sorted = new List<MenuItem>(currentPage.alFormsMenuItems);
+				sorted.Sort(new MenuComparator());
+				foreach (MenuItem mi in sorted) {
 					mnuDesign.MenuItems.Add(mi);
 				}
 			}
@@ -1021,14 +1021,14 @@ namespace Dbasic {
 							MessageBox.Show("This file is from a newer version and it may run improperly.\nPlease check www.basic4ppc.example for updates.", "Basic4ppc", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 						}
 						//Read Main module setings
-						ArrayList A = new ArrayList();
+						ArrayList formNames = new ArrayList();
 						bool isMainModule = false;
 						for (int i =1, to = int.Parse(section["NumberOfForms"], CRunner.cul); i <= to; i++) {
 							string name = section["Form" + i.ToString(CRunner.cul)];
 							if (name.ToLower(CRunner.cul) == "main") {
 								isMainModule = true;
 							}
-							A.Add(name);
+							formNames.Add(name);
 						}
 						if (isMainModule) {
 							Form1.MainName = "MainModule";
@@ -1037,7 +1037,7 @@ namespace Dbasic {
 							Form1.MainName = "Main";
 						}
 						p = CreateNewModule(Form1.MainName, true, true);
-						p.alForms.AddRange(A);
+						p.alForms.AddRange(formNames);
 						CRunner.screenX = int.Parse(section["FormWidth"]);
 						CRunner.screenY = int.Parse(section["FormHeight"]);
 						iconFile = section["IconFile"];
@@ -1046,21 +1046,21 @@ namespace Dbasic {
 						htObjectsFields = new Dictionary<string,List<SProperties>>();
 						htObjectsDescs = new Dictionary<string,Dictionary<string,string>>();
 						addObjectsMenu.Enabled = false;
-						for (int i = int.Parse(section["NumberOfDesktopIncludes"], CRunner.cul), to = 1; to <= i; to++) {
-							frmInclude.alDesktop.Add(section["DesktopInclude" + to.ToString(CRunner.cul)]);
+						for (int count = int.Parse(section["NumberOfDesktopIncludes"], CRunner.cul), i = 1; i <= count; i++) {
+							frmInclude.alDesktop.Add(section["DesktopInclude" + i.ToString(CRunner.cul)]);
 						}
-						for (int i = int.Parse(section["NumberOfDeviceIncludes"], CRunner.cul), to = 1; to <= i; to++) {
-							frmInclude.alDevice.Add(section["DeviceInclude" + to.ToString(CRunner.cul)]);
+						for (int count = int.Parse(section["NumberOfDeviceIncludes"], CRunner.cul), i = 1; i <= count; i++) {
+							frmInclude.alDevice.Add(section["DeviceInclude" + i.ToString(CRunner.cul)]);
 						}
 						LoadAssembliesDescription();
-						for (int i = int.Parse(section["NumberOfObjects"], CRunner.cul), to = 1; to <= i; to++) {
-							string O = section["Object" + to.ToString(CRunner.cul)];
-							int index = O.IndexOf(':');
-							AddUIObjects(O.Substring(0, index), O.Substring(index + 1), p);
+						for (int count = int.Parse(section["NumberOfObjects"], CRunner.cul), i = 1; i <= count; i++) {
+							string objectLine = section["Object" + i.ToString(CRunner.cul)];
+							int index = objectLine.IndexOf(':');
+							AddUIObjects(objectLine.Substring(0, index), objectLine.Substring(index + 1), p);
 						}
-						for (int i = int.Parse(section["NumberOfModules"], CRunner.cul), to = 1; to <= i; to++) {
-							string name = section["Module" + to.ToString(CRunner.cul)];
-							bool display = section["ModuleVisible" + to.ToString(CRunner.cul)] == "1";
+						for (int count = int.Parse(section["NumberOfModules"], CRunner.cul), i = 1; i <= count; i++) {
+							string name = section["Module" + i.ToString(CRunner.cul)];
+							bool display = section["ModuleVisible" + i.ToString(CRunner.cul)] == "1";
 							try {
 								LoadExistingModule(name, display, false);
 							}
@@ -1069,16 +1069,16 @@ namespace Dbasic {
 							}
 						}
 					}
-					string tmp = startingText + sr.ReadToEnd();
-					int i2 = tmp.IndexOf("@EndOfDesignText@");
-					p.pageDesignText = tmp.Substring(0, i2);
+					string content = startingText + sr.ReadToEnd();
+					int designEnd = content.IndexOf("@EndOfDesignText@");
+					p.pageDesignText = content.Substring(0, designEnd);
 					if (ver <= 6.42)
 						p.pageDesignText = frmDesign.FixCorruptedDesignText(p.pageDesignText);
 					if (ver >= 6.4) {
-						p.Text = tmp.Substring(i2 + 19, tmp.Length - i2 - 19);
+						p.Text = content.Substring(designEnd + 19, content.Length - designEnd - 19);
 					}
 					else {
-						p.Text = tmp.Substring(i2 + 17, tmp.Length - i2 - 17);
+						p.Text = content.Substring(designEnd + 17, content.Length - designEnd - 17);
 					}
 					sr.Close();
 					MenuFormRefresh();
@@ -1107,14 +1107,14 @@ namespace Dbasic {
 				MessageBox.Show("This file is from a newer version and it may run improperly.\nPlease check www.basic4ppc.example for updates.", "Basic4ppc", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 			}
 			//Read Main module setings
-			ArrayList A = new ArrayList();
+			ArrayList formNames = new ArrayList();
 			bool isMainModule = false;
 			for (int i = 0; i <= to; i++) {
-				string tmp = sr.ReadLine();
-				if (tmp.ToLower(CRunner.cul) == "main") {
+				string formName = sr.ReadLine();
+				if (formName.ToLower(CRunner.cul) == "main") {
 					isMainModule = true;
 				}
-				A.Add(tmp);
+				formNames.Add(formName);
 			}
 			if (isMainModule) {
 				Form1.MainName = "MainModule";
@@ -1123,7 +1123,7 @@ namespace Dbasic {
 				Form1.MainName = "Main";
 			}
 			CCodePage p = CreateNewModule(Form1.MainName, true, true);
-			p.alForms.AddRange(A);
+			p.alForms.AddRange(formNames);
 			if (fileVersion < 6.4) {
 				sr.ReadLine(); sr.ReadLine(); sr.ReadLine();
 				sr.ReadLine();
@@ -1152,24 +1152,24 @@ namespace Dbasic {
 			htObjectsDescs = new Dictionary<string,Dictionary<string,string>>();
 			addObjectsMenu.Enabled = false;
 			if (fileVersion > 3.04) {
-				int num;
-				num = int.Parse(sr.ReadLine(), CRunner.cul);
-				for (int i = 0; i < num; i++) {
+				int includeCount;
+				includeCount = int.Parse(sr.ReadLine(), CRunner.cul);
+				for (int i = 0; i < includeCount; i++) {
 					frmInclude.alDesktop.Add(sr.ReadLine());
 				}
-				num = int.Parse(sr.ReadLine(), CRunner.cul);
-				for (int i = 0; i < num; i++) {
+				includeCount = int.Parse(sr.ReadLine(), CRunner.cul);
+				for (int i = 0; i < includeCount; i++) {
 					frmInclude.alDevice.Add(sr.ReadLine());
 				}
 				LoadAssembliesDescription();
-				for (int _i = int.Parse(sr.ReadLine(), CRunner.cul), i = 0; i < _i; i++) {
-					string tmp = sr.ReadLine();
-					int index = tmp.IndexOf(':');
-					AddUIObjects(tmp.Substring(0, index), tmp.Substring(index + 1), p);
+				for (int objectCount = int.Parse(sr.ReadLine(), CRunner.cul), i = 0; i < objectCount; i++) {
+					string objectLine = sr.ReadLine();
+					int index = objectLine.IndexOf(':');
+					AddUIObjects(objectLine.Substring(0, index), objectLine.Substring(index + 1), p);
 				}
 			}
 			if (fileVersion >= 6.4) {
-				for (int _i = int.Parse(sr.ReadLine(), CRunner.cul), i = 0; i < _i; i++) {
+				for (int moduleCount = int.Parse(sr.ReadLine(), CRunner.cul), i = 0; i < moduleCount; i++) {
 					string name = sr.ReadLine();
 					bool display = sr.ReadLine() == "1";
 					try {
@@ -1232,12 +1232,12 @@ namespace Dbasic {
 		#region SaveChanges
 		private bool SaveChanges() {
 			if (needToSave) {
-				DialogResult ds = MessageBox.Show("Do you want to save changes?", "Basic4ppc", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
-				if (ds == DialogResult.Yes) {
+				DialogResult dr = MessageBox.Show("Do you want to save changes?", "Basic4ppc", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+				if (dr == DialogResult.Yes) {
 					mnuSave_Click(null, new System.EventArgs());
 					return needToSave; // a cancelled or failed save stops the caller too
 				}
-				else if (ds == DialogResult.Cancel) {
+				else if (dr == DialogResult.Cancel) {
 					return true;
 				}
 			}
@@ -1424,17 +1424,17 @@ namespace Dbasic {
 				ShowSourceError("Please save source code first.");
 				return;
 			}
-			frmInclude ff = new frmInclude(this);
-			ff.ShowDialog();
+			frmInclude includeForm = new frmInclude(this);
+			includeForm.ShowDialog();
 			LoadAssembliesDescription();
 			foreach (DictionaryEntry di in htCodePages) {
 				CCodePage page = (CCodePage)di.Value;
-				string[] strO = new string[page.htObjects.Count];
+				string[] objectNames = new string[page.htObjects.Count];
 				ICollection keys = page.htObjects.Keys;
-				keys.CopyTo(strO, 0);
-				foreach (string obj in strO) {
-					ObjectsUI v = page.htObjects[obj];
-					AddUIObjects(v.UpperCaseName, v.className, page);
+				keys.CopyTo(objectNames, 0);
+				foreach (string obj in objectNames) {
+					ObjectsUI objUi = page.htObjects[obj];
+					AddUIObjects(objUi.UpperCaseName, objUi.className, page);
 				}
 			}
 		}
@@ -1465,12 +1465,12 @@ namespace Dbasic {
 		}
 		#endregion
 		private void SetScales() {
-			Graphics G = this.CreateGraphics();
-			CRunner.scaleX = ((double)G.DpiX) / 96d;
-			CRunner.scaleY = ((double)G.DpiY) / 96d;
+			Graphics g = this.CreateGraphics();
+			CRunner.scaleX = ((double)g.DpiX) / 96d;
+			CRunner.scaleY = ((double)g.DpiY) / 96d;
 			CRunner.fixX = 1;
 			CRunner.fixY = 1;
-			G.Dispose();
+			g.Dispose();
 			if (CRunner.scaleX != 1 || CRunner.scaleY != 1) {
 				foreach (Control c in this.Controls) {
 					Dbasic.frmDesign.ScaleControls(c);
@@ -1551,7 +1551,7 @@ namespace Dbasic {
 		#endregion
 		#region LoadAssembliesDescription
 		private void LoadAssembliesDescription() {
-			string s = "";
+			string loadingFile = "";
 			try {
 				htObjectsDescs.Clear();
 				htObjectsFields.Clear();
@@ -1560,7 +1560,7 @@ namespace Dbasic {
 					if (Path.GetExtension(f).ToLower(CRunner.cul) != ".dll") {
 						continue;
 					}
-					s = f;
+					loadingFile = f;
 					Assembly a = Assembly.LoadFrom(Path.Combine(CRunner.b4pDir, f));
 					foreach (Type t in a.GetTypes()) {
 						if (t.Name.StartsWith("_")) continue;
@@ -1569,14 +1569,14 @@ namespace Dbasic {
 						Dictionary<string, string> _desc = new Dictionary<string, string>();
 						int i = 1;
 						foreach (ConstructorInfo ci in t.GetConstructors(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)) {
-							string tmp = "New" + i.ToString(CRunner.cul);
-							htMethods.Add(tmp, null);
+							string ctorName = "New" + i.ToString(CRunner.cul);
+							htMethods.Add(ctorName, null);
 							if (ci.GetParameters().Length > 0) {
-								string desc = tmp.ToUpper(CRunner.cul) + " (";
+								string desc = ctorName.ToUpper(CRunner.cul) + " (";
 								foreach (ParameterInfo pi in ci.GetParameters()) {
-									int ipi = pi.ParameterType.ToString().LastIndexOf('.');
-									if (ipi > -1) {
-										desc = desc + pi.Name + " As " + pi.ParameterType.ToString().Substring(ipi + 1) + ", ";
+									int lastDot = pi.ParameterType.ToString().LastIndexOf('.');
+									if (lastDot > -1) {
+										desc = desc + pi.Name + " As " + pi.ParameterType.ToString().Substring(lastDot + 1) + ", ";
 									}
 									else {
 										desc = desc + pi.Name + " As " + pi.ParameterType.ToString() + ", ";
@@ -1584,32 +1584,32 @@ namespace Dbasic {
 								}
 								desc = desc.Remove(desc.Length - 2, 2);
 								desc = desc + ")";
-								_desc.Add(tmp.ToLower(CRunner.cul), desc);
-								_fields.Add(new SProperties(tmp + "() [M]", tmp.ToLower(CRunner.cul)));
+								_desc.Add(ctorName.ToLower(CRunner.cul), desc);
+								_fields.Add(new SProperties(ctorName + "() [M]", ctorName.ToLower(CRunner.cul)));
 							}
 							else {
-								_fields.Add(new SProperties(tmp + " [M]", tmp.ToLower(CRunner.cul)));
+								_fields.Add(new SProperties(ctorName + " [M]", ctorName.ToLower(CRunner.cul)));
 							}
 							i++;
 						}
 						foreach (MethodInfo mi in t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)) {
 							if (mi.Name.StartsWith("get") || mi.Name.StartsWith("set") || mi.Name.StartsWith("add") || mi.Name.StartsWith("remove")
 								|| mi.Name == "Equals" || mi.Name == "GetHashCode" || mi.Name == "GetType" || mi.Name == "Dispose") continue;
-							string tmp = mi.Name;
-							if (htMethods.Contains(tmp)) {
+							string methodName = mi.Name;
+							if (htMethods.Contains(methodName)) {
 								int x = 2;
 								for (; x < 100; x++) {
-									if (!htMethods.Contains(tmp + x.ToString(CRunner.cul))) break;
+									if (!htMethods.Contains(methodName + x.ToString(CRunner.cul))) break;
 								}
-								tmp = tmp + x.ToString(CRunner.cul);
+								methodName = methodName + x.ToString(CRunner.cul);
 							}
-							htMethods.Add(tmp, null);
+							htMethods.Add(methodName, null);
 							if (mi.GetParameters().Length > 0) {
-								string desc = tmp.ToUpper(CRunner.cul) + " (";
+								string desc = methodName.ToUpper(CRunner.cul) + " (";
 								foreach (ParameterInfo pi in mi.GetParameters()) {
-									int ipi = pi.ParameterType.ToString().LastIndexOf('.');
-									if (ipi > -1) {
-										desc = desc + pi.Name + " As " + pi.ParameterType.ToString().Substring(ipi + 1) + ", ";
+									int lastDot = pi.ParameterType.ToString().LastIndexOf('.');
+									if (lastDot > -1) {
+										desc = desc + pi.Name + " As " + pi.ParameterType.ToString().Substring(lastDot + 1) + ", ";
 									}
 									else {
 										desc = desc + pi.Name + " As " + pi.ParameterType.ToString() + ", ";
@@ -1620,19 +1620,19 @@ namespace Dbasic {
 									desc = desc + ")";
 								}
 								else {
-									int ipi = mi.ReturnType.ToString().LastIndexOf('.');
-									if (ipi > -1) {
-										desc = desc + ") As " + mi.ReturnType.ToString().Substring(ipi + 1);
+									int lastDot = mi.ReturnType.ToString().LastIndexOf('.');
+									if (lastDot > -1) {
+										desc = desc + ") As " + mi.ReturnType.ToString().Substring(lastDot + 1);
 									}
 									else {
 										desc = desc + ") As " + mi.ReturnType.ToString();
 									}
 								}
-								_desc.Add(tmp.ToLower(CRunner.cul), desc);
-								_fields.Add(new SProperties(tmp + "() [M]", tmp.ToLower(CRunner.cul)));
+								_desc.Add(methodName.ToLower(CRunner.cul), desc);
+								_fields.Add(new SProperties(methodName + "() [M]", methodName.ToLower(CRunner.cul)));
 							}
 							else {
-								_fields.Add(new SProperties(tmp + " [M]", tmp.ToLower(CRunner.cul)));
+								_fields.Add(new SProperties(methodName + " [M]", methodName.ToLower(CRunner.cul)));
 							}
 						}
 						foreach (PropertyInfo pi in t.GetProperties(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)) {
@@ -1646,17 +1646,17 @@ namespace Dbasic {
 								_fields.Add(new SProperties(pi.Name + " [I]", pi.Name.ToLower(CRunner.cul)));
 							}
 						}
-						foreach (FieldInfo pi in t.GetFields(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)) {
-							string tmp = pi.Name.ToLower(CRunner.cul);
-							if (tmp == "b4p_autoscale") {
+						foreach (FieldInfo fi in t.GetFields(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)) {
+							string fieldName = fi.Name.ToLower(CRunner.cul);
+							if (fieldName == "b4p_autoscale") {
 								continue;
 							}
-							_fields.Add(new SProperties(pi.Name + " [I/O]", tmp));
+							_fields.Add(new SProperties(fi.Name + " [I/O]", fieldName));
 						}
-						MenuItem dv = new MenuItem();
-						dv.Text = t.Name;
-						dv.Click += new EventHandler(AddObjectMenu_Click);
-						addObjectsMenu.MenuItems.Add(dv);
+						MenuItem typeItem = new MenuItem();
+						typeItem.Text = t.Name;
+						typeItem.Click += new EventHandler(AddObjectMenu_Click);
+						addObjectsMenu.MenuItems.Add(typeItem);
 						_fields.Add(new SProperties("Dispose [M]", "dispose"));
 
 						_fields.Sort();
@@ -1668,7 +1668,7 @@ namespace Dbasic {
 			}
 			catch (Exception ex) {
 				if (Environment.Version.Major == 1) {
-					Form1.ShowSourceError("Cannot load " + s + ".\r\nIt may be a .Net 2.0 library.\r\nInstalling .Net Compact Framework 2.0 may solve this problem.");
+					Form1.ShowSourceError("Cannot load " + loadingFile + ".\r\nIt may be a .Net 2.0 library.\r\nInstalling .Net Compact Framework 2.0 may solve this problem.");
 				}
 				else {
 					Form1.ShowSourceError(ex.Message);
@@ -1819,7 +1819,7 @@ namespace Dbasic {
 		}
 
 		public void SwitchTab(CCodePage to) {
-			if ((object)to == (object)currentPage) return;
+			if (to == currentPage) return;
 			switchingPages = true;
 			if (currentPage != null) {
 				currentPage.menu.Text = currentPage.name;
@@ -1884,17 +1884,16 @@ namespace Dbasic {
 						if (ver >= float.Parse(CRunner.VERSION, CRunner.cul) + 0.1) {
 							MessageBox.Show("This module is from a newer version and it may run improperly.\nPlease check www.basic4ppc.example for updates.", "Basic4ppc", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 						}
-						for (int i = int.Parse(section["NumberOfForms"], CRunner.cul), to = 1; to <= i; to++) {
-							string tmp = section["Form" + to.ToString(CRunner.cul)];
-							p.alForms.Add(tmp);
+						for (int count = int.Parse(section["NumberOfForms"], CRunner.cul), i = 1; i <= count; i++) {
+							p.alForms.Add(section["Form" + i.ToString(CRunner.cul)]);
 						}
-						int plusOne = int.Parse(section["NumberOfObjects"], CRunner.cul);
+						int objectCount = int.Parse(section["NumberOfObjects"], CRunner.cul);
 						ArrayList warningNames = new ArrayList(2);
-						for (int i = 1, to = plusOne; i <= to; i++) {
-							string O = section["Object" + i.ToString(CRunner.cul)];
-							int index = O.IndexOf(':');
-							if (!AddUIObjects(O.Substring(0, index), O.Substring(index + 1), p)) {
-								warningNames.Add(O);
+						for (int i = 1, to = objectCount; i <= to; i++) {
+							string objectLine = section["Object" + i.ToString(CRunner.cul)];
+							int index = objectLine.IndexOf(':');
+							if (!AddUIObjects(objectLine.Substring(0, index), objectLine.Substring(index + 1), p)) {
+								warningNames.Add(objectLine);
 							}
 						}
 						if (warningNames.Count > 0) {
@@ -1906,10 +1905,10 @@ namespace Dbasic {
 						}
 					}
 					{
-						string tmp = startingText + sr.ReadToEnd();
-						int i2 = tmp.IndexOf("@EndOfDesignText@");
-						p.pageDesignText = tmp.Substring(0, i2);
-						p.Text = tmp.Substring(i2 + 19, tmp.Length - i2 - 19);
+						string content = startingText + sr.ReadToEnd();
+						int designEnd = content.IndexOf("@EndOfDesignText@");
+						p.pageDesignText = content.Substring(0, designEnd);
+						p.Text = content.Substring(designEnd + 19, content.Length - designEnd - 19);
 						Other.Descriptions.RefreshControls(p);
 						RefreshTreeViewObjects(p, false);
 						if (switchTo) {
@@ -1928,23 +1927,23 @@ namespace Dbasic {
 		}
 		void LoadOldExistingModule(CCodePage p, StreamReader sr) {
 			int i, to;
-			string tmp;
+			string line;
 			float ver = float.Parse(sr.ReadLine(), CRunner.cul);
 			to = int.Parse(sr.ReadLine(), CRunner.cul);
 			if (ver >= float.Parse(CRunner.VERSION, CRunner.cul) + 0.1) {
 				MessageBox.Show("This module is from a newer version and it may run improperly.\nPlease check www.basic4ppc.example for updates.", "Basic4ppc", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 			}
 			for (i = 0; i <= to; i++) {
-				tmp = sr.ReadLine();
-				p.alForms.Add(tmp);
+				line = sr.ReadLine();
+				p.alForms.Add(line);
 			}
-			int _i = int.Parse(sr.ReadLine(), CRunner.cul);
+			int objectCount = int.Parse(sr.ReadLine(), CRunner.cul);
 			ArrayList warningNames = new ArrayList(2);
-			for (i = 0; i < _i; i++) {
-				tmp = sr.ReadLine();
-				int index = tmp.IndexOf(':');
-				if (!AddUIObjects(tmp.Substring(0, index), tmp.Substring(index + 1), p)) {
-					warningNames.Add(tmp);
+			for (i = 0; i < objectCount; i++) {
+				line = sr.ReadLine();
+				int index = line.IndexOf(':');
+				if (!AddUIObjects(line.Substring(0, index), line.Substring(index + 1), p)) {
+					warningNames.Add(line);
 				}
 			}
 			if (warningNames.Count > 0) {
