@@ -1290,7 +1290,7 @@ namespace Dbasic {
 					mnuAutoSave.Checked = bool.Parse(section["AutoSave"]);
 					textBox1.Font = new Font(textBox1.Font.Name, float.Parse(section["FontSize"], CRunner.cul), FontStyle.Regular);
 					txtDesc.Font = textBox1.Font;
-					for (int i = int.Parse(section["NumberOfRecentFiles"], CRunner.cul), j = 1; j <= i; j++) {
+					for (int count = int.Parse(section["NumberOfRecentFiles"], CRunner.cul), j = 1; j <= count; j++) {
 						AddRecentFile(section["RecentFile" + j.ToString(CRunner.cul)]);
 					}
 					UpdateRecentFiles();
