@@ -14,7 +14,7 @@ namespace Dbasic.Controls {
 	/// </summary>
 	public class CObject : CControls {
 		public CObject(CRunner CRunner) : base(CRunner) {
-            doMethod = new EventHandler(Event2);
+            doMethod = new EventHandler(MarshalledEvent);
 		}
 
         /// <summary>
@@ -64,69 +64,69 @@ namespace Dbasic.Controls {
             if (ci.htMethods.Contains(sProperty)){
                 SMethodInfo smi = (SMethodInfo)ci.htMethods[sProperty];
                 MethodInfo mi = smi.methodInfo;
-                object[] ot = null;
+                object[] args = null;
 
                 // Each argument is converted to the declared parameter type, in order, and the
                 // cursor steps past the separator after each one.
                 if (smi.alParameters.Count > 0){
                     place.WordI = place.WordI + 1;
 
-                    ot = new object[smi.alParameters.Count];
+                    args = new object[smi.alParameters.Count];
 
                     for (int i = 0; i < smi.alParameters.Count; i++){
                         Type t = (Type)smi.alParameters[i];
-                        ot[i] = doNeedBeEreh(t, ref place, out rr, ref locals);
+                        args[i] = doNeedBeEreh(t, ref place, out rr, ref locals);
                         place = rr.place;
                         place.WordI = place.WordI + 1;
                     }
                 }
 
-                object rbg = null;
+                object result = null;
 
-                // ot stays null for a parameterless method, which Invoke accepts as an empty
+                // args stays null for a parameterless method, which Invoke accepts as an empty
                 // argument list.
-                rbg = mi.Invoke(myAzam, ot);
+                result = mi.Invoke(myAzam, args);
 
-                string sbg;
+                string sResult;
 
-                if (rbg != null){
-                    sbg = onReturn(rbg);
+                if (result != null){
+                    sResult = onReturn(result);
                 }
                 else{
-                    sbg = "";
+                    sResult = "";
                 }
 
-                return new MethodReturn(place, sbg, 0);
+                return new MethodReturn(place, sResult, 0);
 
             }
 
             if (ci.htProperties.Contains(sProperty)){
-                PropertyInfo fi = (PropertyInfo)ci.htProperties[sProperty];
+                PropertyInfo pi = (PropertyInfo)ci.htProperties[sProperty];
                 if (hasama){
                     place.WordI = place.WordI + 1;
-                    fi.SetValue(myAzam, doNeedBeEreh(fi.PropertyType, ref place, out rr, ref locals), null);
+                    pi.SetValue(myAzam, doNeedBeEreh(pi.PropertyType, ref place, out rr, ref locals), null);
                     place = rr.place;
                     
                     return new MethodReturn(place);
                 }
                 else{
-                    return new MethodReturn(place, onReturn(fi.GetValue(myAzam,null)), 0);
+                    return new MethodReturn(place, onReturn(pi.GetValue(myAzam,null)), 0);
                 }
             }
 
 			if (ci.htConstructors.Contains(sProperty)){
                 SConstructInfo coni = (SConstructInfo)ci.htConstructors[sProperty];
-                ConstructorInfo cwron = coni.constructInfo;
-                object[] ot = null;
+                ConstructorInfo constructor = coni.constructInfo;
+                object[] args = null;
 
                 if (coni.alParameters.Count > 0){
                     place.WordI = place.WordI + 1;
 
-                    ot = new object[coni.alParameters.Count];
+                    args = new object[coni.alParameters.Count];
 
                     for (int i = 0; i < coni.alParameters.Count; i++){
                         Type t = (Type)coni.alParameters[i];
-                        ot[i] = doNeedBeEreh(t, ref place, out rr, ref locals);
+                        args[i] = doNeedBeEreh(t, ref place, out rr, ref locals);
                         place = rr.place;
                         place.WordI = place.WordI + 1;
                     }
@@ -134,7 +134,7 @@ namespace Dbasic.Controls {
                 
                 // Building the object in place lets the same script name be reused. The new
                 // instance replaces the old one in the wrapper and in the name map.
-                myAzam = cwron.Invoke(ot);
+                myAzam = constructor.Invoke(args);
                 
                 so.Object = myAzam;
                 WrapControl wc = (WrapControl)CRunner.htControls[name];
@@ -206,11 +206,11 @@ namespace Dbasic.Controls {
 			else if (typeof(Stream).IsAssignableFrom(t)){
 				// A bare stream name is looked up directly and consumed without running any code.
 				// Other input is evaluated as an expression, and its resulting object is used.
-				string st = CRunner.nextWord(false, ref place).Value.ToLower(CRunner.cul);
-				if (CRunner.htStreams.Contains(st)){
+				string streamName = CRunner.nextWord(false, ref place).Value.ToLower(CRunner.cul);
+				if (CRunner.htStreams.Contains(streamName)){
 					place.WordI = place.WordI + 1;
 					rr = new RunReturn(place, "", 0, new Word(Word.SugMila.ControlShem, "", 0, 0));
-					return CRunner.htStreams[st];
+					return CRunner.htStreams[streamName];
 				}
 				else{
 					rr = CRunner.RunCode(place, true, true, ref locals);
@@ -293,15 +293,15 @@ namespace Dbasic.Controls {
         /// Runs on the script thread after being marshalled by Event. It reads the pending sender
         /// stored under the lock.
         /// </summary>
-        private void Event2(object sender, EventArgs e){
-            object[] ou = (object[])eventObject;
+        private void MarshalledEvent(object sender, EventArgs e){
+            object[] eventData = (object[])eventObject;
             eventObject = null;
 
-            string name = (string)htShemotAzamim[ou[0]];
+            string name = (string)htShemotAzamim[eventData[0]];
             
             // The handler sub is named object name, underscore, then the lowercased second element
             // of the sender array.
-            Sub subVort = CRunner.htSubs[name + "_" + ((string)ou[1]).ToLower(CRunner.cul)];
+            Sub subVort = CRunner.htSubs[name + "_" + ((string)eventData[1]).ToLower(CRunner.cul)];
             CRunner.StartSub(subVort.place, subVort.createVarsForEvent(name), subVort);
         }
 
@@ -318,10 +318,10 @@ namespace Dbasic.Controls {
 			}
 			else{
                 
-                object[] ou = (object[])sender;
-                string name = (string)htShemotAzamim[ou[0]];
+                object[] eventData = (object[])sender;
+                string name = (string)htShemotAzamim[eventData[0]];
 
-                Sub subVort = CRunner.htSubs[name + "_" + ((string)ou[1]).ToLower(CRunner.cul)];
+                Sub subVort = CRunner.htSubs[name + "_" + ((string)eventData[1]).ToLower(CRunner.cul)];
                 CRunner.StartSub(subVort.place, subVort.createVarsForEvent(name), subVort);
             }
 		}
