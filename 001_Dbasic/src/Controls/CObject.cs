@@ -260,7 +260,7 @@ namespace Dbasic.Controls {
 				sRet = "~~";
 			}
 			else if (t == typeof(System.Drawing.Color)){
-				System.Drawing.Color cl = (System.Drawing.Color)Convert.ChangeType(rt, typeof(System.Drawing.Color), CRunner.cul);
+				System.Drawing.Color cl = (System.Drawing.Color)rt;
 				// A color is returned as its signed ARGB integer, which is the same form
 				// doNeedBeEreh accepts through Color.FromArgb.
 				sRet = cl.ToArgb().ToString(CRunner.cul);
