@@ -21,18 +21,18 @@ namespace Dbasic.Controls
         /// </summary>
         protected override MethodReturn Property(string name, Place place, bool assign, ref Locals locals)
         {
-            CEnhancedListBox cd = (CEnhancedListBox)((WrapControl)CRunner.htControls[name]).control;
+            CEnhancedListBox listBox = (CEnhancedListBox)((WrapControl)CRunner.htControls[name]).control;
             // Step past the dot so nextWord returns the property name.
             place.WordI++;
-            string n = CRunner.nextWord(true, ref place).Value;
+            string property = CRunner.nextWord(true, ref place).Value;
             // On assignment, skip the token after the property name so evaluation starts at the
             // value.
             if (assign) place.WordI++;
             // Shared properties are tried before the list-specific ones, so a list case with the
             // same name would never be reached.
-            if (CRunner.htSharedProperties.Contains(n)) return CRunner.SharedProperties(cd, n, ref place, assign, ref locals);
+            if (CRunner.htSharedProperties.Contains(property)) return CRunner.SharedProperties(listBox, property, ref place, assign, ref locals);
             RunReturn rr;
-            switch (n)
+            switch (property)
             {
                 case "add":
                     {
@@ -45,7 +45,7 @@ namespace Dbasic.Controls
                         rr = CRunner.RunCode(place, true, true, ref locals);
                         place = rr.place;
                         place.WordI++;
-                        cd.Items.Add(rr.vString);
+                        listBox.Items.Add(rr.vString);
                         return new MethodReturn(place);
                     }
                 case "insert":
@@ -63,12 +63,12 @@ namespace Dbasic.Controls
                         rr = CRunner.RunCode(place, true, true, ref locals);
                         place = rr.place;
                         place.WordI++;
-                        cd.Items.Insert(index, rr.vString);
+                        listBox.Items.Insert(index, rr.vString);
                         return new MethodReturn(place);
                     }
                 case "count":
                     {
-                        return new MethodReturn(place, cd.Items.Count.ToString(CRunner.cul),0);
+                        return new MethodReturn(place, listBox.Items.Count.ToString(CRunner.cul),0);
                     }
                 case "removeat":
                     {
@@ -82,9 +82,9 @@ namespace Dbasic.Controls
                         // selectionEvent is cleared around the removal, so any
                         // SelectedIndexChanged it raises does not start the script's
                         // selectionchanged sub.
-                        cd.selectionEvent = false;
-                        cd.Items.RemoveAt((int)rr.vDouble);
-                        cd.selectionEvent = true;
+                        listBox.selectionEvent = false;
+                        listBox.Items.RemoveAt((int)rr.vDouble);
+                        listBox.selectionEvent = true;
                         return new MethodReturn(place);
                     }
                 case "remove":
@@ -97,9 +97,9 @@ namespace Dbasic.Controls
                         place = rr.place;
                         place.WordI++;
                         // Same suppression as removeat. Remove finds the item by its string value.
-                        cd.selectionEvent = false;
-                        cd.Items.Remove(rr.vString);
-                        cd.selectionEvent = true;
+                        listBox.selectionEvent = false;
+                        listBox.Items.Remove(rr.vString);
+                        listBox.selectionEvent = true;
                         return new MethodReturn(place);
                     }
                 case "selectedindex":
@@ -110,17 +110,17 @@ namespace Dbasic.Controls
                             place = rr.place;
                             // Assigning SelectedIndex can raise SelectedIndexChanged. It is not
                             // suppressed, so the script's handler runs.
-                            cd.SelectedIndex = (int)rr.vDouble;
+                            listBox.SelectedIndex = (int)rr.vDouble;
                             return new MethodReturn(place);
                         }
                         // Read form returns the index as a culture-formatted string. It is -1 when
                         // nothing is selected.
-                        return new MethodReturn(place, cd.SelectedIndex.ToString(CRunner.cul), 0);
+                        return new MethodReturn(place, listBox.SelectedIndex.ToString(CRunner.cul), 0);
                     }
                 case "clear":
                     {
                         // Clear is not wrapped in selectionEvent suppression.
-                        cd.Items.Clear();
+                        listBox.Items.Clear();
                         return new MethodReturn(place);
                     }
                 case "item":
@@ -136,11 +136,11 @@ namespace Dbasic.Controls
                             place.WordI++;
                             rr = CRunner.RunCode(place, true, true, ref locals);
                             place = rr.place;
-                            cd.selectionEvent = false;
+                            listBox.selectionEvent = false;
                             // Replacing an item can disturb the selection, so the selection
                             // handler is suppressed for the write.
-                            cd.Items[index] = rr.vString;
-                            cd.selectionEvent = true;
+                            listBox.Items[index] = rr.vString;
+                            listBox.selectionEvent = true;
                             return new MethodReturn(place);
                         }
                         // Read form skips the opening bracket, evaluates the index, and then skips
@@ -148,9 +148,9 @@ namespace Dbasic.Controls
                         place.WordI++;
                         rr = CRunner.RunCode(place, false, true, ref locals);
                         place = rr.place;
-                        int index1 = (int)rr.vDouble;
+                        int readIndex = (int)rr.vDouble;
                         place.WordI++;
-                        return new MethodReturn(place, cd.Items[index1].ToString(), 0);
+                        return new MethodReturn(place, listBox.Items[readIndex].ToString(), 0);
                     }
             }
             return new MethodReturn(place);
@@ -161,7 +161,7 @@ namespace Dbasic.Controls
         /// </summary>
         public MethodReturn addCombo(Place place, ref Locals locals)
         {
-            Color backColor = Color.Black;
+            Color foreColor = Color.Black;
             place.WordI++;
             Word nt = CRunner.nextWord(false, ref place);
             string parent;
@@ -199,25 +199,25 @@ namespace Dbasic.Controls
             rr = CRunner.RunCode(place, false, true, ref locals);
             place = rr.place;
             int height = (int)rr.vDouble;
-            Color fore = Color.White;
+            Color backColor = Color.White;
             place.WordI++;
-            CEnhancedListBox txt = new CEnhancedListBox();
-            txt.name = name;
-            txt.Left = left;
-            txt.Top = top;
-            txt.Height = height;
-            txt.Width = width;
-            txt.Text = "";
-            // The colours are cross-assigned: the back colour becomes white and the text black.
-            txt.BackColor = fore;
-            txt.ForeColor = backColor;
-            txt.Visible = true;
+            CEnhancedListBox listBox = new CEnhancedListBox();
+            listBox.name = name;
+            listBox.Left = left;
+            listBox.Top = top;
+            listBox.Height = height;
+            listBox.Width = width;
+            listBox.Text = "";
+            // The back colour is white and the text black.
+            listBox.BackColor = backColor;
+            listBox.ForeColor = foreColor;
+            listBox.Visible = true;
             // htControls.Add throws on a duplicate name. This happens after the parent lookup, so
             // a failed parent lookup leaves the name free.
-            Control con = (Control)((WrapControl)CRunner.htControls[parent]).control;
-            CRunner.htControls.Add(name, new WrapControl(txt, this));
-            con.Controls.Add(txt);
-            AddEvents(txt);
+            Control parentControl = (Control)((WrapControl)CRunner.htControls[parent]).control;
+            CRunner.htControls.Add(name, new WrapControl(listBox, this));
+            parentControl.Controls.Add(listBox);
+            AddEvents(listBox);
             return new MethodReturn(place);
         }
       
@@ -225,19 +225,19 @@ namespace Dbasic.Controls
         /// Handlers are attached only for subs that already exist, named
         /// "&lt;control&gt;_&lt;event&gt;". Those added later go through AddRunTimeEvent.
         /// </summary>
-        private void AddEvents(CEnhancedListBox txt)
+        private void AddEvents(CEnhancedListBox listBox)
         {
-            if (CRunner.htSubs.ContainsKey(txt.name + "_selectionchanged"))
+            if (CRunner.htSubs.ContainsKey(listBox.name + "_selectionchanged"))
             {
-                txt.SelectedIndexChanged += SelectedIndexChanged;
+                listBox.SelectedIndexChanged += SelectedIndexChanged;
             }
-            if (CRunner.htSubs.ContainsKey(txt.name + "_gotfocus"))
+            if (CRunner.htSubs.ContainsKey(listBox.name + "_gotfocus"))
             {
-                txt.GotFocus += GotFocus;
+                listBox.GotFocus += GotFocus;
             }
-            if (CRunner.htSubs.ContainsKey(txt.name + "_lostfocus"))
+            if (CRunner.htSubs.ContainsKey(listBox.name + "_lostfocus"))
             {
-                txt.LostFocus += LostFocus;
+                listBox.LostFocus += LostFocus;
             }
         }
 
@@ -299,37 +299,37 @@ namespace Dbasic.Controls
         /// </summary>
         public override void ShortAdd(string s)
         {
-            CEnhancedListBox txt = new CEnhancedListBox();
+            CEnhancedListBox listBox = new CEnhancedListBox();
             string parent;
             string name;
             int left, top, width, height;
-            Color backColor, fore;
+            Color backColor, foreColor;
             bool enabled, visible;
             string[] items;
             string text;
             float fontSize;
-            CBuildDesigner.ListBoxGetProperties(s,out parent,out name,out left,out top,out width,out height,out text,out backColor,out fore,out enabled,out visible,out items, out fontSize);
-            txt.name = name.ToLower(CRunner.cul);
-            txt.Left = left;
-            txt.Top = top;
-            txt.Width = width;
-            txt.Height = height;
-            txt.Text = text;
-            txt.BackColor = backColor;
-            txt.ForeColor = fore;
-            txt.Enabled = enabled;
-            txt.Visible = visible;
+            CBuildDesigner.ListBoxGetProperties(s,out parent,out name,out left,out top,out width,out height,out text,out backColor,out foreColor,out enabled,out visible,out items, out fontSize);
+            listBox.name = name.ToLower(CRunner.cul);
+            listBox.Left = left;
+            listBox.Top = top;
+            listBox.Width = width;
+            listBox.Height = height;
+            listBox.Text = text;
+            listBox.BackColor = backColor;
+            listBox.ForeColor = foreColor;
+            listBox.Enabled = enabled;
+            listBox.Visible = visible;
             // The font family and style are kept, and only the size is replaced from the designer
             // value.
-            txt.Font = new Font(txt.Font.Name, fontSize, txt.Font.Style);
+            listBox.Font = new Font(listBox.Font.Name, fontSize, listBox.Font.Style);
             foreach (string item in items)
             {
-                txt.Items.Add(item);
+                listBox.Items.Add(item);
             }
-            CRunner.htControls.Add(txt.name, new WrapControl(txt, this));
+            CRunner.htControls.Add(listBox.name, new WrapControl(listBox, this));
             Control parentControl = (Control)((WrapControl)CRunner.htControls[parent]).control;
-            parentControl.Controls.Add(txt);
-            AddEvents(txt);
+            parentControl.Controls.Add(listBox);
+            AddEvents(listBox);
         }
     }
 
