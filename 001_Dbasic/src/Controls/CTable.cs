@@ -198,7 +198,7 @@ namespace Dbasic.Controls
                     {
                         rt = CRunner.RunCode(place, true, true, ref locals);
                         place = rt.place;
-                        string colName1 = rt.vString;
+                        string cellColName = rt.vString;
                         place.WordI++;
                         rt = CRunner.RunCode(place, false, true, ref locals);
                         place = rt.place;
@@ -207,17 +207,17 @@ namespace Dbasic.Controls
                         // assigned value.
                         place.WordI++;
                         int rowNum = (int)rt.vDouble;
-                        if (dt.Columns[colName1].DataType == Type.GetType("System.Double"))
+                        if (dt.Columns[cellColName].DataType == Type.GetType("System.Double"))
                         {
                             rt = CRunner.RunCode(place, false, true, ref locals);
                             // When the column is sorted on, writing through the view can move the
                             // row to a new view position.
-                            dt.DefaultView[rowNum][colName1] = rt.vDouble;
+                            dt.DefaultView[rowNum][cellColName] = rt.vDouble;
                         }
                         else
                         {
                             rt = CRunner.RunCode(place, true, true, ref locals);
-                            dt.DefaultView[rowNum][colName1] = rt.vString;
+                            dt.DefaultView[rowNum][cellColName] = rt.vString;
                         }
                         place = rt.place;
                         dt.AcceptChanges();
@@ -228,20 +228,20 @@ namespace Dbasic.Controls
                         place.WordI++;
                         rt = CRunner.RunCode(place, true, true, ref locals);
                         place = rt.place;
-                        string colName1 = rt.vString;
+                        string cellColName = rt.vString;
                         place.WordI++;
                         rt = CRunner.RunCode(place, false, true, ref locals);
                         place = rt.place;
                         place.WordI++;
-                        if (dt.Columns[colName1].DataType == Type.GetType("System.Double"))
+                        if (dt.Columns[cellColName].DataType == Type.GetType("System.Double"))
                         {
                             // Numbers are formatted with the interpreter culture so scripts see
                             // the same decimal separator they parse with.
-                            return new MethodReturn(place, ((double)dt.DefaultView[(int)rt.vDouble][colName1]).ToString(CRunner.cul));
+                            return new MethodReturn(place, ((double)dt.DefaultView[(int)rt.vDouble][cellColName]).ToString(CRunner.cul));
                         }
                         else
                         {
-                            return new MethodReturn(place, dt.DefaultView[(int)rt.vDouble][colName1].ToString());
+                            return new MethodReturn(place, dt.DefaultView[(int)rt.vDouble][cellColName].ToString());
                         }
                     }
                 case "selectedrow":
@@ -271,10 +271,10 @@ namespace Dbasic.Controls
                         place = rt.place;
                         place.WordI++;
                         place.WordI++;
-                        string colName1 = rt.vString;
+                        string widthColName = rt.vString;
                         rt = CRunner.RunCode(place, false, true, ref locals);
                         place = rt.place;
-                        table.TableStyles[0].GridColumnStyles[colName1].Width = (int)(rt.vDouble * CRunner.fixX);
+                        table.TableStyles[0].GridColumnStyles[widthColName].Width = (int)(rt.vDouble * CRunner.fixX);
                         return new MethodReturn(place);
                     }
                     else
@@ -326,10 +326,10 @@ namespace Dbasic.Controls
                     XmlTextReader xr = new XmlTextReader(Path.Combine(CRunner.b4pDir, rt.vString));
                     // DTDs are refused, so the document cannot pull in entity definitions.
                     xr.DtdProcessing = DtdProcessing.Prohibit;
-                    DataSet xmlDs1 = new DataSet("temp");
+                    DataSet loadedDs = new DataSet("temp");
                     try
                     {
-                        xmlDs1.ReadXml(xr, System.Data.XmlReadMode.ReadSchema);
+                        loadedDs.ReadXml(xr, System.Data.XmlReadMode.ReadSchema);
                     }
                     finally
                     {
@@ -338,22 +338,22 @@ namespace Dbasic.Controls
                     // Grid styles are rebuilt from the loaded schema. The old ones are cleared
                     // after reading, so a read failure leaves them in place.
                     table.TableStyles[0].GridColumnStyles.Clear();
-                    foreach (DataColumn dc in xmlDs1.Tables[0].Columns)
+                    foreach (DataColumn dc in loadedDs.Tables[0].Columns)
                     {
                         table.TableStyles[0].GridColumnStyles.Add(NewColumnStyle(dc.ColumnName));
                     }
                     // The loaded table replaces the control's table, so later calls work on it
                     // through table.dataTable.
-                    table.DataSource = xmlDs1.Tables[0].DefaultView;
-                    dt = xmlDs1.Tables[0];
+                    table.DataSource = loadedDs.Tables[0].DefaultView;
+                    dt = loadedDs.Tables[0];
                     table.dataTable = dt;
                     // The locale is set so filters, sorts and comparisons follow the interpreter
                     // culture.
                     dt.Locale = CRunner.cul;
                     // The table is detached from the temporary set so it is not owned by it
                     // afterwards.
-                    xmlDs1.Tables.Clear();
-                    xmlDs1 = null;
+                    loadedDs.Tables.Clear();
+                    loadedDs = null;
                     return new MethodReturn(place);
                 case "savecsv":
                     rt = CRunner.RunCode(place, true, true, ref locals);
@@ -377,22 +377,22 @@ namespace Dbasic.Controls
                     rt = CRunner.RunCode(place, true, true, ref locals);
                     place = rt.place;
                     place.WordI++;
-                    string path1 = rt.vString;
+                    string loadPath = rt.vString;
                     rt = CRunner.RunCode(place, true, true, ref locals);
                     place = rt.place;
                     place.WordI++;
-                    char sep1 = rt.vString[0];
+                    char loadSep = rt.vString[0];
                     rt = CRunner.RunCode(place, true, true, ref locals);
                     place = rt.place;
                     place.WordI++;
-                    bool headers1;
-                    if (rt.vString == "false" || rt.vString == "0") headers1 = false; else headers1 = true;
+                    bool headerExist;
+                    if (rt.vString == "false" || rt.vString == "0") headerExist = false; else headerExist = true;
                     rt = CRunner.RunCode(place, true, true, ref locals);
                     place = rt.place;
                     place.WordI++;
                     bool createColumns;
                     if (rt.vString == "false" || rt.vString == "0") createColumns = false; else createColumns = true;
-                    LoadCSV(path1, sep1, headers1, createColumns, dt, table, place);
+                    LoadCSV(loadPath, loadSep, headerExist, createColumns, dt, table, place);
                     return new MethodReturn(place);
                 case "colcount":
                     // This counts every column, including columns the grid may not display.
@@ -405,13 +405,13 @@ namespace Dbasic.Controls
                     rt = CRunner.RunCode(place, true, true, ref locals);
                     place = rt.place;
                     place.WordI++;
-                    string colName2 = rt.vString;
+                    string selectColName = rt.vString;
                     rt = CRunner.RunCode(place, false, true, ref locals);
                     place = rt.place;
                     place.WordI++;
                     // The grid column index is taken from the data column ordinal, which works
                     // only while styles and columns have the same order.
-                    table.CurrentCell = new DataGridCell((int)rt.vDouble, dt.Columns[colName2].Ordinal);
+                    table.CurrentCell = new DataGridCell((int)rt.vDouble, dt.Columns[selectColName].Ordinal);
                     return new MethodReturn(place);
                 case "casesensitive":
                     if (assign)
@@ -501,7 +501,7 @@ namespace Dbasic.Controls
         {
             int cols = dt.Columns.Count;
             bool[] isDouble = new bool[cols];
-            StringBuilder d = new StringBuilder();
+            StringBuilder csv = new StringBuilder();
             // A field is quoted when it contains a quote, CR, LF or the separator.
             char[] problemChars = ("\"\r\n" + sep).ToCharArray();
             using (StreamWriter sw = new StreamWriter(Path.Combine(CRunner.b4pDir, fileName), false, Encoding.UTF8))
@@ -509,15 +509,15 @@ namespace Dbasic.Controls
                 int i;
                 for (i = 0; i < cols; i++)
                 {
-                    if (includeHeader) d.Append(Word(dt.Columns[i].ColumnName, problemChars, sep));
+                    if (includeHeader) csv.Append(Word(dt.Columns[i].ColumnName, problemChars, sep));
                     if (dt.Columns[i].DataType == Type.GetType("System.Double")) isDouble[i] = true; else isDouble[i] = false;
                 }
                 if (includeHeader)
                 {
                     // Each field adds a trailing separator, so the last one is overwritten with CR
-                    // before LF is added. With zero columns d is empty and this index throws.
-                    d[d.Length - 1] = '\r';
-                    d.Append('\n');
+                    // before LF is added. With zero columns csv is empty and this index throws.
+                    csv[csv.Length - 1] = '\r';
+                    csv.Append('\n');
                 }
                 foreach (DataRow row in dt.Rows)
                 {
@@ -527,17 +527,17 @@ namespace Dbasic.Controls
                         {
                             // Doubles use the interpreter culture. With a comma decimal separator
                             // and a comma sep, every number gets quoted.
-                            d.Append(Word(((double)row[i]).ToString(CRunner.cul), problemChars, sep));
+                            csv.Append(Word(((double)row[i]).ToString(CRunner.cul), problemChars, sep));
                         }
                         else
                         {
-                            d.Append(Word((string)row[i], problemChars, sep));
+                            csv.Append(Word((string)row[i], problemChars, sep));
                         }
                     }
-                    d[d.Length - 1] = '\r';
-                    d.Append('\n');
+                    csv[csv.Length - 1] = '\r';
+                    csv.Append('\n');
                 }
-                sw.Write(d);
+                sw.Write(csv);
             }
         }
 
@@ -565,14 +565,14 @@ namespace Dbasic.Controls
         /// headerExist is false. The grid is unbound while loading and always bound again in
         /// finally.
         /// </summary>
-        private void LoadCSV(string fileName, char sep, bool headerExist, bool createColumns, DataTable dt, CEnhancedTable cmb, Place place)
+        private void LoadCSV(string fileName, char sep, bool headerExist, bool createColumns, DataTable dt, CEnhancedTable table, Place place)
         {
             try
             {
                 using (StreamReader sr = new StreamReader(Path.Combine(CRunner.b4pDir, fileName), Encoding.UTF8))
                 {
                     // The grid is detached so adding many rows does not refresh it each time.
-                    cmb.DataSource = null;
+                    table.DataSource = null;
                     StringBuilder sb = new StringBuilder();
                     char[] buffer = new char[4096];
                     int read = 0;
@@ -590,9 +590,9 @@ namespace Dbasic.Controls
                     int i = 0, quotePos;
                     int pos;
                     int j;
-                    ArrayList types = new ArrayList();
-                    // Parses only the first line into types. A doubled quote inside a quoted field
-                    // is skipped but kept doubled in the stored text.
+                    ArrayList firstFields = new ArrayList();
+                    // Parses only the first line into firstFields. A doubled quote inside a quoted
+                    // field is skipped but kept doubled in the stored text.
                     while (i < data.Length)
                     {
                         if (data[i] == '"')
@@ -603,7 +603,7 @@ namespace Dbasic.Controls
                                 if (quotePos == data.Length - 1 || data[quotePos + 1] != '"') break;
                                 quotePos = data.IndexOf("\"", quotePos + 2);
                             }
-                            types.Add(data.Substring(i + 1, quotePos - i - 1));
+                            firstFields.Add(data.Substring(i + 1, quotePos - i - 1));
                             // This skips the closing quote and the following separator or CR.
                             i = quotePos + 2;
                             if (data[quotePos + 1] == '\r')
@@ -623,19 +623,19 @@ namespace Dbasic.Controls
                             {
                                 // Records end in CRLF here, as bare line feeds were turned into
                                 // CRLF above.
-                                types.Add(data.Substring(i, pos - i));
+                                firstFields.Add(data.Substring(i, pos - i));
                                 i = pos + 2;
                                 break;
                             }
                             else
                             {
-                                types.Add(data.Substring(i, quotePos - i));
+                                firstFields.Add(data.Substring(i, quotePos - i));
                                 i = quotePos + 1;
                             }
                         }
                     }
-                    bool[] isDouble = new bool[types.Count];
-                    int cols = types.Count;
+                    bool[] isDouble = new bool[firstFields.Count];
+                    int cols = firstFields.Count;
                     object[] val = new object[cols];
                     // creates the columns depending on the property createColumns
                     if (createColumns)
@@ -646,7 +646,7 @@ namespace Dbasic.Controls
                         dt.DefaultView.Sort = "";
                         dt.Columns.Clear();
                         dt.Rows.Clear();
-                        cmb.TableStyles[0].GridColumnStyles.Clear();
+                        table.TableStyles[0].GridColumnStyles.Clear();
                         for (j = 0; j < cols; j++)
                         {
                             if (!headerExist)
@@ -657,15 +657,15 @@ namespace Dbasic.Controls
                                 // A default width of 75 is scaled by scaleX, not by the fixX used
                                 // for script-given widths.
                                 col.Width = (int)(75 * CRunner.scaleX);
-                                cmb.TableStyles[0].GridColumnStyles.Add(col);
+                                table.TableStyles[0].GridColumnStyles.Add(col);
                                 dt.Columns.Add("Column" + (j + 1).ToString(), Type.GetType("System.String"));
                             }
                             else
                             {
-                                DataGridTextBoxColumn col = NewColumnStyle(types[j].ToString());
+                                DataGridTextBoxColumn col = NewColumnStyle(firstFields[j].ToString());
                                 col.Width = (int)(75 * CRunner.scaleX);
-                                cmb.TableStyles[0].GridColumnStyles.Add(col);
-                                dt.Columns.Add(types[j].ToString(), Type.GetType("System.String"));
+                                table.TableStyles[0].GridColumnStyles.Add(col);
+                                dt.Columns.Add(firstFields[j].ToString(), Type.GetType("System.String"));
                             }
                         }
                         if (!headerExist)
@@ -674,7 +674,7 @@ namespace Dbasic.Controls
                             {
                                 // When there is no header, the parsed first line is the first data
                                 // row.
-                                val[j] = types[j].ToString();
+                                val[j] = firstFields[j].ToString();
                             }
                             dt.Rows.Add(val);
                         }
@@ -682,7 +682,7 @@ namespace Dbasic.Controls
                     else
                     {
                         // check columns number and type
-                        if (dt.Columns.Count != types.Count)
+                        if (dt.Columns.Count != firstFields.Count)
                         {
                             CRunner.ThrowError("Columns number and type do not match data file.", place.LineI);
                         }
@@ -692,13 +692,13 @@ namespace Dbasic.Controls
                             {
                                 isDouble[j] = true;
                                 if (!headerExist)
-                                    val[j] = Double.Parse(types[j].ToString(), CRunner.cul);
+                                    val[j] = Double.Parse(firstFields[j].ToString(), CRunner.cul);
                             }
                             else
                             {
                                 isDouble[j] = false;
                                 if (!headerExist)
-                                    val[j] = types[j].ToString();
+                                    val[j] = firstFields[j].ToString();
                             }
                         }
                         if (!headerExist) dt.Rows.Add(val);
@@ -724,7 +724,7 @@ namespace Dbasic.Controls
             }
             finally
             {
-                cmb.DataSource = dt.DefaultView;
+                table.DataSource = dt.DefaultView;
             }
         }
 
@@ -777,26 +777,26 @@ namespace Dbasic.Controls
         /// The handler is attached only when the script defines a routine named
         /// &lt;table&gt;_selectionchanged.
         /// </summary>
-        private void AddEvents(CEnhancedTable cmb)
+        private void AddEvents(CEnhancedTable table)
         {
-            if (CRunner.htSubs.ContainsKey(cmb.name + "_selectionchanged")) cmb.CurrentCellChanged += new EventHandler(SelectionChanged);
+            if (CRunner.htSubs.ContainsKey(table.name + "_selectionchanged")) table.CurrentCellChanged += new EventHandler(SelectionChanged);
         }
 
         private void SelectionChanged(object sender, EventArgs e)
         {
-            CEnhancedTable cmb = (CEnhancedTable)sender;
-            Sub sub = CRunner.htSubs[cmb.name + "_selectionchanged"];
+            CEnhancedTable table = (CEnhancedTable)sender;
+            Sub sub = CRunner.htSubs[table.name + "_selectionchanged"];
             // The routine receives the column name, the view row number as text, and the table
             // name.
-            CRunner.StartSub(sub.place, sub.createVarsForEvent(cmb.TableStyles[0].GridColumnStyles[cmb.CurrentCell.ColumnNumber].MappingName, cmb.CurrentCell.RowNumber.ToString(CRunner.cul), cmb.name), sub);
+            CRunner.StartSub(sub.place, sub.createVarsForEvent(table.TableStyles[0].GridColumnStyles[table.CurrentCell.ColumnNumber].MappingName, table.CurrentCell.RowNumber.ToString(CRunner.cul), table.name), sub);
         }
 
         public override void AddRunTimeEvent(object sender, string name)
         {
-            CEnhancedTable cmb = (CEnhancedTable)sender;
+            CEnhancedTable table = (CEnhancedTable)sender;
             switch (name)
             {
-                case "selectionchanged": cmb.CurrentCellChanged += new EventHandler(SelectionChanged); break;
+                case "selectionchanged": table.CurrentCellChanged += new EventHandler(SelectionChanged); break;
                 default: break;
             }
         }
@@ -814,24 +814,24 @@ namespace Dbasic.Controls
             Boolean enabled, visible;
             CBuildDesigner.TableGetProperties(s, out parentName, out name, out left, out top, out width, out height, out text, out color, out foreColor, out enabled, out visible, out fontSize);
             name = name.ToLower(CRunner.cul);
-            CEnhancedTable cmb = new CEnhancedTable(name);
-            cmb.name = name;
-            cmb.Left = left;
-            cmb.Top = top;
-            cmb.Width = width;
-            cmb.Height = height;
-            cmb.Text = text;
-            cmb.propColor = color;
-            cmb.ForeColor = foreColor;
-            cmb.Enabled = enabled;
-            cmb.Visible = visible;
-            cmb.Font = new Font(cmb.Font.Name, fontSize, cmb.Font.Style);
-            CRunner.htControls.Add(cmb.name, new WrapControl(cmb, this));
+            CEnhancedTable table = new CEnhancedTable(name);
+            table.name = name;
+            table.Left = left;
+            table.Top = top;
+            table.Width = width;
+            table.Height = height;
+            table.Text = text;
+            table.propColor = color;
+            table.ForeColor = foreColor;
+            table.Enabled = enabled;
+            table.Visible = visible;
+            table.Font = new Font(table.Font.Name, fontSize, table.Font.Style);
+            CRunner.htControls.Add(table.name, new WrapControl(table, this));
             // The parent must already be registered, otherwise the cast on the lookup result
             // throws.
             Control parent = (Control)((WrapControl)CRunner.htControls[parentName]).control;
-            parent.Controls.Add(cmb);
-            AddEvents(cmb);
+            parent.Controls.Add(table);
+            AddEvents(table);
         }
 
         /// <summary>
@@ -876,19 +876,19 @@ namespace Dbasic.Controls
             r = CRunner.RunCode(place, false, true, ref locals);
             place = r.place;
             int height = (int)r.vDouble; place.WordI++;
-            CEnhancedTable cmb = new CEnhancedTable(name);
-            cmb.name = name;
-            cmb.Left = left;
-            cmb.Top = top;
-            cmb.Height = height;
-            cmb.Width = width;
-            cmb.Visible = true;
-            Control par = (Control)((WrapControl)CRunner.htControls[parentName]).control;
+            CEnhancedTable table = new CEnhancedTable(name);
+            table.name = name;
+            table.Left = left;
+            table.Top = top;
+            table.Height = height;
+            table.Width = width;
+            table.Visible = true;
+            Control parentControl = (Control)((WrapControl)CRunner.htControls[parentName]).control;
             // The name is added to htControls, which throws if a control with that name already
             // exists.
-            CRunner.htControls.Add(name, new WrapControl(cmb, this));
-            par.Controls.Add(cmb);
-            AddEvents(cmb);
+            CRunner.htControls.Add(name, new WrapControl(table, this));
+            parentControl.Controls.Add(table);
+            AddEvents(table);
             return new MethodReturn(place);
         }
 
