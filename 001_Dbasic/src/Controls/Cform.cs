@@ -296,10 +296,10 @@ namespace Dbasic.Controls
         private Place Polygon(CEnhancedForm form, Graphics g, Place place, ref Locals locals)
         {
             int i;
-            int Y; // Bottom
-            int x; // Left
-            int y; // Top
-            int X; // Right
+            int bottom;
+            int left;
+            int top;
+            int right;
 
             int counter;
             string strArray = CRunner.nextWord(true, ref place).Value;
@@ -325,11 +325,11 @@ namespace Dbasic.Controls
             if (isArray && array.VariableType != typeof(string) && array.VariableType != typeof(double))
                 throw new Exception("Array or structure type must be Number (double), String or undefined.");
 
-            RunReturn xy1 = CRunner.RunCode(place, false, true, ref locals);
-            place = xy1.place;
-            int X1 = (int)xy1.vDouble;
+            RunReturn rrStart = CRunner.RunCode(place, false, true, ref locals);
+            place = rrStart.place;
+            int xStart = (int)rrStart.vDouble;
 
-            int Y1 = 0;
+            int yStart = 0;
             string strY = "";
             if (!isTwoDim)
             {
@@ -337,15 +337,15 @@ namespace Dbasic.Controls
                 strY = CRunner.nextWord(true, ref place).Value;
                 if (CRunner.nextWord(true, ref place).Value == "(")
                     place.WordI += 2;
-                RunReturn x2 = CRunner.RunCode(place, false, true, ref locals);
-                place = x2.place;
-                Y1 = (int)x2.vDouble;
+                RunReturn rrYStart = CRunner.RunCode(place, false, true, ref locals);
+                place = rrYStart.place;
+                yStart = (int)rrYStart.vDouble;
             }
 
             place.WordI++;
-            RunReturn xy3 = CRunner.RunCode(place, false, true, ref locals);
-            place = xy3.place;
-            int count = (int)xy3.vDouble;
+            RunReturn rrCount = CRunner.RunCode(place, false, true, ref locals);
+            place = rrCount.place;
+            int count = (int)rrCount.vDouble;
 
             place.WordI++;
             Color color = CRunner.GetColor(ref place, ref locals);
@@ -355,14 +355,14 @@ namespace Dbasic.Controls
             Point[] points = new Point[count];
             if (isTwoDim)
             {
-                x = X = points[0].X = (int)array.ToDoubleValue(new int[] { X1, 0 });
-                y = Y = points[0].Y = (int)array.ToDoubleValue(new int[] { X1, 1 });
+                left = right = points[0].X = (int)array.ToDoubleValue(new int[] { xStart, 0 });
+                top = bottom = points[0].Y = (int)array.ToDoubleValue(new int[] { xStart, 1 });
                 for (i = 1; i < count; i++)
                 {
-                    x = Math.Min(x, points[i].X = (int)array.ToDoubleValue(new int[] { X1 + i, 0 }));
-                    X = Math.Max(X, points[i].X);
-                    y = Math.Min(y, points[i].Y = (int)array.ToDoubleValue(new int[] { X1 + i, 1 }));
-                    Y = Math.Max(Y, points[i].Y);
+                    left = Math.Min(left, points[i].X = (int)array.ToDoubleValue(new int[] { xStart + i, 0 }));
+                    right = Math.Max(right, points[i].X);
+                    top = Math.Min(top, points[i].Y = (int)array.ToDoubleValue(new int[] { xStart + i, 1 }));
+                    bottom = Math.Max(bottom, points[i].Y);
                 }
             }
             else
@@ -371,49 +371,49 @@ namespace Dbasic.Controls
                 // as strings, parsed with the runner culture.
                 if (!isArray)
                 {
-                    ArrayList array1 = ((ArrayList)((WrapControl)CRunner.htControls[strArray]).control);
-                    x = X = points[0].X = (int)double.Parse((string)array1[X1], CRunner.cul);
+                    ArrayList xList = ((ArrayList)((WrapControl)CRunner.htControls[strArray]).control);
+                    left = right = points[0].X = (int)double.Parse((string)xList[xStart], CRunner.cul);
                     for (i = 1; i < count; i++)
                     {
-                        x = Math.Min(x, points[i].X = (int)double.Parse((string)array1[X1 + i], CRunner.cul));
-                        X = Math.Max(X, points[i].X);
+                        left = Math.Min(left, points[i].X = (int)double.Parse((string)xList[xStart + i], CRunner.cul));
+                        right = Math.Max(right, points[i].X);
                     }
                 }
                 else
                 {
-                    x = X = points[0].X = (int)array.ToDoubleValue(new int[] { X1 });
+                    left = right = points[0].X = (int)array.ToDoubleValue(new int[] { xStart });
                     for (i = 1; i < count; i++)
                     {
-                        x = Math.Min(x, points[i].X = (int)array.ToDoubleValue(new int[] { X1 + i }));
-                        X = Math.Max(X, points[i].X);
+                        left = Math.Min(left, points[i].X = (int)array.ToDoubleValue(new int[] { xStart + i }));
+                        right = Math.Max(right, points[i].X);
                     }
                 }
 
                 if (!isArray)
                 {
-                    ArrayList array2 = ((ArrayList)((WrapControl)CRunner.htControls[strY]).control);
-                    y = Y = points[0].Y = (int)double.Parse((string)array2[Y1], CRunner.cul);
+                    ArrayList yList = ((ArrayList)((WrapControl)CRunner.htControls[strY]).control);
+                    top = bottom = points[0].Y = (int)double.Parse((string)yList[yStart], CRunner.cul);
                     for (counter = 1; counter < count; counter++)
                     {
-                        y = Math.Min(y, points[counter].Y = (int)double.Parse((string)array2[Y1 + counter], CRunner.cul));
-                        Y = Math.Max(Y, points[counter].Y);
+                        top = Math.Min(top, points[counter].Y = (int)double.Parse((string)yList[yStart + counter], CRunner.cul));
+                        bottom = Math.Max(bottom, points[counter].Y);
                     }
                 }
                 else
                 {
-                    ArrayVariable array2 = CRunner.globals.Arrays[strY];
-                    y = Y = points[0].Y = (int)array2.ToDoubleValue(new int[] { Y1 });
+                    ArrayVariable yArray = CRunner.globals.Arrays[strY];
+                    top = bottom = points[0].Y = (int)yArray.ToDoubleValue(new int[] { yStart });
                     for (counter = 1; counter < count; counter++)
                     {
-                        y = Math.Min(y, points[counter].Y = (int)array2.ToDoubleValue(new int[] { Y1 + counter }));
-                        Y = Math.Max(Y, points[counter].Y);
+                        top = Math.Min(top, points[counter].Y = (int)yArray.ToDoubleValue(new int[] { yStart + counter }));
+                        bottom = Math.Max(bottom, points[counter].Y);
                     }
                 }
             }
 
             // The +1 includes the right and bottom edge pixels. For example, xs from 2 to 8 give a
             // width of 7.
-            Rectangle rect = new Rectangle(x, y, X - x + 1, Y - y + 1);
+            Rectangle rect = new Rectangle(left, top, right - left + 1, bottom - top + 1);
             if (CRunner.nextWord(true, ref place).Value == "," && CRunner.UnfixModuleNames(CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul)) == "f")
             {
                 SolidBrush brush = new SolidBrush(color);
