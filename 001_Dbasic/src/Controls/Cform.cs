@@ -69,14 +69,14 @@ namespace Dbasic.Controls
             case "image":
                 if (assign)
                 {
-                    RunReturn iImage = CRunner.RunCode(place, true, true, ref locals);
-                    place = iImage.place;
+                    RunReturn rrImage = CRunner.RunCode(place, true, true, ref locals);
+                    place = rrImage.place;
                     // An empty value clears the form to its back color instead of loading a
                     // picture.
-                    if (iImage.vString.Length == 0)
+                    if (rrImage.vString.Length == 0)
                         using (SolidBrush brush = new SolidBrush(frm.BackColor)) frm.graphics.FillRectangle(brush, 0, 0, frm.Width, frm.Height);
                     else
-                        LoadPicture(frm, CRunner.BitmapFromString(iImage.vString));
+                        LoadPicture(frm, CRunner.BitmapFromString(rrImage.vString));
                     frm.Refresh();
                 }
                 else
@@ -129,13 +129,13 @@ namespace Dbasic.Controls
             case "forelayer":
                 if (assign)
                 {
-                    RunReturn bON = CRunner.RunCode(place, true, true, ref locals);
-                    place = bON.place;
+                    RunReturn rrForeLayer = CRunner.RunCode(place, true, true, ref locals);
+                    place = rrForeLayer.place;
                     // bool.Parse throws unless the value is "true" or "false", ignoring case. The
                     // foreground bitmap is created once, the first time the layer is switched on,
                     // and is kept when the layer is switched off. The keyed color makes that layer
                     // transparent when it is drawn over the base.
-                    frm.foreLayer = bool.Parse(bON.vString);
+                    frm.foreLayer = bool.Parse(rrForeLayer.vString);
                     if (frm.foreLayer && object.ReferenceEquals(frm.foreBitmap, null))
                     {
                         frm.foreBitmap = new Bitmap((int)(frm.ClientSize.Width / CRunner.fixX), (int)(frm.ClientSize.Height / CRunner.fixY));
@@ -213,14 +213,14 @@ namespace Dbasic.Controls
         public MethodReturn GetPixel(Bitmap bmp, Place place, ref Locals locals)
         {
             place.WordI++;
-            RunReturn x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X = (int)x.vDouble;
+            RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y = (int)rr.vDouble;
 
             place.WordI++;
 
@@ -233,24 +233,24 @@ namespace Dbasic.Controls
         /// </summary>
         private Place Line(CEnhancedForm form, Graphics g, Place place, ref Locals locals)
         {
-            RunReturn x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X1 = (int)x.vDouble;
+            RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X1 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y1 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y1 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X2 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X2 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y2 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y2 = (int)rr.vDouble;
 
             place.WordI++;
             Color color = CRunner.GetColor(ref place, ref locals);
@@ -434,24 +434,24 @@ namespace Dbasic.Controls
 
         private Place Erase(CEnhancedForm form, Place place, ref Locals locals)
         {
-            RunReturn x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X1 = (int)x.vDouble;
+            RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X1 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y1 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y1 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X2 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X2 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y2 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y2 = (int)rr.vDouble;
 
             // Unlike Line, the erase rectangle is inclusive of both corners. For example, 0 to 3
             // covers 4 pixels. It is widened once more before invalidating, to match the other
@@ -477,19 +477,19 @@ namespace Dbasic.Controls
         /// </summary>
         private Place Circle(CEnhancedForm form, Graphics g, Place place, ref Locals locals)
         {
-            RunReturn x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X = (int)x.vDouble;
+            RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int r = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int r = (int)rr.vDouble;
 
             place.WordI++;
             Color color = CRunner.GetColor(ref place, ref locals);
@@ -513,34 +513,34 @@ namespace Dbasic.Controls
 
         private Place DrawString(CEnhancedForm form, Graphics g, Place place, ref Locals locals)
         {
-            RunReturn x = CRunner.RunCode(place, true, true, ref locals);
-            place = x.place;
-            string text = x.vString;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
+            string text = rr.vString;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            double size = x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            double size = rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X1 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X1 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y1 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y1 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X2 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X2 = (int)rr.vDouble;
 
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y2 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y2 = (int)rr.vDouble;
 
             place.WordI++;
             Color color = CRunner.GetColor(ref place, ref locals);
@@ -565,30 +565,30 @@ namespace Dbasic.Controls
         /// </summary>
         private Place DrawImage(CEnhancedForm form, Graphics g, Place place, ref Locals locals)
         {
-            RunReturn x = CRunner.RunCode(place, true, true, ref locals);
-            place = x.place;
-            string strImage = x.vString;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
+            string strImage = rr.vString;
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int X1 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int X1 = (int)rr.vDouble;
             place.WordI++;
-            x = CRunner.RunCode(place, false, true, ref locals);
-            place = x.place;
-            int Y1 = (int)x.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int Y1 = (int)rr.vDouble;
             Bitmap bitmapFromString = CRunner.BitmapFromString(strImage);
             Rectangle rect;
 
             if (CRunner.nextWord(true, ref place).Value == ",")
             {
                 // This will draw the picture, and resize it if it is not the same size.
-                x = CRunner.RunCode(place, false, true, ref locals);
-                place = x.place;
-                int X2 = (int)x.vDouble;
+                rr = CRunner.RunCode(place, false, true, ref locals);
+                place = rr.place;
+                int X2 = (int)rr.vDouble;
                 place.WordI++;
-                x = CRunner.RunCode(place, false, true, ref locals);
-                place = x.place;
-                int Y2 = (int)x.vDouble;
+                rr = CRunner.RunCode(place, false, true, ref locals);
+                place = rr.place;
+                int Y2 = (int)rr.vDouble;
                 rect = new Rectangle(Math.Min(X1, X2), Math.Min(Y1, Y2), Math.Abs(X2 - X1), Math.Abs(Y2 - Y1));
                 g.DrawImage(bitmapFromString, rect, new Rectangle(0, 0, bitmapFromString.Width, bitmapFromString.Height), GraphicsUnit.Pixel);
                 place.WordI++;
@@ -616,14 +616,14 @@ namespace Dbasic.Controls
         public MethodReturn addForm(Place place, ref Locals locals)
         {
             place.WordI++;
-            RunReturn strFormName = CRunner.RunCode(place, true, true, ref locals);
-            place = strFormName.place;
-            string sFormName = strFormName.vString.ToLower(CRunner.cul);
+            RunReturn rrFormName = CRunner.RunCode(place, true, true, ref locals);
+            place = rrFormName.place;
+            string sFormName = rrFormName.vString.ToLower(CRunner.cul);
 
             place.WordI++;
-            RunReturn strFormTitle = CRunner.RunCode(place, true, true, ref locals);
-            place = strFormTitle.place;
-            string sFormTitle = strFormTitle.vString;
+            RunReturn rrFormTitle = CRunner.RunCode(place, true, true, ref locals);
+            place = rrFormTitle.place;
+            string sFormTitle = rrFormTitle.vString;
 
             Color cFormColor = Color.FromArgb(-1);
             place.WordI++;
