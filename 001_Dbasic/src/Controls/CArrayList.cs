@@ -19,7 +19,7 @@ namespace Dbasic.Controls {
 			// evaluated.
 			if(assign) place.WordI++;
 			int index;
-			int index2;
+			int count;
 			string value;
 			switch(property) {
 				case "add":
@@ -95,8 +95,8 @@ namespace Dbasic.Controls {
 						rr=CRunner.RunCode(place,MATH,true,ref locals);
 						place=rr.place;
 						place.WordI++;
-						index2=(int)rr.vDouble;
-						return new MethodReturn(place,arrayList.IndexOf(value,index,index2).ToString(CRunner.cul),0);
+						count=(int)rr.vDouble;
+						return new MethodReturn(place,arrayList.IndexOf(value,index,count).ToString(CRunner.cul),0);
 					} else
 						return new MethodReturn(place,arrayList.IndexOf(value).ToString(CRunner.cul),0);
 				case "reverse":
@@ -148,16 +148,16 @@ namespace Dbasic.Controls {
 
 		public override void ShortAdd(string s) {
 			ArrayList arrayList=new ArrayList();
-			string designerName;
-			string arrayListName;
-			int propArrayListName;
-			int stackCapacity;
-			int multiple;
-			int propStackCapacity;
+			string formName;
+			string controlName;
+			int left;
+			int top;
+			int width;
+			int height;
 			// Only the list name is used from the designer text; the other parsed values are
 			// ignored.
-			CBuildDesigner.ArrayListGetProperties(s,out designerName,out arrayListName,out propArrayListName,out stackCapacity,out multiple,out propStackCapacity);
-			CRunner.htControls.Add(arrayListName.ToLower(CRunner.cul),new WrapControl(arrayList,this));
+			CBuildDesigner.ArrayListGetProperties(s,out formName,out controlName,out left,out top,out width,out height);
+			CRunner.htControls.Add(controlName.ToLower(CRunner.cul),new WrapControl(arrayList,this));
 		}
 	}
 }

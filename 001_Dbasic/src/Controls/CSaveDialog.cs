@@ -15,8 +15,8 @@ namespace Dbasic.Controls
         protected override MethodReturn Property(string name, Place place, bool assign, ref Locals locals)
         {
 
-            RunReturn run, run2;
-            SaveFileDialog cont = (SaveFileDialog)((WrapControl)CRunner.htControls[name]).control;
+            RunReturn run;
+            SaveFileDialog dialog = (SaveFileDialog)((WrapControl)CRunner.htControls[name]).control;
             // Step past the current word before reading the property name; when assigning, skip
             // one more word before evaluating the value.
             place.WordI++;
@@ -30,25 +30,25 @@ namespace Dbasic.Controls
                     {
                         run = CRunner.RunCode(place, true, true, ref locals);
                         place = run.place;
-                        cont.FileName = run.vString;
+                        dialog.FileName = run.vString;
                         return new MethodReturn(place);
                     }
-                    else return new MethodReturn(place, cont.FileName, 0);
+                    else return new MethodReturn(place, dialog.FileName, 0);
 
                 case "filter":
                     if (assign)
                     {
-                        run2 = CRunner.RunCode(place, true, true, ref locals);
-                        place = run2.place;
-                        cont.Filter = run2.vString;
+                        run = CRunner.RunCode(place, true, true, ref locals);
+                        place = run.place;
+                        dialog.Filter = run.vString;
                         return new MethodReturn(place);
                     }
-                    else return new MethodReturn(place, cont.Filter, 0);
+                    else return new MethodReturn(place, dialog.Filter, 0);
 
                 // Shows the dialog modally and returns the DialogResult as its integer text,
                 // formatted with CRunner.cul; the assign flag is ignored.
                 case "show":
-                    DialogResult result = cont.ShowDialog();
+                    DialogResult result = dialog.ShowDialog();
                     return new MethodReturn(place, ((int)result).ToString(CRunner.cul), 0);
             }
 
@@ -58,18 +58,18 @@ namespace Dbasic.Controls
         public override void AddRunTimeEvent(Object sender, string name) { return; }
         public override void ShortAdd(string s)
         {
-            int length, posBegin;
-            string nameUser, obj, filter;
-            CBuildDesigner.SaveDialogGetProperties(s, out obj, out nameUser, out length, out posBegin, out filter);
+            int left, top;
+            string controlName, formName, filter;
+            CBuildDesigner.SaveDialogGetProperties(s, out formName, out controlName, out left, out top, out filter);
 
-            EnhancedControls.CEnhancedSaveDialog obj2 = new EnhancedControls.CEnhancedSaveDialog();
+            EnhancedControls.CEnhancedSaveDialog dialog = new EnhancedControls.CEnhancedSaveDialog();
             // Keys are stored lowercase, and Add throws if the name is already taken.
-            string name2 = nameUser.ToLower(CRunner.cul);
-            obj2.name = name2;
-            obj2.control.Filter = filter;
+            string name = controlName.ToLower(CRunner.cul);
+            dialog.name = name;
+            dialog.control.Filter = filter;
             // The bare control is stored because Property casts the stored object to
             // SaveFileDialog.
-            CRunner.htControls.Add(name2, new WrapControl(obj2.control, this));
+            CRunner.htControls.Add(name, new WrapControl(dialog.control, this));
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Dbasic.Controls
         protected override MethodReturn Property(string name, Place place, bool assign, ref Locals locals)
         {
             RunReturn runReturn;
-            Stack cont = (Stack)((WrapControl)CRunner.htControls[name]).control;
+            Stack stack = (Stack)((WrapControl)CRunner.htControls[name]).control;
             place.WordI++;
             string property = CRunner.nextWord(true, ref place).Value;
             if (assign) place.WordI++;
@@ -30,18 +30,18 @@ namespace Dbasic.Controls
                     // Step one word past where evaluation stopped.
                     place.WordI++;
 
-                    cont.Push(runReturn.vString);
+                    stack.Push(runReturn.vString);
                     return new MethodReturn(place);
                 // Peek and Pop throw InvalidOperationException on an empty stack, so scripts can
                 // test count first.
                 case "peek":
-                    return new MethodReturn(place, (string)cont.Peek(), 0);
+                    return new MethodReturn(place, (string)stack.Peek(), 0);
                 case "count":
-                    return new MethodReturn(place, cont.Count.ToString(CRunner.cul), 0);
+                    return new MethodReturn(place, stack.Count.ToString(CRunner.cul), 0);
                 case "pop":
-                    return new MethodReturn(place, (string)cont.Pop(), 0);
+                    return new MethodReturn(place, (string)stack.Pop(), 0);
                 case "clear":
-                    cont.Clear();
+                    stack.Clear();
                     return new MethodReturn(place);
             }
 
@@ -55,7 +55,7 @@ namespace Dbasic.Controls
         /// </summary>
         public MethodReturn addStack(Place place, ref Locals locals)
         {
-            Stack cont;
+            Stack stack;
             RunReturn nameRun;
             string name;
             place.WordI++;
@@ -63,18 +63,18 @@ namespace Dbasic.Controls
             place = nameRun.place;
             name = nameRun.vString.ToLower(CRunner.cul);
             place.WordI++;
-            cont = new Stack();
-            CRunner.htControls.Add(name, new WrapControl(cont, this));
+            stack = new Stack();
+            CRunner.htControls.Add(name, new WrapControl(stack, this));
             return new MethodReturn(place);
         }
         public override void ShortAdd(string s)
         {
-            Stack cont = new Stack();
-            int length, posBegin, left, top;
-            string nameUser, obj;
+            Stack stack = new Stack();
+            int left, top, width, height;
+            string controlName, formName;
             // The array-list reader parses the designer line; only the name is used.
-            CBuildDesigner.ArrayListGetProperties(s, out obj, out nameUser, out length, out posBegin, out left, out top);
-            CRunner.htControls.Add(nameUser.ToLower(CRunner.cul), new WrapControl(cont, this));
+            CBuildDesigner.ArrayListGetProperties(s, out formName, out controlName, out left, out top, out width, out height);
+            CRunner.htControls.Add(controlName.ToLower(CRunner.cul), new WrapControl(stack, this));
         }
     }
 }
