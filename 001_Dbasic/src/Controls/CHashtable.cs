@@ -71,10 +71,9 @@ namespace Dbasic.Controls
                     r = CRunner.RunCode(place, true, true, ref locals);
                     place = r.place;
                     place.WordI++;
-                    Place pl = place;
                     // The bool result is lowercased so scripts see "true" or "false" rather than
                     // "True" or "False".
-                    return new MethodReturn(pl, ht.Remove(r.vString).ToString(CRunner.cul).ToLower(CRunner.cul), 0);
+                    return new MethodReturn(place, ht.Remove(r.vString).ToString(CRunner.cul).ToLower(CRunner.cul), 0);
                 case "contains":
                     place.WordI++;
                     r = CRunner.RunCode(place, true, true, ref locals);
