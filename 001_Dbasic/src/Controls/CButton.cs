@@ -68,11 +68,11 @@ case "keypress":btn.KeyPress+=new System.Windows.Forms.KeyPressEventHandler(this
 // Builds a button from a designer string; unlike addButton it also applies enabled state, colours
 // and font size from that string.
 Dbasic.EnhancedControls.CEnhancedButton btn=new Dbasic.EnhancedControls.CEnhancedButton();
-float fontSize;int left,top,width,height;string name,caption,form;System.Drawing.Color b,f;bool isEnabled,isVisible;
+float fontSize;int left,top,width,height;string name,caption,form;System.Drawing.Color backColor,foreColor;bool isEnabled,isVisible;
 // the string returned by the editor will be in the format : form,name,left,top,width,height,caption,backcolor,forecolor,enabled,visible,font size;
-CBuildDesigner.ButtonGetProperties(s,out form,out name,out left,out top,out width,out height,out caption,out b,out f,out isEnabled,out isVisible,out fontSize);
+CBuildDesigner.ButtonGetProperties(s,out form,out name,out left,out top,out width,out height,out caption,out backColor,out foreColor,out isEnabled,out isVisible,out fontSize);
 // create button and set properties
-btn.name=name.ToLower(CRunner.cul);btn.Left=left;btn.Top=top;btn.Width=width;btn.Height=height;btn.Text=caption;btn.BackColor=b;btn.ForeColor=f;btn.Enabled=isEnabled;btn.Visible=isVisible;btn.Font=new System.Drawing.Font(btn.Font.Name,fontSize,btn.Font.Style);
+btn.name=name.ToLower(CRunner.cul);btn.Left=left;btn.Top=top;btn.Width=width;btn.Height=height;btn.Text=caption;btn.BackColor=backColor;btn.ForeColor=foreColor;btn.Enabled=isEnabled;btn.Visible=isVisible;btn.Font=new System.Drawing.Font(btn.Font.Name,fontSize,btn.Font.Style);
 // add it to the list of controls
 this.CRunner.htControls.Add(btn.name,new Dbasic.WrapControl(btn,this));
 // add it to the right form
