@@ -170,22 +170,22 @@ namespace Dbasic.Controls
 			cbo.ForeColor = textColor;
 			cbo.Visible = true;
 
-			Control pcbo = (Control)((WrapControl)CRunner.htControls[parentName]).control;
+			Control parent = (Control)((WrapControl)CRunner.htControls[parentName]).control;
 			AddEvents(cbo);
 			CRunner.htControls.Add(name, new WrapControl(cbo, this));
-			pcbo.Controls.Add(cbo);
+			parent.Controls.Add(cbo);
 
 			return new MethodReturn(place);
 		}
 
-		private void AddEvents(CEnhancedCombo txt)
+		private void AddEvents(CEnhancedCombo cbo)
 		{
-			if (CRunner.htSubs.ContainsKey(txt.name + "_selectionchanged"))
-				txt.SelectedIndexChanged += new EventHandler(SelectedIndexChanged);
-			if (CRunner.htSubs.ContainsKey(txt.name + "_gotfocus"))
-				txt.GotFocus += new EventHandler(GotFocus);
-			if (CRunner.htSubs.ContainsKey(txt.name + "_lostfocus"))
-				txt.LostFocus += new EventHandler(LostFocus);
+			if (CRunner.htSubs.ContainsKey(cbo.name + "_selectionchanged"))
+				cbo.SelectedIndexChanged += new EventHandler(SelectedIndexChanged);
+			if (CRunner.htSubs.ContainsKey(cbo.name + "_gotfocus"))
+				cbo.GotFocus += new EventHandler(GotFocus);
+			if (CRunner.htSubs.ContainsKey(cbo.name + "_lostfocus"))
+				cbo.LostFocus += new EventHandler(LostFocus);
 		}
 
 		public override void AddRunTimeEvent(object sender, string eventName)
@@ -233,7 +233,7 @@ namespace Dbasic.Controls
             CEnhancedCombo cbo = new CEnhancedCombo();
 
             // get the properties
-            string parentContName, parentName;
+            string parentName, name;
             int left, top, width, height;
             string text;
             Color backColor, foreColor;
@@ -241,9 +241,9 @@ namespace Dbasic.Controls
             string[] items;
             float FontSize;
 
-            CBuildDesigner.ComboGetProperties(s, out parentContName, out parentName, out left, out top, out width, out height, out text, out backColor, out foreColor, out enabled, out visible, out items, out FontSize);
+            CBuildDesigner.ComboGetProperties(s, out parentName, out name, out left, out top, out width, out height, out text, out backColor, out foreColor, out enabled, out visible, out items, out FontSize);
 
-            cbo.name = parentName.ToLower(CRunner.cul);
+            cbo.name = name.ToLower(CRunner.cul);
             cbo.Left = left;
             cbo.Top = top;
             cbo.Width = width;
@@ -261,7 +261,7 @@ namespace Dbasic.Controls
             CRunner.htControls.Add(cbo.name, new WrapControl(cbo, this));
 
             // set the parent
-            Control cont = (Control)((WrapControl)CRunner.htControls[parentContName]).control;
+            Control cont = (Control)((WrapControl)CRunner.htControls[parentName]).control;
             cont.Controls.Add(cbo);
             AddEvents(cbo);
 
