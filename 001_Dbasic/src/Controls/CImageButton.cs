@@ -147,20 +147,20 @@ namespace Dbasic.Controls
         private void _MouseDown(object sender, MouseEventArgs e)
         {
             CEnhancedImageButton imgButton = (CEnhancedImageButton)sender;
-            Sub subClicked;
+            Sub sub;
 
             // Runs on every press, with the button name as the routine's argument.
-            subClicked = CRunner.htSubs[imgButton.name + "_buttondown"];
-            CRunner.StartSub(subClicked.place, subClicked.createVarsForEvent(new string[] { imgButton.name }), subClicked);
+            sub = CRunner.htSubs[imgButton.name + "_buttondown"];
+            CRunner.StartSub(sub.place, sub.createVarsForEvent(new string[] { imgButton.name }), sub);
         }
 
         private void _MouseUp(object sender, MouseEventArgs e)
         {
             CEnhancedImageButton imgButton = (CEnhancedImageButton)sender;
-            Sub subClicked;
+            Sub sub;
 
-            subClicked = CRunner.htSubs[imgButton.name + "_buttonup"];
-            CRunner.StartSub(subClicked.place, subClicked.createVarsForEvent(new string[] { imgButton.name }), subClicked);
+            sub = CRunner.htSubs[imgButton.name + "_buttonup"];
+            CRunner.StartSub(sub.place, sub.createVarsForEvent(new string[] { imgButton.name }), sub);
         }
 
         private void Click(Object sender, EventArgs e)

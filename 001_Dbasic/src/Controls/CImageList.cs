@@ -167,9 +167,9 @@ namespace Dbasic.Controls
 
             CBuildDesigner.ImageListGetProperties(s, out formName, out controlName, out left, out top, out width, out height, out images);
             // Designer lists load each listed file in order, so index 0 is the first file named.
-            foreach (string img in images)
+            foreach (string imageFile in images)
             {
-                arrayList.Add(CRunner.BitmapFromString(img));
+                arrayList.Add(CRunner.BitmapFromString(imageFile));
             }
             CRunner.htControls.Add(controlName.ToLower(CRunner.cul), new WrapControl(arrayList, this));
         }
