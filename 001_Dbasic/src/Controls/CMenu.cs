@@ -18,9 +18,9 @@ namespace Dbasic.Controls
            // recognised.
            CEnhancedMenu mnu = (CEnhancedMenu)((WrapControl)CRunner.htControls[name]).control;
             place.WordI++;
-            string n = CRunner.nextWord(true, ref place).Value;
+            string property = CRunner.nextWord(true, ref place).Value;
             if (assign) place.WordI++;
-            switch (n)
+            switch (property)
             {
                 case "text":
                     {
@@ -114,12 +114,12 @@ namespace Dbasic.Controls
         }
         public override void AddRunTimeEvent(object sender, string eventName)
         {
-            CEnhancedMenu ce = (CEnhancedMenu)sender;
+            CEnhancedMenu mnu = (CEnhancedMenu)sender;
             switch (eventName)
             {
                 case "click":
                     {
-                        ce.Click += new EventHandler(Click);
+                        mnu.Click += new EventHandler(Click);
                         break;
                     }
             }
@@ -138,28 +138,28 @@ namespace Dbasic.Controls
         /// </summary>
         public override void ShortAdd(string s)
         {
-            CEnhancedMenu tb = new CEnhancedMenu();
+            CEnhancedMenu mnu = new CEnhancedMenu();
             string name, text, parent;
             bool enabled;
             bool checkd;
             CBuildDesigner.MenuGetProperties(s, out parent, out name, out text, out enabled, out checkd);
-            tb.name = name.ToLower(CRunner.cul);
-            tb.Text = text;
-            tb.Enabled = enabled;
-            tb.Checked = checkd;
-            CRunner.htControls.Add(tb.name, new WrapControl(tb, this));
+            mnu.name = name.ToLower(CRunner.cul);
+            mnu.Text = text;
+            mnu.Enabled = enabled;
+            mnu.Checked = checkd;
+            CRunner.htControls.Add(mnu.name, new WrapControl(mnu, this));
             // Any parent that is not a CEnhancedForm is cast to CEnhancedMenu, so other parent
             // types throw.
-            object tParent = ((WrapControl)CRunner.htControls[parent]).control;
-            if (tParent is CEnhancedForm)
+            object parentControl = ((WrapControl)CRunner.htControls[parent]).control;
+            if (parentControl is CEnhancedForm)
             {
-                ((CEnhancedForm)tParent).mainMenu1.MenuItems.Add(tb);
+                ((CEnhancedForm)parentControl).mainMenu1.MenuItems.Add(mnu);
             }
             else
             {
-                ((CEnhancedMenu)tParent).MenuItems.Add(tb);
+                ((CEnhancedMenu)parentControl).MenuItems.Add(mnu);
             }
-            AddEvents(tb);
+            AddEvents(mnu);
         }
 
        

@@ -15,12 +15,12 @@ namespace Dbasic.Controls
 
         protected override MethodReturn Property(string name, Place place, bool assign, ref Locals locals)
         {
-            CEnhancedNumUpDown cd = (CEnhancedNumUpDown)((WrapControl)CRunner.htControls[name]).control;
+            CEnhancedNumUpDown num = (CEnhancedNumUpDown)((WrapControl)CRunner.htControls[name]).control;
             place.WordI++;
-            string n = CRunner.nextWord(true, ref place).Value;
+            string property = CRunner.nextWord(true, ref place).Value;
             if (assign) place.WordI++;
-            if (CRunner.htSharedProperties.Contains(n)) return CRunner.SharedProperties(cd, n, ref place, assign, ref locals);
-            switch (n)
+            if (CRunner.htSharedProperties.Contains(property)) return CRunner.SharedProperties(num, property, ref place, assign, ref locals);
+            switch (property)
             {
                 case "value":
                     {
@@ -30,10 +30,10 @@ namespace Dbasic.Controls
                             place = rr.place;
                             // The double is cast to Decimal, and the control's own range rules
                             // apply to the new value.
-                            cd.Value = (Decimal)rr.vDouble;
+                            num.Value = (Decimal)rr.vDouble;
                             return new MethodReturn(place);
                         }
-                        return new MethodReturn(place, cd.Value.ToString(CRunner.cul), 0);
+                        return new MethodReturn(place, num.Value.ToString(CRunner.cul), 0);
                     }
                 case "minimum":
                     {
@@ -43,10 +43,10 @@ namespace Dbasic.Controls
                             place = rr.place;
                             // Setting Minimum or Maximum in an order that crosses the other bound
                             // relies on the control's own adjustment or exception.
-                            cd.Minimum = (Decimal)rr.vDouble;
+                            num.Minimum = (Decimal)rr.vDouble;
                             return new MethodReturn(place);
                         }
-                        return new MethodReturn(place, cd.Minimum.ToString(CRunner.cul), 0);
+                        return new MethodReturn(place, num.Minimum.ToString(CRunner.cul), 0);
                     }
                 case "maximum":
                     {
@@ -54,10 +54,10 @@ namespace Dbasic.Controls
                         {
                             RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
                             place = rr.place;
-                            cd.Maximum = (Decimal)rr.vDouble;
+                            num.Maximum = (Decimal)rr.vDouble;
                             return new MethodReturn(place);
                         }
-                        return new MethodReturn(place, cd.Maximum.ToString(CRunner.cul), 0);
+                        return new MethodReturn(place, num.Maximum.ToString(CRunner.cul), 0);
                     }
                 case "increment":
                     {
@@ -65,10 +65,10 @@ namespace Dbasic.Controls
                         {
                             RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
                             place = rr.place;
-                            cd.Increment = (Decimal)rr.vDouble;
+                            num.Increment = (Decimal)rr.vDouble;
                             return new MethodReturn(place);
                         }
-                        return new MethodReturn(place, cd.Increment.ToString(CRunner.cul), 0);
+                        return new MethodReturn(place, num.Increment.ToString(CRunner.cul), 0);
                     }
             }
             return new MethodReturn(place);
@@ -144,8 +144,8 @@ namespace Dbasic.Controls
             CEnhancedNumUpDown num;
             RunReturn rr;
                 string parent;
-                Word nt = CRunner.nextWord(false, ref place);
-                if ((nt.KeyWord & CConstants.Immediate) == CConstants.Immediate && CRunner.htControls.Contains(nt.Value.ToLower(CRunner.cul)))
+                Word parentWord = CRunner.nextWord(false, ref place);
+                if ((parentWord.KeyWord & CConstants.Immediate) == CConstants.Immediate && CRunner.htControls.Contains(parentWord.Value.ToLower(CRunner.cul)))
                 {
                     parent = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
                 }

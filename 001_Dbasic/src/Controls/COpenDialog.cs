@@ -15,14 +15,14 @@ namespace Dbasic.Controls {
 			OpenFileDialog ofd = (OpenFileDialog)((WrapControl)CRunner.htControls[name]).control;
 
 			place.WordI = place.WordI + 1;
-			string sBuild = CRunner.nextWord(true, ref place).Value;
+			string property = CRunner.nextWord(true, ref place).Value;
 
 			// For assignments, this skips the token between the member name and the value.
 			if (assign){
 				place.WordI = place.WordI + 1;
 			}
 
-			switch (sBuild){
+			switch (property){
 				case "file":
 					if (assign){
 						RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
@@ -58,7 +58,7 @@ namespace Dbasic.Controls {
 
         public override void ShortAdd(string s){
 
-            CEnhancedOpenDialog btn = new CEnhancedOpenDialog();
+            CEnhancedOpenDialog dialog = new CEnhancedOpenDialog();
 
             int left;
             int top;
@@ -69,11 +69,11 @@ namespace Dbasic.Controls {
             // The parsed position and parent are not used here, and the dialog is not added to any
             // form.
             CBuildDesigner.OpenDialogGetProperties(s, out parent, out name, out left, out top, out filter);
-            btn.name = name.ToLower(CRunner.cul);
+            dialog.name = name.ToLower(CRunner.cul);
 
-            btn.control.Filter = filter;
+            dialog.control.Filter = filter;
 
-            CRunner.htControls.Add(btn.name, new WrapControl(btn.control, this));
+            CRunner.htControls.Add(dialog.name, new WrapControl(dialog.control, this));
         }
 
         public override void AddRunTimeEvent(object sender, string name){
