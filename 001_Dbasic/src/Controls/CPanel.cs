@@ -41,41 +41,41 @@ namespace Dbasic.Controls {
         public MethodReturn addPanel(Place place, ref Locals locals) {
             place.WordI = place.WordI + 1; // addPanel
 
-            Word wtTest = CRunner.nextWord(false, ref place);
+            Word parentWord = CRunner.nextWord(false, ref place);
             string sParent;
             // A literal word that already names a control is taken directly as the parent.
             // Anything else is evaluated as an expression that yields the parent name.
-            if ((wtTest.KeyWord & Dbasic.Other.CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(wtTest.Value.ToLower(CRunner.cul))) {
+            if ((parentWord.KeyWord & Dbasic.Other.CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(parentWord.Value.ToLower(CRunner.cul))) {
                 sParent = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
             }
             else {
-                RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
-                place = rr.place;
-                sParent = rr.vString.ToLower(CRunner.cul);
+                RunReturn rrParent = CRunner.RunCode(place, true, true, ref locals);
+                place = rrParent.place;
+                sParent = rrParent.vString.ToLower(CRunner.cul);
             }
             place.WordI = place.WordI + 1;
-            RunReturn rr2 = CRunner.RunCode(place, true, true, ref locals);
-            place = rr2.place;
-            string sName = rr2.vString.ToLower(CRunner.cul);
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
+            string sName = rr.vString.ToLower(CRunner.cul);
             place.WordI = place.WordI + 1;
-            rr2 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr2.place;
-            int left = (int)rr2.vDouble;
-            place.WordI = place.WordI + 1;
-
-            rr2 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr2.place;
-            int top = (int)rr2.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int left = (int)rr.vDouble;
             place.WordI = place.WordI + 1;
 
-            rr2 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr2.place;
-            int width = (int)rr2.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int top = (int)rr.vDouble;
             place.WordI = place.WordI + 1;
 
-            rr2 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr2.place;
-            int height = (int)rr2.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int width = (int)rr.vDouble;
+            place.WordI = place.WordI + 1;
+
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int height = (int)rr.vDouble;
             place.WordI = place.WordI + 1;
 
             CEnhancedPanel pnl = new CEnhancedPanel();
@@ -101,22 +101,22 @@ namespace Dbasic.Controls {
 
         private void MouseDown(object sender, MouseEventArgs e) {
             CEnhancedPanel pnl = (CEnhancedPanel)sender;
-            Sub vort = (Sub)CRunner.htSubs[pnl.name + "_mousedown"];
+            Sub sub = CRunner.htSubs[pnl.name + "_mousedown"];
             // The handler receives the x and y mouse coordinates and the panel name, with the
             // numbers formatted in the runner culture.
-            CRunner.StartSub(vort.place, vort.createVarsForEvent(e.X.ToString(CRunner.cul), e.Y.ToString(CRunner.cul), pnl.name), vort);
+            CRunner.StartSub(sub.place, sub.createVarsForEvent(e.X.ToString(CRunner.cul), e.Y.ToString(CRunner.cul), pnl.name), sub);
 
         }
         private void MouseMove(object sender, MouseEventArgs e) {
             CEnhancedPanel pnl = (CEnhancedPanel)sender;
-            Sub vort = (Sub)CRunner.htSubs[pnl.name + "_mousemove"];
-            CRunner.StartSub(vort.place, vort.createVarsForEvent(e.X.ToString(CRunner.cul), e.Y.ToString(CRunner.cul), pnl.name), vort);
+            Sub sub = CRunner.htSubs[pnl.name + "_mousemove"];
+            CRunner.StartSub(sub.place, sub.createVarsForEvent(e.X.ToString(CRunner.cul), e.Y.ToString(CRunner.cul), pnl.name), sub);
 
         }
         private void MouseUp(object sender, MouseEventArgs e) {
             CEnhancedPanel pnl = (CEnhancedPanel)sender;
-            Sub vort = (Sub)CRunner.htSubs[pnl.name + "_mouseup"];
-            CRunner.StartSub(vort.place, vort.createVarsForEvent(e.X.ToString(CRunner.cul), e.Y.ToString(CRunner.cul), pnl.name), vort);
+            Sub sub = CRunner.htSubs[pnl.name + "_mouseup"];
+            CRunner.StartSub(sub.place, sub.createVarsForEvent(e.X.ToString(CRunner.cul), e.Y.ToString(CRunner.cul), pnl.name), sub);
         }
 
         /// <summary>

@@ -76,45 +76,45 @@ namespace Dbasic.Controls {
             
             place.WordI = place.WordI + 1; // addRadioBtn
 
-            Word wtTest = CRunner.nextWord(false, ref place);
+            Word parentWord = CRunner.nextWord(false, ref place);
             string sParent;
-            if ((wtTest.KeyWord & Dbasic.Other.CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(wtTest.Value.ToLower(CRunner.cul))) {
+            if ((parentWord.KeyWord & Dbasic.Other.CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(parentWord.Value.ToLower(CRunner.cul))) {
                 sParent = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
             }
             else {
-                RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
-                place = rr.place;
-                sParent = rr.vString.ToLower(CRunner.cul);
+                RunReturn rrParent = CRunner.RunCode(place, true, true, ref locals);
+                place = rrParent.place;
+                sParent = rrParent.vString.ToLower(CRunner.cul);
             }
 
             place.WordI = place.WordI + 1;
-            RunReturn rr2 = CRunner.RunCode(place, true, true, ref locals);
-            place = rr2.place;
-            string sName = rr2.vString.ToLower(CRunner.cul);
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
+            string sName = rr.vString.ToLower(CRunner.cul);
             place.WordI = place.WordI + 1;
-            rr2 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr2.place;
-            int left = (int)rr2.vDouble;
-            place.WordI = place.WordI + 1;
-
-            rr2 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr2.place;
-            int top = (int)rr2.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int left = (int)rr.vDouble;
             place.WordI = place.WordI + 1;
 
-            rr2 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr2.place;
-            int width = (int)rr2.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int top = (int)rr.vDouble;
             place.WordI = place.WordI + 1;
 
-            rr2 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr2.place;
-            int height = (int)rr2.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int width = (int)rr.vDouble;
             place.WordI = place.WordI + 1;
 
-            rr2 = CRunner.RunCode(place, true, true, ref locals);
-            place = rr2.place;
-            string text = rr2.vString;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int height = (int)rr.vDouble;
+            place.WordI = place.WordI + 1;
+
+            rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
+            string text = rr.vString;
             Color forecolor = Color.Black;
 
             // Colors are System.Color
@@ -176,23 +176,23 @@ namespace Dbasic.Controls {
                 }
             }
             else {
-                Control frmov = rdo;
+                Control parent = rdo;
                 // Walks up through containers to the control sitting directly on a form. This
                 // assumes every radio button ends up under a Form. Otherwise Parent becomes null
                 // and the loop throws.
-                while (!(frmov.Parent is Form)) {
-                    frmov = frmov.Parent;
+                while (!(parent.Parent is Form)) {
+                    parent = parent.Parent;
                 }
-                if (frmov.Parent is CEnhancedForm) {
-                    if (((CEnhancedForm)frmov.Parent).activeState == false) {
+                if (parent.Parent is CEnhancedForm) {
+                    if (((CEnhancedForm)parent.Parent).activeState == false) {
                         return;
                     }
                 }
             }
 
 
-            Sub vort = (Sub)CRunner.htSubs[rdo.name + "_click"];
-            CRunner.StartSub(vort.place, vort.createVarsForEvent(rdo.name), vort);
+            Sub sub = CRunner.htSubs[rdo.name + "_click"];
+            CRunner.StartSub(sub.place, sub.createVarsForEvent(rdo.name), sub);
         }
 
         public override void ShortAdd(string s){
