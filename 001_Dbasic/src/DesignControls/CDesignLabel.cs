@@ -101,8 +101,8 @@ namespace Dbasic.DesignControls
 		}
 		/// <summary>
 		/// Rebuilds a label from one script line. Parent name p is compared with lower-cased names,
-		/// so the parent must already be in alControls; with no match v stays null and the Add call
-		/// throws.
+		/// so the parent must already be in alControls; with no match parentCtrl stays null and the
+		/// Add call throws.
 		/// </summary>
 		public static void FromString(frmDesign _frmDesign, string s)
 		{
@@ -113,33 +113,33 @@ namespace Dbasic.DesignControls
 			float fontSize;
 			CBuildDesigner.LabelGetProperties(s,out p,out n,out l,out t,out w,out h,out text,out bgColor,out textColor, out enabled, out visible, out fontSize, out transp);
 		
-			CDesignLabel l1 = new CDesignLabel(_frmDesign,n); 
-			l1.Left = l;
-			l1.Top = t;
-			l1.Text = text;
-			l1.BackColor = bgColor;
-			l1.ForeColor = textColor;
-			l1.myEnabled = enabled;	
-			l1.myVisible = visible;
-			l1.transparent = transp;
+			CDesignLabel label = new CDesignLabel(_frmDesign,n); 
+			label.Left = l;
+			label.Top = t;
+			label.Text = text;
+			label.BackColor = bgColor;
+			label.ForeColor = textColor;
+			label.myEnabled = enabled;	
+			label.myVisible = visible;
+			label.transparent = transp;
 			// A new Font keeps the designer's face and style but takes the saved size.
-			l1.font = new Font(_frmDesign.font.Name,fontSize,_frmDesign.font.Style);
-			IDesignControl v = null;
+			label.font = new Font(_frmDesign.font.Name,fontSize,_frmDesign.font.Style);
+			IDesignControl parentCtrl = null;
 			foreach (IDesignControl id in _frmDesign.alControls)
 			{
 				if (id.name.ToLower(CRunner.cul) == p)
 				{
-					v = id;
+					parentCtrl = id;
 					break;
 				}
 			}
-			((Control)v).Controls.Add(l1);
+			((Control)parentCtrl).Controls.Add(label);
 			// Width and Height are set only after the label is parented and registered, then
 			// ChangeProperties syncs the brushes from the restored colours.
-			_frmDesign.alControls.Add(l1);
-			l1.Width = w;
-			l1.Height = h;
-			l1.ChangeProperties();
+			_frmDesign.alControls.Add(label);
+			label.Width = w;
+			label.Height = h;
+			label.ChangeProperties();
 		}
 		/// <summary>
 		/// Left empty so the default background erase does not flicker under OnPaint, which fills

@@ -118,41 +118,41 @@ namespace Dbasic.DesignControls
 			string p, n, text;
 			Color bgColor, textColor;
 			bool enabled,visible;
-			string[] alData;
+			string[] items;
 			float fontSize;
-			CBuildDesigner.ListBoxGetProperties(s,out p,out n,out l,out t,out w,out h,out text,out bgColor,out textColor, out enabled, out visible, out alData, out fontSize);
+			CBuildDesigner.ListBoxGetProperties(s,out p,out n,out l,out t,out w,out h,out text,out bgColor,out textColor, out enabled, out visible, out items, out fontSize);
 
-			CDesignListBox l1 = new CDesignListBox(_frmDesign,n); 
-			l1.Left = l;
-			l1.Top = t;
-			l1.Text = text;
-			l1.myEnabled = enabled;	
-			l1.myVisible = visible;
+			CDesignListBox listBox = new CDesignListBox(_frmDesign,n); 
+			listBox.Left = l;
+			listBox.Top = t;
+			listBox.Text = text;
+			listBox.myEnabled = enabled;	
+			listBox.myVisible = visible;
 			// Rejoins the items with CRLF; the leading CRLF is then removed, but only if at least
 			// one item was added.
-			foreach(string ss in alData)
-				l1.dataText = l1.dataText + "\r\n"+ss;
-			if (alData.Length >0)
-				l1.dataText = l1.dataText.Remove(0,2);
-			l1.BackColor = bgColor;
-			l1.ForeColor = textColor;
-			l1.font =  new Font(_frmDesign.font.Name,fontSize,_frmDesign.font.Style);
+			foreach(string ss in items)
+				listBox.dataText = listBox.dataText + "\r\n"+ss;
+			if (items.Length >0)
+				listBox.dataText = listBox.dataText.Remove(0,2);
+			listBox.BackColor = bgColor;
+			listBox.ForeColor = textColor;
+			listBox.font =  new Font(_frmDesign.font.Name,fontSize,_frmDesign.font.Style);
 
-			IDesignControl v = null;
+			IDesignControl parentCtrl = null;
 			foreach (IDesignControl id in _frmDesign.alControls)
 			{
 				if (id.name.ToLower(CRunner.cul) == p)
 				{
-					v = id;
+					parentCtrl = id;
 					break;
 				}
 			}
-			((Control)v).Controls.Add(l1);
+			((Control)parentCtrl).Controls.Add(listBox);
 
-			_frmDesign.alControls.Add(l1);
-			l1.Width = w;
-			l1.Height = h;
-			l1.ChangeProperties();
+			_frmDesign.alControls.Add(listBox);
+			listBox.Width = w;
+			listBox.Height = h;
+			listBox.ChangeProperties();
 		}
 		protected override void OnPaintBackground(PaintEventArgs pevent)	{	}
 

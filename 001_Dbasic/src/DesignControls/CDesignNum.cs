@@ -114,32 +114,30 @@ namespace Dbasic.DesignControls
 			string p,n;
 			Color bgColor ;
 			bool enabled,visible;
-			// This reader returns the parent name before the control name, so n is the parent and
-			// p is the new control's name.
-			CBuildDesigner.NumUpDownGetProperties(s,out n,out p,out l,out t,out w,out val, out max, out bgColor, out enabled, out visible); 
+			CBuildDesigner.NumUpDownGetProperties(s,out p,out n,out l,out t,out w,out val, out max, out bgColor, out enabled, out visible); 
 
-			CDesignNum l1 = new CDesignNum(_frmDesign,p); 
-			l1.Left = l;
-			l1.Top = t;
-			l1.Text = val.ToString(CRunner.cul);
-			l1.myEnabled = enabled;	
-			l1.myVisible = visible;
-			l1.BackColor = bgColor;
-			l1.max = max;
-			l1.font = _frmDesign.font;
-			IDesignControl v = null;
+			CDesignNum numUpDown = new CDesignNum(_frmDesign,n); 
+			numUpDown.Left = l;
+			numUpDown.Top = t;
+			numUpDown.Text = val.ToString(CRunner.cul);
+			numUpDown.myEnabled = enabled;	
+			numUpDown.myVisible = visible;
+			numUpDown.BackColor = bgColor;
+			numUpDown.max = max;
+			numUpDown.font = _frmDesign.font;
+			IDesignControl parentCtrl = null;
 			foreach (IDesignControl id in _frmDesign.alControls)
 			{
-				if (id.name.ToLower(CRunner.cul) == n)
+				if (id.name.ToLower(CRunner.cul) == p)
 				{
-					v = id;
+					parentCtrl = id;
 					break;
 				}
 			}
-			((Control)v).Controls.Add(l1);
-			_frmDesign.alControls.Add(l1);
-			l1.Width = w;
-			l1.ChangeProperties();
+			((Control)parentCtrl).Controls.Add(numUpDown);
+			_frmDesign.alControls.Add(numUpDown);
+			numUpDown.Width = w;
+			numUpDown.ChangeProperties();
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs pevent)	{	}
