@@ -79,14 +79,14 @@ namespace Dbasic.DesignControls
             // picks "a" and "b".
             string[] items = LinesWords.CrLf(dataText).Split("\r\n".ToCharArray());
             string itemsStr = "";
-            int no = 0;
+            int count = 0;
             for (int i = 0; i <= (items.Length - 1); i = (i + 2))
             {
                 // Blank lines are dropped, and the count written before the items includes only
                 // the non-blank ones.
                 if ((items[i] != ""))
                 {
-                    no++;
+                    count++;
                     itemsStr += this.frmDesign.Psik(items[i],true,true);
                 }
 
@@ -100,7 +100,7 @@ namespace Dbasic.DesignControls
             s += frmDesign.Psik(Top,true);
             s += frmDesign.Psik(Width,true);
             s += frmDesign.Psik(Height,true);
-            s += frmDesign.Psik(no, true);
+            s += frmDesign.Psik(count, true);
             s += itemsStr;
 
             // Closing field written as a literal 0 with false, as the terminating field of the
@@ -114,28 +114,28 @@ namespace Dbasic.DesignControls
         public static void FromString(frmDesign _frmDesign,string s)
         {
             string parent;
-            int left1;
-            int top1;
+            int left;
+            int top;
             int width;
             int height;
             string name;
             string[] items;
 
-            CBuildDesigner.ImageListGetProperties(s,out parent,out name,out left1,out top1,
+            CBuildDesigner.ImageListGetProperties(s,out parent,out name,out left,out top,
                 out width,out height,out items);
 
             CDesignImageList list = new CDesignImageList(_frmDesign,name);
-            list.Left = left1;
-            list.Top = top1;
+            list.Left = left;
+            list.Top = top;
             // Loaded lists always use font size 9 in the designer's font and style.
             list.font = new Font(_frmDesign.font.Name,9,_frmDesign.font.Style);
 
             IDesignControl _parent = null;
-            foreach(string s1 in items)
+            foreach(string item in items)
             {
                 // Rebuilds the newline-separated text with a leading newline on every item, then
                 // removes the first one; an empty item array leaves dataText empty.
-                list.dataText = list.dataText + Environment.NewLine + s1;
+                list.dataText = list.dataText + Environment.NewLine + item;
             }
             if(items.Length > 0)
             {

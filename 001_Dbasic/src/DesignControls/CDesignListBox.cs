@@ -75,16 +75,16 @@ namespace Dbasic.DesignControls
 		{
 			// Line ends are made CRLF first (a TextBox on Mono types LF alone).
 			// Splitting on both CR and LF makes every CRLF give an empty piece between lines, so
-			// only even indices are read. Empty lines are dropped and ls counts the items that
-			// remain. Example: "a\r\nb" gives {"a","","b"}, so ls is 2.
-			string[] tt = LinesWords.CrLf(dataText).Split("\r\n".ToCharArray());
-			string stt= "";
-			int ls = 0;
-			for(int i=0;i<tt.Length;i+=2)
-				if (tt[i] != "") 
+			// only even indices are read. Empty lines are dropped and count is the number of items that
+			// remain. Example: "a\r\nb" gives {"a","","b"}, so count is 2.
+			string[] lines = LinesWords.CrLf(dataText).Split("\r\n".ToCharArray());
+			string itemsText= "";
+			int count = 0;
+			for(int i=0;i<lines.Length;i+=2)
+				if (lines[i] != "") 
 				{
-					ls++;
-					stt += frmDesign.Psik(tt[i],true,true);
+					count++;
+					itemsText += frmDesign.Psik(lines[i],true,true);
 				}
 
 			string s;
@@ -106,8 +106,8 @@ namespace Dbasic.DesignControls
 				frmDesign.Psik(ForeColor.B,true)+
 				frmDesign.Psik(myEnabled.ToString(CRunner.cul),true,false)+	
 				frmDesign.Psik(myVisible.ToString(CRunner.cul),true,false)+	
-				frmDesign.Psik(ls,true)+
-				stt+
+				frmDesign.Psik(count,true)+
+				itemsText+
 				frmDesign.Psik(font.Size.ToString(CRunner.cul),false,false)+
 				")@";
 			return s;
