@@ -26,7 +26,7 @@ namespace Dbasic.DesignControls
         frmDesign.MouseMode mouseMode;
         string imageMode;
         Graphics g;
-        Bitmap button;
+        Bitmap offscreen;
         Bitmap bitmap;
 
         public CDesignImageButton(frmDesign frmDesign)
@@ -118,12 +118,12 @@ namespace Dbasic.DesignControls
             int width;
             int height;
             string name;
-            Color BackColor;
-            Color ForeColor;
+            Color backColor;
+            Color foreColor;
             string imageMode;
             string picFile;
 
-            bool checked1;
+            bool isTransparent;
             bool enabled;
             bool visible;
 
@@ -138,11 +138,11 @@ namespace Dbasic.DesignControls
                 out width,
                 out height,
                 out text,
-                out BackColor,
-                out ForeColor,
+                out backColor,
+                out foreColor,
                 out imageMode,
                 out picFile,
-                out checked1,
+                out isTransparent,
                 out enabled,
                 out visible,
                 out size);
@@ -151,8 +151,8 @@ namespace Dbasic.DesignControls
             button.Left = left;
             button.Top = top;
             button.Text = text;
-            button.BackColor = BackColor;
-            button.ForeColor = ForeColor;
+            button.BackColor = backColor;
+            button.ForeColor = foreColor;
             button.myEnabled = enabled;
             button.myVisible = visible;
             button.font = new Font(_frmDesign.font.Name,size,FontStyle.Bold);
@@ -162,7 +162,7 @@ namespace Dbasic.DesignControls
             {
                 button.bitmap = CDesignImage.LoadPicture(picFile);
             }
-            button.transparent = checked1;
+            button.transparent = isTransparent;
             if(button.transparent == true && button.bitmap != null)
             {
                 // Transparency keys out the colour of the image's top-left pixel, so every pixel
@@ -211,13 +211,13 @@ namespace Dbasic.DesignControls
             textBrush.Color = ForeColor;
             // Rebuilds the offscreen bitmap only if one exists and no longer matches the control
             // size; if none exists yet, OnPaint creates it.
-            if(button != null && button.Size != Size)
+            if(offscreen != null && offscreen.Size != Size)
             {
                 g.Dispose();
-                button.Dispose();
+                offscreen.Dispose();
 
-                button = new Bitmap(Width,Height);
-                g = Graphics.FromImage(button);
+                offscreen = new Bitmap(Width,Height);
+                g = Graphics.FromImage(offscreen);
             }
 
             this.Refresh();
@@ -227,10 +227,10 @@ namespace Dbasic.DesignControls
         {
             // The offscreen bitmap is created lazily at the current size; later size changes
             // rebuild it in ChangeProperties.
-            if(button == null)
+            if(offscreen == null)
             {
-                button = new Bitmap(Width,Height);
-                g = Graphics.FromImage(button);
+                offscreen = new Bitmap(Width,Height);
+                g = Graphics.FromImage(offscreen);
             }
             // While pressed, only the flat back colour is drawn; the offscreen image and the
             // picture are skipped until the mouse is released.
@@ -295,7 +295,7 @@ namespace Dbasic.DesignControls
                 }
                 if(mouseDown == false)
                 {
-                    e.Graphics.DrawImage(button,0,0);
+                    e.Graphics.DrawImage(offscreen,0,0);
                 }
 
             }
@@ -335,10 +335,10 @@ namespace Dbasic.DesignControls
                 bitmap.Dispose();
 
             }
-            if(button != null)
+            if(offscreen != null)
             {
                 g.Dispose();
-                button.Dispose();
+                offscreen.Dispose();
             }
             brush.Dispose();
             textBrush.Dispose();
