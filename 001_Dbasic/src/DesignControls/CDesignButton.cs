@@ -245,8 +245,8 @@ namespace Dbasic.DesignControls
 
 			// Placed right after its parent in alControls; if the parent is not in the list
 			// IndexOf gives -1 and the copy goes to the front.
-			int z = frmDesign.alControls.IndexOf(ctrl.Parent);
-			frmDesign.alControls.Insert(z+1, ctrl);
+			int parentIndex = frmDesign.alControls.IndexOf(ctrl.Parent);
+			frmDesign.alControls.Insert(parentIndex+1, ctrl);
 
 			((Control)ctrl).BringToFront();
 			ctrl.ChangeProperties();

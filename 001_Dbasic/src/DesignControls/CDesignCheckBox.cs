@@ -119,11 +119,11 @@ namespace Dbasic.DesignControls
 			int left, top, width, height;
 			string name, text, parent;
 			Color backColor, foreColor;
-			bool enabled, visible, chkChecked;
+			bool enabled, visible, isChecked;
 			float fontSize;
 
 			CBuildDesigner.CheckBoxGetProperties( s, out parent, out  name, out  left, out  top, out  width, out  height, out  text,
-				out  backColor, out  foreColor, out  enabled, out  visible, out  chkChecked, out  fontSize);
+				out  backColor, out  foreColor, out  enabled, out  visible, out  isChecked, out  fontSize);
 
 			CDesignCheckBox ctrl = new CDesignCheckBox(_frmDesign, name);
 			ctrl.Left = left;
@@ -133,7 +133,7 @@ namespace Dbasic.DesignControls
 			ctrl.ForeColor = foreColor;
 			ctrl.myEnabled = enabled;
 			ctrl.myVisible = visible;
-			ctrl.checkedVal = chkChecked;
+			ctrl.checkedVal = isChecked;
 			ctrl.font = new System.Drawing.Font(
 				_frmDesign.font.Name, fontSize, _frmDesign.font.Style );
 
@@ -269,8 +269,8 @@ namespace Dbasic.DesignControls
 
 			// Inserted right after its parent in alControls; IndexOf of -1 puts the copy at the
 			// front.
-			int z = frmDesign.alControls.IndexOf(ctrl.Parent);
-			frmDesign.alControls.Insert(z+1, ctrl);
+			int parentIndex = frmDesign.alControls.IndexOf(ctrl.Parent);
+			frmDesign.alControls.Insert(parentIndex+1, ctrl);
 
 			((Control)ctrl).BringToFront();
 			ctrl.ChangeProperties();

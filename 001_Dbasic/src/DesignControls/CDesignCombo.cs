@@ -308,8 +308,8 @@ namespace Dbasic.DesignControls
 
 			// Inserted right after its parent in alControls; IndexOf of -1 puts the copy at the
 			// front.
-			int z = frmDesign.alControls.IndexOf(ctrl.Parent);
-			frmDesign.alControls.Insert(z+1, ctrl);
+			int parentIndex = frmDesign.alControls.IndexOf(ctrl.Parent);
+			frmDesign.alControls.Insert(parentIndex+1, ctrl);
 
 			((Control)ctrl).BringToFront();
 			ctrl.ChangeProperties();

@@ -23,15 +23,15 @@ namespace Dbasic.DesignControls
 		/// </summary>
 		public override string ToString()
 		{
-			string str;
+			string parentName;
 			if (Parent is CDesignMenu)
-				str = ((CDesignMenu)Parent).myName.ToLower(CRunner.cul); 
+				parentName = ((CDesignMenu)Parent).myName.ToLower(CRunner.cul); 
 			else 
-				str = frmDesign.name.ToLower(CRunner.cul); 
+				parentName = frmDesign.name.ToLower(CRunner.cul); 
 
 			string s;
 			s =	"addmenuitem("+
-				frmDesign.Psik(str,true,false)+
+				frmDesign.Psik(parentName,true,false)+
 				frmDesign.Psik(myName,true,false)+
 				frmDesign.Psik(Text,true,true)+
 				frmDesign.Psik(myEnabled.ToString(CRunner.cul),true,false)+

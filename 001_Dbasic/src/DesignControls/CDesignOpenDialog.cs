@@ -19,7 +19,7 @@ namespace Dbasic.DesignControls
         frmDesign frmDesign;
         frmDesign.MouseMode mouseMode;
 
-        SolidBrush brush2 = new SolidBrush(Color.Black);
+        SolidBrush brush = new SolidBrush(Color.Black);
         Pen pen = new Pen(Color.Black);
         Bitmap pic;
 
@@ -171,7 +171,7 @@ namespace Dbasic.DesignControls
 
             Graphics g = e.Graphics;
 
-            g.FillRectangle(brush2, 0, 0, Width, Height);
+            g.FillRectangle(brush, 0, 0, Width, Height);
             g.DrawImage(pic, 0, 0);
 
             // A red pen marks the selected control; any other pen color draws no border.

@@ -23,7 +23,7 @@ namespace Dbasic.DesignControls
         frmDesign frmDesign;
         frmDesign.MouseMode mouseMode;
 
-        SolidBrush brush2 = new SolidBrush(Color.Black);
+        SolidBrush brush = new SolidBrush(Color.Black);
         Pen pen = new Pen(Color.Black);
         Bitmap pic;
 
@@ -158,7 +158,7 @@ namespace Dbasic.DesignControls
 
             Graphics g = e.Graphics;
 
-            g.FillRectangle(brush2, 0, 0, Width, Height);
+            g.FillRectangle(brush, 0, 0, Width, Height);
             g.DrawImage(pic, 0, 0);
 
             if (pen.Color == Color.Red)

@@ -106,13 +106,13 @@ namespace Dbasic.DesignControls
 
 			// set the parent
 			IDesignControl foundParent = null;
-			foreach (IDesignControl obj in _frmDesign.alControls)
+			foreach (IDesignControl control in _frmDesign.alControls)
 			{
 				// Only the parent name is lowercased here, so the stored name must already be
 				// lowercase to match.
-				if (obj.name.ToLower(CRunner.cul) == parentName)
+				if (control.name.ToLower(CRunner.cul) == parentName)
 				{
-					foundParent = obj;
+					foundParent = control;
 					break;
 				}
 			}

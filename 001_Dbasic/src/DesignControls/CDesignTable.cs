@@ -107,9 +107,9 @@ namespace Dbasic.DesignControls {
 			IDesignControl parent = null;
 			// The parent must already be in alControls. If no name matches, parent stays null and
 			// the Controls.Add call below throws.
-			foreach (IDesignControl tempC in _frmDesign.alControls) {
-				if (tempC.name.ToLower(CRunner.cul) == parentName) {
-					parent = tempC;
+			foreach (IDesignControl control in _frmDesign.alControls) {
+				if (control.name.ToLower(CRunner.cul) == parentName) {
+					parent = control;
 					break;
 				}
 			}

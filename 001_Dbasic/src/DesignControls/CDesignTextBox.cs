@@ -114,9 +114,9 @@ namespace Dbasic.DesignControls {
 			tb.font = new Font(_frmDesign.font.Name, fontSize, _frmDesign.font.Style);
 			
 			IDesignControl parent = null;
-			foreach (IDesignControl tempC in _frmDesign.alControls) {
-				if (tempC.name.ToLower(CRunner.cul) == parentName) {
-					parent = tempC;
+			foreach (IDesignControl control in _frmDesign.alControls) {
+				if (control.name.ToLower(CRunner.cul) == parentName) {
+					parent = control;
 					break;
 				}
 			}

@@ -89,9 +89,9 @@ namespace Dbasic.DesignControls {
 			t.Text = text;
 			
 			IDesignControl parent = null;
-			foreach (IDesignControl tempC in _frmDesign.alControls) {
-				if (tempC.name.ToLower(CRunner.cul) == parentName) {
-					parent = tempC;
+			foreach (IDesignControl control in _frmDesign.alControls) {
+				if (control.name.ToLower(CRunner.cul) == parentName) {
+					parent = control;
 					break;
 				}
 			}
