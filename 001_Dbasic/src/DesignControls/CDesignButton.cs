@@ -248,7 +248,7 @@ namespace Dbasic.DesignControls
 			int parentIndex = frmDesign.alControls.IndexOf(ctrl.Parent);
 			frmDesign.alControls.Insert(parentIndex+1, ctrl);
 
-			((Control)ctrl).BringToFront();
+			ctrl.BringToFront();
 			ctrl.ChangeProperties();
 		}
 		public void SpecialProperties( bool close, bool save)

@@ -272,7 +272,7 @@ namespace Dbasic.DesignControls
 			int parentIndex = frmDesign.alControls.IndexOf(ctrl.Parent);
 			frmDesign.alControls.Insert(parentIndex+1, ctrl);
 
-			((Control)ctrl).BringToFront();
+			ctrl.BringToFront();
 			ctrl.ChangeProperties();
 
 		}
