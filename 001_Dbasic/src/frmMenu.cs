@@ -209,12 +209,12 @@ namespace Dbasic
 		private void AddFromString(string s, Hashtable htMenu)
 		{
             CDesignMenu mnu = new CDesignMenu(frmDesign);
-            string parent, name, name2;
+            string parent, name, text;
             bool enabled, _checked;
-            CBuildDesigner.MenuGetProperties(s, out parent, out name, out name2, out enabled, out _checked);
+            CBuildDesigner.MenuGetProperties(s, out parent, out name, out text, out enabled, out _checked);
 
 			mnu.myName = name;
-			mnu.Text = name2;
+			mnu.Text = text;
             mnu.myEnabled = enabled;
             mnu.myChecked = _checked;
 
@@ -243,8 +243,8 @@ namespace Dbasic
 				n++;
 
 				found = false;
-				string name2 = (name + n.ToString(CRunner.cul)).ToLower(CRunner.cul);
-				if (frmDesign.htNames.Contains(name2))
+				string candidate = (name + n.ToString(CRunner.cul)).ToLower(CRunner.cul);
+				if (frmDesign.htNames.Contains(candidate))
 				{
 					found = true;
 					// In a do-while, continue jumps to the condition, so found = true forces
@@ -253,7 +253,7 @@ namespace Dbasic
 				}
 				foreach (CDesignMenu mnu in tree.Nodes[0].Nodes)
 				{
-					if (NameExists(mnu, name2))
+					if (NameExists(mnu, candidate))
 					{
 						found = true;
 						break;
@@ -466,8 +466,7 @@ namespace Dbasic
 			string s = ((CDesignMenu)tree.SelectedNode).myName + "_Click";
 			if (!form1.SubExist(s))
 			{
-				string s2 = "\r\n\r\nSub " + s + "\r\n\r\nEnd Sub";
-				form1.textBox1.Text += s2;
+				form1.textBox1.Text += "\r\n\r\nSub " + s + "\r\n\r\nEnd Sub";
 				form1.textBox1.SelectionStart = form1.textBox1.Text.Length - 1;
 				form1.textBox1.ScrollToCaret();
 				MessageBox.Show("Sub " + s + " added.", "Basic4ppc", MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
