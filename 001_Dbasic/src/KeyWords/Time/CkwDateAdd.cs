@@ -13,24 +13,24 @@ namespace Dbasic.KeyWords.Time
         {
             place.WordI++;
 
-            RunReturn rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            long tics = (long)rr1.vDouble;
+            RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            long tics = (long)rr.vDouble;
             place.WordI++;
 
-            rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            int year = (int)rr1.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int year = (int)rr.vDouble;
             place.WordI++;
 
-            rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            int month = (int)rr1.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int month = (int)rr.vDouble;
             place.WordI++;
 
-            rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            int day = (int)rr1.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            int day = (int)rr.vDouble;
             place.WordI++;
 
             DateTime dt = new DateTime(tics);

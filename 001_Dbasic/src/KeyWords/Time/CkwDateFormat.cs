@@ -13,13 +13,13 @@ namespace Dbasic.KeyWords.Time
         {
             place.WordI++;
 
-            RunReturn rr1 = CRunner.RunCode(place, true, true, ref locals);
-            place = rr1.place;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
             place.WordI++;
 
             // Lower-casing and then turning every m into M makes "mm" mean month, so minutes
             // cannot be written in this format.
-            Dbasic.CRunner.dateFormat = rr1.vString.ToLower(CRunner.cul).Replace("m", "M");
+            Dbasic.CRunner.dateFormat = rr.vString.ToLower(CRunner.cul).Replace("m", "M");
             return new MethodReturn(place);
         }
     }

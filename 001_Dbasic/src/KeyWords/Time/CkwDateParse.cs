@@ -13,15 +13,15 @@ namespace Dbasic.KeyWords.Time
         public override MethodReturn Method(Place place, ref Locals locals)
         {
             place.WordI++;
-            RunReturn rr1 = CRunner.RunCode(place, true, true, ref locals);
-            place = rr1.place;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
             place.WordI++;
 
             DateTime dt;
 
             try
             {
-                dt = DateTime.ParseExact(rr1.vString, Dbasic.CRunner.dateFormat, CRunner.cul);
+                dt = DateTime.ParseExact(rr.vString, Dbasic.CRunner.dateFormat, CRunner.cul);
             }
             catch
             {

@@ -13,9 +13,9 @@ namespace Dbasic.KeyWords.Time
         public override MethodReturn Method(Place place, ref Locals locals)
         {
             place.WordI++;
-            RunReturn rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            long ticks = (long)rr1.vDouble;
+            RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            long ticks = (long)rr.vDouble;
             place.WordI++;
             DateTime dt = new DateTime(ticks);
 

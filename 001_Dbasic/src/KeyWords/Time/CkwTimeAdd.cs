@@ -13,24 +13,24 @@ namespace Dbasic.KeyWords.Time
         {
             place.WordI++;
 
-            RunReturn rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            long tics = (long)rr1.vDouble;
+            RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            long tics = (long)rr.vDouble;
             place.WordI++;
 
-            rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            double hours = rr1.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            double hours = rr.vDouble;
             place.WordI++;
 
-            rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            double minutes = rr1.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            double minutes = rr.vDouble;
             place.WordI++;
 
-            rr1 = CRunner.RunCode(place, false, true, ref locals);
-            place = rr1.place;
-            double seconds = rr1.vDouble;
+            rr = CRunner.RunCode(place, false, true, ref locals);
+            place = rr.place;
+            double seconds = rr.vDouble;
             place.WordI++;
 
             DateTime dt = new DateTime(tics);

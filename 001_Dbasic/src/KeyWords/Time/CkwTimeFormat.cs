@@ -13,12 +13,12 @@ namespace Dbasic.KeyWords.Time
         {
             place.WordI++;
 
-            RunReturn rr1 = CRunner.RunCode(place, true, true, ref locals);
-            place = rr1.place;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
             place.WordI++;
 
             // Taken as given: "mm" already means minutes in a time format.
-            Dbasic.CRunner.timeFormat = rr1.vString;
+            Dbasic.CRunner.timeFormat = rr.vString;
             return new MethodReturn(place);
         }
     }

@@ -12,8 +12,8 @@ namespace Dbasic.KeyWords.Time
         public override MethodReturn Method(Place place, ref Locals locals)
         {
             place.WordI++;
-            RunReturn rr1 = CRunner.RunCode(place, true, true, ref locals);
-            place = rr1.place;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
             place.WordI++;
 
             DateTime dt;
@@ -21,7 +21,7 @@ namespace Dbasic.KeyWords.Time
             try
             {
                 // The date part is today's.
-                dt = DateTime.ParseExact(rr1.vString, Dbasic.CRunner.timeFormat, CRunner.cul);
+                dt = DateTime.ParseExact(rr.vString, Dbasic.CRunner.timeFormat, CRunner.cul);
             }
             catch
             {
