@@ -21,8 +21,7 @@ namespace Dbasic.KeyWords.CMath
             double value = rr.vDouble;
 
             // Math.Asin returns NaN outside the range -1 to 1.
-            MethodReturn mr = new MethodReturn(place, Math.Asin(value).ToString(CRunner.cul), 0);
-            return mr;
+            return new MethodReturn(place, Math.Asin(value).ToString(CRunner.cul), 0);
         }
     }
 }

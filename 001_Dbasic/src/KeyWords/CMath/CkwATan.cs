@@ -21,8 +21,7 @@ namespace Dbasic.KeyWords.CMath
             double value = rr.vDouble;
 
             // The result is in radians.
-            MethodReturn mr = new MethodReturn(place, Math.Atan(value).ToString(CRunner.cul), 0);
-            return mr;
+            return new MethodReturn(place, Math.Atan(value).ToString(CRunner.cul), 0);
         }
     }
 }

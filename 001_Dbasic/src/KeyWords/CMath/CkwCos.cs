@@ -20,8 +20,7 @@ namespace Dbasic.KeyWords.CMath
             place.WordI++;
             double value = rr.vDouble;
 
-            MethodReturn mr = new MethodReturn(place, Math.Cos(value).ToString(CRunner.cul), 0);
-            return mr;
+            return new MethodReturn(place, Math.Cos(value).ToString(CRunner.cul), 0);
         }
     }
 }

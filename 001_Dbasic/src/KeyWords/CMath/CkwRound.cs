@@ -16,12 +16,11 @@ namespace Dbasic.KeyWords.CMath
             place.WordI += 1;
             RunReturn rr = CRunner.RunCode(place, false, true, ref locals);
             place = rr.place;
-            Double val = rr.vDouble; ;
+            Double val = rr.vDouble;
             Int32 decimals = 0;
             if (CRunner.nextWord(false, ref place).Value == ",")
             {
                 place.WordI += 1;//ignore ","
-                rr = new RunReturn();
                 rr = CRunner.RunCode(place, false, true, ref locals);
                 place = rr.place;
                 decimals = (Int32)rr.vDouble;
