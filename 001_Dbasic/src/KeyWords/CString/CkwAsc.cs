@@ -18,8 +18,7 @@ namespace Dbasic.KeyWords.CString
             string s = rr.vString;
 
             // An empty string throws here because s[0] does not exist.
-            MethodReturn mr = new MethodReturn(place, ((int)s[0]).ToString(CRunner.cul), 0);
-            return mr;
+            return new MethodReturn(place, ((int)s[0]).ToString(CRunner.cul), 0);
         }
     }
 }

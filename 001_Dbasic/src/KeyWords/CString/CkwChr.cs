@@ -15,11 +15,10 @@ namespace Dbasic.KeyWords.CString
             place = rr.place;
 
             place.WordI++;
-            double i = rr.vDouble;
+            double code = rr.vDouble;
 
             // Fractions are dropped by the cast, so 65.9 gives the same character as 65.
-            MethodReturn mr = new MethodReturn(place, ((char)i).ToString(CRunner.cul), 0);
-            return mr;
+            return new MethodReturn(place, ((char)code).ToString(CRunner.cul), 0);
         }
     }
 }
