@@ -15,13 +15,13 @@ namespace Dbasic.KeyWords.CFiles
         {
             place.WordI++;
 
-            RunReturn rr1 = CRunner.RunCode(place, true, true, ref locals);
-            place = rr1.place;
+            RunReturn rr = CRunner.RunCode(place, true, true, ref locals);
+            place = rr.place;
             place.WordI++;
 
             // Relative names resolve under b4pDir. CreateDirectory also builds missing parent
             // folders and does nothing if the folder exists.
-            Directory.CreateDirectory(Path.Combine(CRunner.b4pDir, rr1.vString));
+            Directory.CreateDirectory(Path.Combine(CRunner.b4pDir, rr.vString));
             return new MethodReturn(place);
         }
     }

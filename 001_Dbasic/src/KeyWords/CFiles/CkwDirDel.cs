@@ -15,20 +15,20 @@ namespace Dbasic.KeyWords.CFiles {
             place.WordI++;
             RunReturn rt = CRunner.RunCode(place, true, true, ref locals);
             place = rt.place;
-            string s1 = rt.vString;
+            string dirName = rt.vString;
 
-            bool b1 = false;
+            bool recursive = false;
 
             // The flag is parsed with bool.Parse, so only "true" or "false" (any case) is
             // accepted; anything else throws FormatException.
             if (CRunner.nextWord(true, ref place).Value == ",") {
                 rt = CRunner.RunCode(place, true, true, ref locals);
                 place = rt.place;
-                b1 = bool.Parse(rt.vString);
+                recursive = bool.Parse(rt.vString);
                 place.WordI++;
             }
 
-            Directory.Delete(Path.Combine(CRunner.b4pDir, s1), b1);
+            Directory.Delete(Path.Combine(CRunner.b4pDir, dirName), recursive);
 
 
             return new MethodReturn(place);

@@ -19,12 +19,12 @@ namespace Dbasic.KeyWords.CFiles {
             string controlName = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
 
             // The named control must wrap an ArrayList; any other control type fails the cast.
-            ArrayList ComboBox = (ArrayList)((WrapControl)CRunner.htControls[controlName]).control;
+            ArrayList list = (ArrayList)((WrapControl)CRunner.htControls[controlName]).control;
 
             place.WordI++;
             rt = CRunner.RunCode(place, true, true, ref locals);
             place = rt.place;
-            string vString = rt.vString;
+            string dirName = rt.vString;
 
             string[] dirs;
 
@@ -35,16 +35,16 @@ namespace Dbasic.KeyWords.CFiles {
                 place = rt.place;
                 place.WordI++;
 
-                dirs = Directory.GetDirectories(Path.Combine(CRunner.b4pDir, vString), rt.vString);
+                dirs = Directory.GetDirectories(Path.Combine(CRunner.b4pDir, dirName), rt.vString);
 
             } else {
-                dirs = Directory.GetDirectories(Path.Combine(CRunner.b4pDir, vString));
+                dirs = Directory.GetDirectories(Path.Combine(CRunner.b4pDir, dirName));
             }
 
             // Results are appended, not replacing earlier items, so repeated searches accumulate
             // in the list.
             foreach (string dir in dirs) {
-                ComboBox.Add(dir);
+                list.Add(dir);
             }
 
 

@@ -34,7 +34,7 @@ namespace Dbasic.KeyWords.CFiles {
 
             place.WordI++;
 
-            string method = this.CRunner.nextWord(true, ref place).Value;
+            string mode = this.CRunner.nextWord(true, ref place).Value;
 
             // Paths are combined with the script's folder, so an unsaved script has no folder to
             // resolve against.
@@ -50,7 +50,7 @@ namespace Dbasic.KeyWords.CFiles {
                 this.CRunner.ThrowError("Connection is already open.", place.LineI);
             }
 
-            switch (method) {
+            switch (mode) {
                 case "0": //Input
 
                     if (this.CRunner.nextWord(true, ref place).Value == ",") {
@@ -70,16 +70,16 @@ namespace Dbasic.KeyWords.CFiles {
 
                 case "1": //Output
 
-                    string s1;
+                    string option;
                     bool bAppend = false;
 
                     // Output accepts "cAppend" optionally followed by cAscii, or an empty slot
                     // (",,") then cAscii.
                     if (this.CRunner.nextWord(true, ref place).Value == ",") {
-                        s1 = this.CRunner.nextWord(true, ref place).Value;
+                        option = this.CRunner.nextWord(true, ref place).Value;
                         // Unlike the cascii test, this comparison is case-sensitive on the word as
                         // read.
-                        if (s1 == "cappend") {
+                        if (option == "cappend") {
                             bAppend = true;
                             if (this.CRunner.nextWord(true, ref place).Value == ",") {
                                 if (this.CRunner.nextWord(true, ref place).Value.ToLower(Dbasic.CRunner.cul) == "cascii") {
@@ -87,7 +87,7 @@ namespace Dbasic.KeyWords.CFiles {
                                     place.WordI++;
                                 }
                             }
-                        } else if (s1 == ",") {
+                        } else if (option == ",") {
                             if (this.CRunner.nextWord(true, ref place).Value.ToLower(Dbasic.CRunner.cul) == "cascii") {
                                 coding = Encoding.ASCII;
                             }

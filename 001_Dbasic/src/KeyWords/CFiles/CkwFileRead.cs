@@ -18,15 +18,15 @@ namespace Dbasic.KeyWords.CFiles {
 
             StreamReader sr = (StreamReader)this.CRunner.htStreams[connectionName];
 
-            string inlineStr = sr.ReadLine();
+            string line = sr.ReadLine();
 
             // End of file is signalled by the marker "@eof@", so a line with that exact text
             // cannot be told apart from the end.
-            if (inlineStr == null) {
-                inlineStr = "@eof@";
+            if (line == null) {
+                line = "@eof@";
             }
 
-            return new MethodReturn(place, inlineStr, 0);
+            return new MethodReturn(place, line, 0);
         }
     }
 }

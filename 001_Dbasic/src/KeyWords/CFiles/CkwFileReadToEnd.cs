@@ -19,10 +19,10 @@ namespace Dbasic.KeyWords.CFiles {
             StreamReader sr = (StreamReader)this.CRunner.htStreams[connectionName];
 
             // Returns an empty string when already at the end.
-            string inlineStr = sr.ReadToEnd();
+            string text = sr.ReadToEnd();
 
 
-            return new MethodReturn(place, inlineStr, 0);
+            return new MethodReturn(place, text, 0);
         }
     }
 }

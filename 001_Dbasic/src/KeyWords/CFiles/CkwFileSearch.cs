@@ -18,14 +18,14 @@ namespace Dbasic.KeyWords.CFiles {
             string controlName = CRunner.nextWord(true, ref place).Value.ToLower(CRunner.cul);
 
             // The named control must wrap an ArrayList.
-            ArrayList ComboBox = (ArrayList)((WrapControl)CRunner.htControls[controlName]).control;
+            ArrayList list = (ArrayList)((WrapControl)CRunner.htControls[controlName]).control;
 
             place.WordI++;
             rt = CRunner.RunCode(place, true, true, ref locals);
             place = rt.place;
-            string vString = rt.vString;
+            string dirName = rt.vString;
 
-            string[] dirs;
+            string[] files;
 
             // An optional second argument is a pattern such as "*.txt".
             if (CRunner.nextWord(true, ref place).Value == ",") {
@@ -33,19 +33,19 @@ namespace Dbasic.KeyWords.CFiles {
                 place = rt.place;
                 place.WordI++;
 
-                dirs = Directory.GetFiles(Path.Combine(CRunner.b4pDir, vString), rt.vString);
+                files = Directory.GetFiles(Path.Combine(CRunner.b4pDir, dirName), rt.vString);
 
 
             } else {
-                dirs = Directory.GetFiles(Path.Combine(CRunner.b4pDir, vString));
+                files = Directory.GetFiles(Path.Combine(CRunner.b4pDir, dirName));
             }
 
             // Items are appended, so earlier search results stay in the list.
-            foreach (string dir in dirs) {
-                ComboBox.Add(dir);
+            foreach (string file in files) {
+                list.Add(file);
             }
 
-            return new MethodReturn(place, dirs.Length.ToString(CRunner.cul), 0);
+            return new MethodReturn(place, files.Length.ToString(CRunner.cul), 0);
         }
     }
 }
