@@ -97,7 +97,7 @@ namespace Dbasic.Other
     /// Click handler for the identifier menus built in RefreshPageCtxtMenus. Unlike
     /// ctxtMenuItemClick, it types the whole item text, with no cut at a space or '('.
     /// </summary>
-    public static void ctxtMenuItemClick2(object sender, EventArgs e)
+    public static void pageCtxtMenuItemClick(object sender, EventArgs e)
 	{
 		MenuItem mni = (MenuItem)sender;
         // Any item whose text contains '_' types nothing at all. The check covers the whole text
@@ -269,14 +269,14 @@ namespace Dbasic.Other
          return;
       al.Sort();
 
-      // Every item uses ctxtMenuItemClick2, so a click types the full item text and skips names
+      // Every item uses pageCtxtMenuItemClick, so a click types the full item text and skips names
       // containing '_'.
       MenuItem mnu;
       foreach(string s in al)
       {
         mnu = new MenuItem();
         mnu.Text = s;
-        mnu.Click += new EventHandler(Descriptions.ctxtMenuItemClick2);
+        mnu.Click += new EventHandler(Descriptions.pageCtxtMenuItemClick);
         page.publicCtxtMenu.MenuItems.Add(mnu);
       }
 
@@ -302,7 +302,7 @@ namespace Dbasic.Other
       {
         mnu = new MenuItem();
         mnu.Text = s;
-        mnu.Click += new EventHandler(Descriptions.ctxtMenuItemClick2);
+        mnu.Click += new EventHandler(Descriptions.pageCtxtMenuItemClick);
         page.privateCtxtMenu.MenuItems.Add(mnu);
       }
    }
