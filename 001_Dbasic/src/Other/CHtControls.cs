@@ -41,8 +41,7 @@ namespace Dbasic.Other
             if (!shouldScale)
                 return;
 
-            WrapControl wControl = (WrapControl)value;
-            object control = wControl.control;
+            object control = ((WrapControl)value).control;
 
             if(control is Control)
                 CRunner.ScaleControls((Control)control);
