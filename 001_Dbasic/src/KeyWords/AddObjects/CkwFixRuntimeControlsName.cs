@@ -16,11 +16,11 @@ namespace Dbasic.KeyWords.AddObjects {
         public override MethodReturn Method(Place place, ref Locals locals) {
 
             place.WordI++;
-            Word w1 = this.CRunner.nextWord(true, ref place);
+            Word word = this.CRunner.nextWord(true, ref place);
 
             // if immediate object than return object name without fixing.
-            if ((w1.KeyWord & CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(w1.Value.ToLower(Dbasic.CRunner.cul))) {
-                return new MethodReturn(place, w1.Value, 0);
+            if ((word.KeyWord & CConstants.Immediate) == CConstants.Immediate && this.CRunner.htControls.Contains(word.Value.ToLower(Dbasic.CRunner.cul))) {
+                return new MethodReturn(place, word.Value, 0);
             }
 
             // Steps back so RunCode evaluates the word just read as the start of an expression.
