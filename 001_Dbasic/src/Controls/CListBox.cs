@@ -159,7 +159,7 @@ namespace Dbasic.Controls
         /// Script command that creates a list box at run time. The arguments are parent, name,
         /// left, top, width and height, each followed by one skipped separator.
         /// </summary>
-        public MethodReturn addCombo(Place place, ref Locals locals)
+        public MethodReturn addListBox(Place place, ref Locals locals)
         {
             Color foreColor = Color.Black;
             place.WordI++;
@@ -294,7 +294,7 @@ namespace Dbasic.Controls
         }
 
         /// <summary>
-        /// Builds a list box from one designer record. Unlike addCombo, the colours, enabled state,
+        /// Builds a list box from one designer record. Unlike addListBox, the colours, enabled state,
         /// font size and initial items come from the record.
         /// </summary>
         public override void ShortAdd(string s)

@@ -4,7 +4,7 @@ using Dbasic.Controls;
 namespace Dbasic.KeyWords.AddObjects
 {
     /// <summary>
-    /// Delegates to the list box helper through its addCombo method, which returns the new
+    /// Delegates to the list box helper through its addListBox method, which returns the new
     /// position.
     /// </summary>
     public class CkwAddListBox : CkeyWords
@@ -16,7 +16,7 @@ namespace Dbasic.KeyWords.AddObjects
 
         public override MethodReturn Method(Place place, ref Locals locals)
         {
-            return new MethodReturn(CRunner.CListBox.addCombo(place, ref locals).place);
+            return new MethodReturn(CRunner.CListBox.addListBox(place, ref locals).place);
         }
     }
 }
