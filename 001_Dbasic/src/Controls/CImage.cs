@@ -1,5 +1,4 @@
 using System;
-using Dbasic.Forms;
 using System.Windows.Forms;
 using Dbasic.Controls;
 using Dbasic.Other;

@@ -1,6 +1,5 @@
 using System;
 using Dbasic.Other;
-using Dbasic.Forms;
 using Dbasic.Controls;
 using System.Windows.Forms;
 using System.Drawing;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Drawing.Drawing2D;
-using Dbasic.Enhanced;
 
 namespace Dbasic.DesignControls {
 	public class CDesignTextBox : Panel, IDesignControl {

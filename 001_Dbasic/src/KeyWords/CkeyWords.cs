@@ -1,5 +1,4 @@
 using Dbasic.Other;
-using Dbasic.Forms;
 
 namespace Dbasic.KeyWords
 {
